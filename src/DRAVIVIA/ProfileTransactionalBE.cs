@@ -1,0 +1,12 @@
+using SQLite4Unity3d;
+
+namespace DRAVIVIA
+{
+    /// <summary>
+    /// Transactional row owned by one profile, keyed by id_profile.
+    /// </summary>
+    public abstract class ProfileTransactionalBE : TransactionalBE
+    {
+        public int id_profile { get; set; }
+    }
+}

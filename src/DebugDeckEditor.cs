@@ -1,0 +1,50 @@
+using UnityEngine;
+using System.Collections.Generic;
+using AppConstants;
+using DRAVIVIA;
+using GardaTro;
+
+/// <summary>
+/// Clase que hereda de DebugProfile y que define la configuración de debug en el DeckEditor.
+/// </summary>
+public class DebugDeckEditor : DebugProfile
+{
+
+	[Header ("UI Parameters")]
+	public EnumAspectRatios eAspectRatio;	// aspect ratio a visualizar. General Parameter
+
+	[Header("Enemies Parameters")]
+	public GameConstants.EnumEnemies LastEnemyUnlocked;
+	public GameConstants.EnumEnemies LastEnemyDefeated;
+
+	[Header("Card Library Parameters")]
+	public int[] CounterUnblocks;
+	public int[] CounterDeck;
+
+	/// <summary>
+	/// Método Awake de Unity.
+	/// </summary>
+	void Awake()
+	{
+		UnityEngine.Debug.LogError ("DANGER! - Debug en EditDeck se quedó activado.");
+		//Seteo de válores para iniciar la escena.
+
+		for (int ui = 0; ui < CounterUnblocks.UnsafeLength(); ui++) {
+			List<Cards_unblocked_x_profile_BE> cards = new List<Cards_unblocked_x_profile_BE>();
+			// Cards with zero unlocks are skipped.
+			if (CounterUnblocks [ui] == 0) {
+				continue;
+			}
+			var card = new DRAVIVIA.Cards_unblocked_x_profile_BE ();
+			card.counter_unblocks = CounterUnblocks [ui];
+			card.counter_deck = CounterDeck [ui];
+			card.id_card = ui + 1;
+
+			cards.Add (card);
+
+			// The setter is called once for every card, each time with a list of one card.
+			ComSessionValues.SetCardsUnblockedForProfile (cards, gameObject);
+		}
+	}
+		
+}

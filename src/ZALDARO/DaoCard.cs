@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Linq.Expressions;
+using SQLite;
+using OMEGA_XTypes;
+using ComponentObjectModel;
+using Bson;
+
+namespace ZALDARO
+{
+    /// <summary>
+    /// Adds no queries of its own; everything comes from BaseDAO for Card_BE.
+    /// </summary>
+    public class DaoCard : BaseDAO<Card_BE>
+    {
+		#region Constructor
+
+		public DaoCard()
+			:base(typeof(Card_BE), true, false)
+		{ }
+
+		#endregion
+	}
+}
