@@ -172,7 +172,7 @@ public class AdviceManagerScene : MonoBehaviour {
         //Mensaje si hubo un error al cargar
         else
         {
-            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "¡Oh no, No se ha podido cargar el consejo!");
+            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "¡Oh no, No se ha podido cargar el consejo!", BasePopup.DialogResult.Agree, null);
 
 			if (ProjectValues.AllowDebugging)
 				Debug.Log(CN + "No se pudo cargar el archivo HTML.");

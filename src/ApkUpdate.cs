@@ -20,7 +20,7 @@ internal class ApkUpdate
     {
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         // show message
-        PopupProgress.ShowMessage(canvas.gameObject, "Descargando...", PopupMessage.DialogResult.None);
+        PopupProgress.ShowMessage(canvas.gameObject, "Descargando...", PopupMessage.DialogResult.None, null);
         PopupProgress.StaticInstance.AnimateProgress = true;
 
         // Yields one short frame so the popup is drawn before the blocking plugin call.

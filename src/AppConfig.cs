@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using DRAVIVIA;
-using DRAVIVIA.DaoTemplate;
-using GardaTro.EntityExtension;
-using OMUtilities;
+using GardaTro;
+using static OMUtilities;
 using UnityEngine;
 
 /// <summary>
@@ -80,7 +79,7 @@ public class AppConfig : MonoBehaviour
 
 	#region CONSTANTS
 
-	public static readonly string CN = OMStringExtension.DebugClassNameLabel<AppConfig>();
+	public static readonly string CN = OMUtilities.DebugClassNameLabel<AppConfig>();
 
 	#endregion
 
@@ -211,7 +210,7 @@ public class AppConfig : MonoBehaviour
 			yield break;
 		}
 
-		ComTrainingValues.SetSubjects(new DaoSubject().dbo_Select_All().GetCompatibleWithSubject2017());
+		ComTrainingValues.SetSubjects(OMUtilities.GetCompatibleWithSubject2017(new DaoSubject().dbo_Select_All()));
 
 		ComProjectValues.SetDBVersionInfoFromDB();
 

@@ -85,6 +85,9 @@ public static class AppConstants
 	public enum EnumSubjects2017
 	{
 		NONE = 0,
+		VOID = NONE,
+		NoTheme = NONE,
+		ACMathRoom = NONE,
 		NUMEROMAGIA = 7,
 		GLIFOMANCIA = 8,
 		SOLIDOMAGIA = 9,

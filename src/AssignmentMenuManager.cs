@@ -1,6 +1,5 @@
 using DRAVIVIA;
 using GardaTro;
-using OMInterfaces;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -295,7 +294,7 @@ public class AssignmentMenuManager : MonoBehaviour
                 Debug.Log("AssignmentMenuManager: No se encontraron ejercicios asignados a esta tarea. Abortar carga.");
             }
 
-            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Lo sentimos\nno hay ejercicios\nen este tomo", BasePopup.DialogResult.Agree);
+            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Lo sentimos\nno hay ejercicios\nen este tomo", BasePopup.DialogResult.Agree, null);
             _isAssignmentLoadInProcess = false;
             yield break;
         }

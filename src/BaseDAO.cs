@@ -24,9 +24,9 @@ public class BaseDAO<T> where T : new()
         // The persistent connection is static and shared by every DAO. It is opened only once,
         // with the first persistent DAO's database name and time setting. Later DAOs that pass
         // other values reuse it unchanged.
-        if (_usePersistentConn && Dao.PersistentConnection == null)
+        if (_usePersistentConn && DataService.PersistentConnection == null)
         {
-            Dao.OpenPersistentConn(DatabaseName, _timeAsTicks);
+            DataService.OpenPersistentConn(DatabaseName, _timeAsTicks);
         }
     }
 
@@ -37,11 +37,11 @@ public class BaseDAO<T> where T : new()
     /// open, nothing runs and default(K) comes back: false, 0 or null. Exceptions from the
     /// operation are logged and rethrown after a non-persistent connection is closed.
     /// </summary>
-    protected K GenericConnection<K>(Func<Dao, K> transaction, string description = null)
+    protected K GenericConnection<K>(Func<DataService, K> transaction, string description = null)
     {
         if (ProjectValues.AllowDebugging) Debug.Log(CN + typeof(T).Name + " " + (description ?? string.Empty));
         var ret = default(K);
-        var connection = _usePersistentConn ? Dao.PersistentConnection : new Dao(DatabaseName, _timeAsTicks);
+        var connection = _usePersistentConn ? DataService.PersistentConnection : new DataService(DatabaseName, _timeAsTicks);
 
         if(!connection.Error)
         {
@@ -71,13 +71,13 @@ public class BaseDAO<T> where T : new()
 
     public int dbo_Count()
     {
-        Func<Dao, int> transaction = (dao) => dao.Connection.Table<T>().Count();
+        Func<DataService, int> transaction = (dao) => dao.Connection.Table<T>().Count();
         return GenericConnection<int>(transaction, "Count");
     }
 
     public virtual bool dbo_Exist(int id)
     {
-        Func<Dao, bool> transaction = (dao) => dao.Connection.Find<T>(id) != null;
+        Func<DataService, bool> transaction = (dao) => dao.Connection.Find<T>(id) != null;
         return GenericConnection<bool>(transaction, "Exist");
     }
 
@@ -85,13 +85,13 @@ public class BaseDAO<T> where T : new()
     {
         // The whole table is copied into a list before the connection closes, so the result stays
         // usable afterwards.
-        Func<Dao, List<T>> transaction = (dao) => new List<T>(dao.Connection.Table<T>());
+        Func<DataService, List<T>> transaction = (dao) => new List<T>(dao.Connection.Table<T>());
         return GenericConnection<List<T>>(transaction, "SelectAll");
     }
 
     public virtual List<T> dbo_Select(int[] ids)
     {
-        Func<Dao, List<T>> transaction =
+        Func<DataService, List<T>> transaction =
             (dao) =>
             {
                 var ret = new List<T>();
@@ -109,7 +109,7 @@ public class BaseDAO<T> where T : new()
 
     public virtual T dbo_Select(int id)
     {
-        Func<Dao, T> transaction = (dao) => dao.Connection.Find<T>(id);
+        Func<DataService, T> transaction = (dao) => dao.Connection.Find<T>(id);
         return GenericConnection<T>(transaction, "Select");
     }
 
@@ -130,13 +130,13 @@ public class BaseDAO<T> where T : new()
 
     public virtual bool dbo_Exists(int id)
     {
-        Func<Dao, bool> transaction = (dao) => dao.Connection.Find<T>(id) != null;
+        Func<DataService, bool> transaction = (dao) => dao.Connection.Find<T>(id) != null;
         return GenericConnection<bool>(transaction, "Exists");
     }
 
     public virtual bool dbo_Insert(T obj)
     {
-        Func<Dao, bool> transaction = (dao) => dao.Connection.Insert(obj) != 0;
+        Func<DataService, bool> transaction = (dao) => dao.Connection.Insert(obj) != 0;
         return GenericConnection<bool>(transaction, "Insert");
     }
 
@@ -148,7 +148,7 @@ public class BaseDAO<T> where T : new()
             if (ProjectValues.AllowDebugging) Debug.Log(CN + "dbo_Insert(): ...no hay elementos para procesar en esta lista. ");
             return true;
         }
-        Func<Dao, bool> transaction =
+        Func<DataService, bool> transaction =
                 (dao) =>
                 {
                     bool error = false;
@@ -176,7 +176,7 @@ public class BaseDAO<T> where T : new()
     /// only on true. A false return, or any exception (caught and logged here), leads to rollback,
     /// and the method then returns false instead of throwing.
     /// </summary>
-    public static bool TryRollableTransaction(Dao dao, Func<Dao, bool> transaction)
+    public static bool TryRollableTransaction(DataService dao, Func<DataService, bool> transaction)
     {
         bool error = false;
         try
@@ -233,7 +233,7 @@ public class BaseDAO<T> where T : new()
             if (ProjectValues.AllowDebugging) Debug.Log(CN + "dbo_InsertOrUpdate(): ...no hay elementos para procesar en esta lista. ");
             return true;
         }
-        Func<Dao, bool> transaction =
+        Func<DataService, bool> transaction =
                 (dao) =>
                 {
                     bool error = false;
@@ -282,7 +282,7 @@ public class BaseDAO<T> where T : new()
             if (ProjectValues.AllowDebugging) Debug.Log(CN + "dbo_UpdateOrInsert(): ...no hay elementos para procesar en esta lista. ");
             return true;
         }
-        Func<Dao, bool> transaction =
+        Func<DataService, bool> transaction =
                 (dao) =>
                 {
                     bool error = false;
@@ -336,7 +336,7 @@ public class BaseDAO<T> where T : new()
     /// </summary>
     public virtual bool dbo_UpdateOrInsert(T obj)
     {
-        Func<Dao, bool> transaction =
+        Func<DataService, bool> transaction =
                 (dao) =>
                 {
                     bool error = false;
@@ -379,7 +379,7 @@ public class BaseDAO<T> where T : new()
     public virtual bool dbo_Update(T obj)
     {
         // Returns false when no row matches the primary key. Nothing is inserted.
-        Func<Dao, bool> transaction = (dao) => dao.Connection.Update(obj) != 0;
+        Func<DataService, bool> transaction = (dao) => dao.Connection.Update(obj) != 0;
         return GenericConnection<bool>(transaction, "Update");
     }
 
@@ -390,7 +390,7 @@ public class BaseDAO<T> where T : new()
             if (ProjectValues.AllowDebugging) Debug.Log(CN + "dbo_Update(): ...no hay elementos para procesar en esta lista. ");
             return true;
         }
-        Func<Dao, bool> transaction =
+        Func<DataService, bool> transaction =
                 (dao) =>
                 {
                     bool error = false;
@@ -416,14 +416,14 @@ public class BaseDAO<T> where T : new()
     public virtual bool dbo_Delete_All()
     {
         // Returns false when the table was already empty, even though the call succeeded.
-        Func<Dao, bool> transaction = (dao) => dao.Connection.DeleteAll<T>() != 0;
+        Func<DataService, bool> transaction = (dao) => dao.Connection.DeleteAll<T>() != 0;
         return GenericConnection<bool>(transaction, "DeleteAll");
     }
 
     public virtual bool dbo_Delete(int id)
     {
         // Returns false when no row has that id.
-        Func<Dao, bool> transaction = (dao) => dao.Connection.Delete<T>(id) != 0;
+        Func<DataService, bool> transaction = (dao) => dao.Connection.Delete<T>(id) != 0;
         return GenericConnection<bool>(transaction, "Delete");
     }
 

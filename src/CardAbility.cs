@@ -813,7 +813,7 @@ public class CardAbility : MonoBehaviour {
 	/// </summary>
 	public void SetUpAbility()
 	{
-		if(AbilityID==GameConstants.EnumAbilities.None)
+		if(AbilityID==GameConstants.EnumAbilities.NONE)
 		{
 			this._abilityState=AbilityState.Used;
 			return;

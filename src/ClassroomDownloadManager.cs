@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DRAVIVIA;
 using UnityEngine.UI;
-using Database;
 
 
 /// <seealso cref="UnityEngine.MonoBehaviour" />

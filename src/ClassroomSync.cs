@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SimpleJSON;
 using UnityEngine;
-using Ionic.Zlib;
 using System.Linq;
 using DRAVIVIA;
 using System.IO.Compression;
@@ -99,7 +98,7 @@ public class ClassroomSync : WebSyncHandler {
 	}
 
 	/// <summary> OBTIENE DESDE EL SERVICIO EL SALON ASOCIADO AL USUARIO (PROFILE) </summary>
-	public IEnumerator GetClassroom(int profileId, int classroomId, Action<Classroom_BE> onReturn, RefBool cancel) {
+	public IEnumerator GetClassroom(int profileId, int classroomId, Action<Classroom_BE> onReturn, RefBool cancel = null) {
 
 		if(ProjectValues.AllowDebugging) Debug.Log(CN + "Obteniendo salón...: " + "profileId:" + profileId + " classroomId:" + classroomId);
 

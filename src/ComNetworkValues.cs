@@ -42,7 +42,7 @@ public class ComNetworkValues : NetworkValues {
         yield return wst.ProcessTransaction(cancel);
 
         bool cancelRequest = cancel != null && cancel.Value;
-        if (!cancelRequest && wst.LastProcessError == EnumWSTError.NONE) {
+        if (!cancelRequest && wst.LastProcessError == EnumErrorTypes.NO_ERROR) {
             JSONNode json = JSON.Parse(wst.LastPetition.text);
             string publicKey = json["publicKey"].Value;
             if (ProjectValues.AllowDebugging) {

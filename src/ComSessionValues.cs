@@ -3,10 +3,8 @@ using DRAVIVIA;
 using ZalnoRex;
 using UnityEngine.SceneManagement;
 using System;
-using AppConstants;
-using ExtensionMethods;
+using static AppConstants;
 using GardaTro;
-using JsonFx.Json;
 using System.Linq;
 using System.Collections;
 using UnityEngine;
@@ -870,7 +868,7 @@ public sealed class ComSessionValues : SessionValues
 			new DaoAssignment ().dbo_Delete_AllRelatedOrphans ();
 			EnumErrorTypes error = EnumErrorTypes.NO_ERROR;
 			var assignmentList = new List<int> ();
-			PopupProgress.ShowMessage ("Descargando...");
+			PopupProgress.ShowMessage ("Descargando...", BasePopup.DialogResult.None);
 			PopupProgress.StaticInstance.AnimateProgress = true;
 			PopupProgress.StaticInstance.Progress = 0;
 			yield return LoadPackagesFromServer (CurrentContestInfo.ContestProfile.id_contest, (p, e) => {

@@ -26,7 +26,7 @@ public class ComTrainingValues : TrainingValues
         TrainingValues.CurrentSubject = subject;
     }
 
-    public static void SetCurrentGrade(string grade, GameObject go = null) {
+    public static void SetCurrentGrade(string grade = null, GameObject go = null) {
         checkDispatcher(go);
         TrainingValues.CurrentGrade = grade;
     }

@@ -68,7 +68,7 @@ public abstract class CommandGameValues : GameValues
         debug(debugMessage, go);
     }
 
-    public static void ResetGameLifePoints(string debugMessage, GameObject go = null)
+    public static void ResetGameLifePoints(string debugMessage = null, GameObject go = null)
     {
         // Both sides start every match at 20 life.
         CurrentPlayerLifePoints = 20;

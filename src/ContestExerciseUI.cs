@@ -236,8 +236,8 @@ public class ContestExerciseUI : MonoBehaviour
 
 			// Guardamos para el reporte el resultado
 			Result = refSelectedAnsItem.IsCorrect
-				? AppConstants.EnumExerciseStatus.Success
-				: AppConstants.EnumExerciseStatus.Failed;
+				? AppConstants.EnumExerciseStatus.Correct
+				: AppConstants.EnumExerciseStatus.Incorrect;
 
 			// Pasamos finalmente al siguiente ejercicio
 			ContinueNext();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using JsonFx.Json;
 using DRAVIVIA;
 using SimpleJSON;
 using UnityEngine;
@@ -23,7 +22,7 @@ public class ContestSync : WebSyncHandler
 	/// <param name='onReturn'>
 	/// Acción que recibe como parámetro el estado del concurso. Retorna 0 si no se obtuvo el estado
 	/// </param>
-	public IEnumerator GetContestStatus (int contestId, Action<int> onReturn, RefBool cancel)
+	public IEnumerator GetContestStatus (int contestId, Action<int> onReturn, RefBool cancel = null)
 	{
 		if (ProjectValues.AllowDebugging) {
 			Debug.Log (CN + "Obteniendo estado del concurso " + contestId + "...");
@@ -69,7 +68,7 @@ public class ContestSync : WebSyncHandler
 	/// <param name='onReturn'>
 	/// Acción que recibe como parámetro la lista de concursos para el estudiante. Retorna null si no hay concursos
 	/// </param>
-	public IEnumerator GetUpcomingContestForCurrent (Action<List<Contest_BE>> onReturn, RefBool cancel)
+	public IEnumerator GetUpcomingContestForCurrent (Action<List<Contest_BE>> onReturn, RefBool cancel = null)
 	{
 		if (ProjectValues.AllowDebugging) {
 			Debug.Log (CN + "Obteniendo lista de próximos concursos para perfil actual... ");
@@ -114,7 +113,7 @@ public class ContestSync : WebSyncHandler
 		}
 	}
 
-	public IEnumerator GetFinishedContestForCurrent (Action<List<Contest_x_profile_BE>> onReturn, RefBool cancel)
+	public IEnumerator GetFinishedContestForCurrent (Action<List<Contest_x_profile_BE>> onReturn, RefBool cancel = null)
 	{
 		if (ProjectValues.AllowDebugging) {
 			Debug.Log (CN + "Obteniendo lista de concursos finalizados para perfil actual... ");
@@ -164,7 +163,7 @@ public class ContestSync : WebSyncHandler
 	/// <param name='onReturn'>
 	/// Acción que recibe como parámetro el concurso. Retorna null si no hay concurso
 	/// </param>
-	public IEnumerator GetContestDetails (int contestId, Action<Contest_x_profile_BE> onReturn, RefBool cancel)
+	public IEnumerator GetContestDetails (int contestId, Action<Contest_x_profile_BE> onReturn, RefBool cancel = null)
 	{
 		if (ProjectValues.AllowDebugging) {
 			Debug.Log (CN + "Obteniendo detalles del concurso " + contestId + "...");
@@ -209,7 +208,7 @@ public class ContestSync : WebSyncHandler
 	/// <param name='onReturn'>
 	/// Acción que recibe como parámetro la lista de paquetes para el estudiante. Retorna null si no hay concursos
 	/// </param>
-	public IEnumerator GetContestPackages (int contestId, Action<List<int>> onReturn, RefBool cancel)
+	public IEnumerator GetContestPackages (int contestId, Action<List<int>> onReturn, RefBool cancel = null)
 	{
 		if (ProjectValues.AllowDebugging) {
 			Debug.Log (CN + "Obteniendo paquetes del concurso " + contestId + "...");
@@ -253,7 +252,7 @@ public class ContestSync : WebSyncHandler
 		}
 	}
 	
-	public IEnumerator GetPackage (int packageId, Action<AssignmentClass, List<Tuple<ImgResType, string>>> onReturn, RefBool cancel)
+	public IEnumerator GetPackage (int packageId, Action<AssignmentClass, List<Tuple<ImgResType, string>>> onReturn, RefBool cancel = null)
 	{
 		if (ProjectValues.AllowDebugging) {
 			Debug.Log (CN + "Obteniendo contenido del paquete " + packageId + "...");
@@ -286,7 +285,7 @@ public class ContestSync : WebSyncHandler
 
 	
 
-    public IEnumerator SendPackageResult(int contestId, int packageId, string exercisesStatus, Action<ResultResponce> onReturn, RefBool cancel)
+    public IEnumerator SendPackageResult(int contestId, int packageId, string exercisesStatus, Action<ResultResponce> onReturn, RefBool cancel = null)
     {
         if (ProjectValues.AllowDebugging)
         {
@@ -343,7 +342,7 @@ public class ContestSync : WebSyncHandler
         }
     }
 
-    public IEnumerator SendEnemyResult(int contestId, int enemyDefeated, int attemptsCount, int points, Action<ResultResponce> onReturn, RefBool cancel)
+    public IEnumerator SendEnemyResult(int contestId, int enemyDefeated, int attemptsCount, int points, Action<ResultResponce> onReturn, RefBool cancel = null)
     {
         if (ProjectValues.AllowDebugging)
         {
@@ -404,7 +403,7 @@ public class ContestSync : WebSyncHandler
 
 
 	
-    public IEnumerator GetContestProgress(int contestId, Action<Contest_x_profile_BE, List<Tuple<int, bool>>> onReturn, RefBool cancel)
+    public IEnumerator GetContestProgress(int contestId, Action<Contest_x_profile_BE, List<Tuple<int, bool>>> onReturn, RefBool cancel = null)
     {
         if (ProjectValues.AllowDebugging)
         {

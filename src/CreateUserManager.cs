@@ -1,5 +1,5 @@
 using System.Collections;
-using AppConstants;
+using static AppConstants;
 using DRAVIVIA;
 using UnityEngine;
 using UnityEngine.UI;
@@ -89,7 +89,7 @@ public class CreateUserManager : MonoBehaviour {
             if (ProjectValues.AllowDebugging) {
                 Debug.Log(CN + "Form is invalid, warn user about situation.");
             }
-            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Ingresa los datos solicitados");
+            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Ingresa los datos solicitados", BasePopup.DialogResult.Agree, null);
         }
     }
 

@@ -13,7 +13,7 @@ public abstract class CustomBasePopup<T> : BasePopup where T : BasePopup
 
     // 2 estilos porque algunos son estáticos. La solución es crear los 2 tipos específicos en la clase hija
 
-    private static readonly string CN = PelreTor.DebugClassNameLabel<T>(0, null);
+    private static readonly string CN = OMUtilities.DebugClassNameLabel<T>(0, null);
 
     public static T Instance;
 

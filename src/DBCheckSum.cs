@@ -3,7 +3,7 @@ using System.Collections;
 using System.IO;
 using DRAVIVIA;
 using System.Security.Cryptography;
-using AppConstants;
+using static AppConstants;
 using System.Text;
 using Debug = UnityEngine.Debug;
 

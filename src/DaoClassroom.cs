@@ -1,5 +1,4 @@
 using SQLite;
-using Debug = AuxiliarClasses.Debug;
 using DRAVIVIA;
 
 #pragma warning disable 162

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SQLite;
-using Debug = AuxiliarClasses.Debug;
 using DRAVIVIA;
 
 #pragma warning disable 162

@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Text;
-using SQLite4Unity3d;
+using SQLite;
 using DRAVIVIA;
 using OMMath;
 using GardaTro;
 using System.IO;
-using AppConstants;
+using static AppConstants;
 using System.Linq;
 using System;
 using Debug = UnityEngine.Debug;
@@ -19,12 +19,34 @@ public class DataService
     /// <summary>
     /// Constructor para Base de Datos
     /// </summary>
-    /// <param name="databaseName">Nombre de la Base de Datos</param>
+    /// <param name="databaseName">Nombre de la Base de Datos; null abre la actual (ProjectValues.DBName)</param>
     public DataService(string databaseName, bool timeAsTicks = true)
     {
         // Opens read-write and creates the file if absent, so a wrong folder or name yields a new
         // empty store rather than an error.
-        Connection = new SQLiteConnection(DatabaseFolder + databaseName, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, timeAsTicks);
+        Connection = new SQLiteConnection(DatabaseFolder + (databaseName ?? ProjectValues.DBName), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, timeAsTicks);
+        OpenConnectionsCount++;
+    }
+
+    /// <summary>
+    /// Conexión compartida por los DAO que usan la conexión persistente.
+    /// </summary>
+    public static DataService PersistentConnection { get; private set; }
+
+    /// <summary>
+    /// Conexiones abiertas que aún no se han cerrado.
+    /// </summary>
+    public static int OpenConnectionsCount { get; private set; }
+
+    public static void OpenPersistentConn(string databaseName, bool timeAsTicks)
+    {
+        PersistentConnection = new DataService(databaseName, timeAsTicks);
+    }
+
+    public void Close()
+    {
+        Connection.Close();
+        OpenConnectionsCount--;
     }
 
     public static bool CreateRandomDataBase

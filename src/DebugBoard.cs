@@ -1,4 +1,4 @@
-using AppConstants;
+using static AppConstants;
 using DRAVIVIA;
 using System.Collections.Generic;
 using UnityEngine;

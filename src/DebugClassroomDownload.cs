@@ -1,7 +1,7 @@
-using ClassroomSync;
+using static ClassroomSync;
 using UnityEngine;
 using System.Collections.Generic;
-using AppConstants;
+using static AppConstants;
 
 /**
  * 

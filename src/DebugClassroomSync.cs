@@ -2,7 +2,7 @@ using DRAVIVIA;
 using UnityEngine;
 using GardaTro;
 using System;
-using AppConstants;
+using static AppConstants;
 
 /*
  * 

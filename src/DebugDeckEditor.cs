@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using AppConstants;
+using static AppConstants;
 using DRAVIVIA;
 using GardaTro;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using AppConstants;
+using static AppConstants;
 using UnityEngine;
 using DRAVIVIA;
 

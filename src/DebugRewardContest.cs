@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using AppConstants;
+using static AppConstants;
 using DRAVIVIA;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,9 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using JsonFx.Json;
 using System.Linq.Expressions;
-using Ionic.Zlib;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
 using SimpleJSON;
@@ -531,7 +529,7 @@ public class DownSync : WebSyncHandler
 		}
 	}
 
-	public IEnumerator DownloadFiles(List<Tuple<ImgResType, String>> files, RefBool cancel)
+	public IEnumerator DownloadFiles(List<Tuple<ImgResType, String>> files, RefBool cancel = null)
 	{
 		if (ProjectValues.AllowDebugging)
 			Debug.Log(CN + "Iniciando descarga de " + files.Count + " archivos...");

@@ -1,4 +1,3 @@
-using PelnoTo.Util;
 using DRAVIVIA;
 using System;
 using System.Collections.Generic;

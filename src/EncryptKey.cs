@@ -1,5 +1,4 @@
 using UnityEngine;
-using PelnoTo.Util;
 
 /// <summary>
 /// Sets the network API key by APK mode and records device details at startup.

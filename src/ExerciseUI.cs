@@ -249,7 +249,7 @@ public class ExerciseUI : MonoBehaviour
             // Green and red Continue buttons are mutually exclusive, and both lead to
             // ContinueNext.
             PersistentSFX.PlayNotificationSfx( selected.IsCorrect ? PersistentSFX.SFX.INT_07 : PersistentSFX.SFX.INT_08 );
-            selected.SetState( selected.IsCorrect ? AnswerItem.ItemState.Right : AnswerItem.ItemState.Wrong );
+            selected.SetState( selected.IsCorrect ? AnswerItem.ItemState.Correct : AnswerItem.ItemState.Incorrect );
             _refAnsContainer.GetComponentInChildren<AnswerContent>().SetAllItemsInteractable( false );
             
             _refBtnCntGreen.SetActive( selected.IsCorrect );

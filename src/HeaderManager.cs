@@ -1,6 +1,5 @@
 using System;
-using AppConstants;
-using DapperDino.UMD;
+using static AppConstants;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -87,7 +86,7 @@ public class HeaderManager : MonoBehaviour
 		RefreshUI();
 	}
 
-	public void SetValues(EnumSubjects2017 theme, string text, bool allowReturn, Action onReturn = null, bool showIcon = false) {
+	public void SetValues(EnumSubjects2017 theme, string text, bool allowReturn = false, Action onReturn = null, bool showIcon = false) {
 		this.HeaderTheme = theme;
 		this.HeaderText = text;
 		this.AllowReturn = allowReturn;

@@ -17,11 +17,11 @@ public class HiddenMenu : MonoBehaviour
         }
         else if(_refInputValidation.IsValid())
         {
-            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Contraseña incorrecta");
+            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Contraseña incorrecta", BasePopup.DialogResult.Agree, null);
         }
         else
         {
-            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Por favor, ingrese la contraseña");
+            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Por favor, ingrese la contraseña", BasePopup.DialogResult.Agree, null);
         }
         
     }

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GameConstants;
+using static GameConstants;
 
 [RequireComponent(typeof(Image))]
 public class LifeBarDisplay : MonoBehaviour {

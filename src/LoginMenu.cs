@@ -92,13 +92,13 @@ public class LoginMenu : MonoBehaviour
         {
             LoadProfileIntoUI(numberId);
         }
-        else if(syncResult == AppConstants.SyncResult.RegistryNotFound)
+        else if(syncResult == AppConstants.SyncResult.IdNonExistent)
         {
-            PopupMessage.ShowMessage(ThisCanvas, "¡DNI no registrado!");
+            PopupMessage.ShowMessage(ThisCanvas, "¡DNI no registrado!", BasePopup.DialogResult.Agree, null);
         }
         else if(syncResult == AppConstants.SyncResult.BDError)
         {
-            PopupMessage.ShowMessage(ThisCanvas, "¡Oh no, No se logró guardar el perfil!");
+            PopupMessage.ShowMessage(ThisCanvas, "¡Oh no, No se logró guardar el perfil!", BasePopup.DialogResult.Agree, null);
         }
         else
         {
@@ -118,13 +118,13 @@ public class LoginMenu : MonoBehaviour
         // Login needs a configured server URL, so the check happens before input validation.
         if(string.IsNullOrEmpty(NetworkValues.ServerURL))
         {
-            PopupMessage.ShowMessage(ThisCanvas, "No se ha configurado la URL del servidor");
+            PopupMessage.ShowMessage(ThisCanvas, "No se ha configurado la URL del servidor", BasePopup.DialogResult.Agree, null);
             return;
         }
 
         if(!_refInput.IsValid())
         {
-            PopupMessage.ShowMessage(ThisCanvas, "Ingresa los datos solicitados");
+            PopupMessage.ShowMessage(ThisCanvas, "Ingresa los datos solicitados", BasePopup.DialogResult.Agree, null);
             return;
         }
         
@@ -149,7 +149,7 @@ public class LoginMenu : MonoBehaviour
                 }
                 else
                 {
-                    PopupMessage.ShowMessage("¡Oh no, No se logró guardar el perfil!");
+                    PopupMessage.ShowMessage("¡Oh no, No se logró guardar el perfil!", BasePopup.DialogResult.Agree);
                 }
             }
         });

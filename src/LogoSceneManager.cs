@@ -1,5 +1,4 @@
-using GardaTro.EntityExtension;
-using OMUtilities;
+using static OMUtilities;
 using UnityEngine;
 
 /// <summary>
@@ -11,7 +10,7 @@ public sealed class LogoSceneManager : MonoBehaviour
 
 	#region CONSTANTS
 
-	private static readonly string CN = OMStringExtension.DebugClassNameLabel<LogoSceneManager>();
+	private static readonly string CN = OMUtilities.DebugClassNameLabel<LogoSceneManager>();
 
 	#endregion
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameConstants;
+using static GameConstants;
 
 /// <summary>
 /// Shows the channeling points as a number label.

@@ -74,27 +74,27 @@ public class MoviePlayer : MonoBehaviour {
         ComProjectValues.SetAllowDebugging ( true );
         if (Testing) { 
             switch (Video) {
-                case GameConstants.EnumEnemies.Amunet:
+                case GameConstants.EnumEnemies.AMUNET_SIRA:
                 GameValues.VideoName = "Amunet_AF";
                 break;
 
-                case GameConstants.EnumEnemies.Mao:
+                case GameConstants.EnumEnemies.MAO_AN_XI:
                 GameValues.VideoName = "Mao_AF";
                 break;
 
-                case GameConstants.EnumEnemies.Ferdinando:
+                case GameConstants.EnumEnemies.FERNANDO_FABBRI:
                 GameValues.VideoName = "Ferdinando_AF";
                 break;
 
-                case GameConstants.EnumEnemies.Noris:
+                case GameConstants.EnumEnemies.NORIS_ANDREEV:
                 GameValues.VideoName = "Noris_AF";
                 break;
 
-                case GameConstants.EnumEnemies.Alyssa:
+                case GameConstants.EnumEnemies.ALYSSA_PORTER:
                 GameValues.VideoName = "Alyssa_AF";
                 break;
 
-                case GameConstants.EnumEnemies.Hayden:
+                case GameConstants.EnumEnemies.F_HAYDEN:
                 // Hayden depends on the profile gender; any value other than "M" or "F" keeps the
                 // previous VideoName.
                 if (SessionValues.CurrentUserInfo.Profile.gender == "M") {

@@ -130,7 +130,7 @@ public class PhaseControlDisplayAndListener : MonoBehaviour {
     /// </summary>
     public void ListenerCombat()
     {
-        if (GameValues.CurrentTargetingType != GameConstants.EnumTargetingTypes.NONE)
+        if (GameValues.CurrentTargetingType != EnumTargetingType.None)
         {
             return;
         }
@@ -156,7 +156,7 @@ public class PhaseControlDisplayAndListener : MonoBehaviour {
     /// </summary>
     public void ListenerEndTurn()
     {
-        if (GameValues.CurrentTargetingType != GameConstants.EnumTargetingTypes.NONE)
+        if (GameValues.CurrentTargetingType != EnumTargetingType.None)
         {
             return;
         }

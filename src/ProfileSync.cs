@@ -15,7 +15,7 @@ public class ProfileSync : WebSyncHandler
     /// <param name="id">id del perfil a descargar.</param>
     /// <param name="onReturn">Se ejecuta al finalizar la operación.Si no hubo error se pasa la data obtenida como argumento.</param>
     /// <returns></returns>
-    public IEnumerator GetProfileById(string id, System.Action<ProfileClass> onReturn, RefBool cancel)
+    public IEnumerator GetProfileById(string id, System.Action<ProfileClass> onReturn, RefBool cancel = null)
     {
         string[] ids = new string[] { id };
         ProfileClass pc = null;

@@ -144,6 +144,11 @@ public abstract class ProjectValues
         public static DateTime DBDataVersion { get; protected set; }
 
         /// <summary>
+        /// Nombre de la base de datos actual
+        /// </summary>
+        public static string DBName { get { return AppConstants.DataBase.DATABASE_NAME; } }
+
+        /// <summary>
         /// Clave de desencriptación de la base de datos
         /// </summary>
         public static string DBPassword { get; protected set; }

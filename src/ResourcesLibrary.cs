@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class ResourcesLibrary
 {
-    public static readonly string CN = PelreTor.DebugClassNameLabel<ResourcesLibrary>(3, null);
+    public static readonly string CN = OMUtilities.DebugClassNameLabel<ResourcesLibrary>(3, null);
     
     protected static Dictionary<string, UnityEngine.Object> _resourcesCache { get; private set; }
     
@@ -30,6 +30,29 @@ public class ResourcesLibrary
             Debug.Log(CN + "Cargando desde carpeta: " + resourcePath);
 
         return Resources.Load<T>(resourcePath);
+    }
+
+    /// <summary>
+    /// Loads the resource into the cache on first request and returns the cached object after.
+    /// </summary>
+    protected static T GetWithCache<T>(string resourcePath) where T : UnityEngine.Object
+    {
+        if (!_resourcesCache.ContainsKey(resourcePath))
+            Load<T>(resourcePath);
+
+        return _resourcesCache[resourcePath] as T;
+    }
+
+    /// <summary>
+    /// Same as GetWithCache; inside a StartLoad/EndLoad session the newly cached path is also
+    /// collected, so it can be unloaded with the session's other resources.
+    /// </summary>
+    protected static T GetWithLateLoad<T>(string resourcePath) where T : UnityEngine.Object
+    {
+        if (_lateLoadOn && !_resourcesCache.ContainsKey(resourcePath))
+            _lateLoadList.Add(resourcePath);
+
+        return GetWithCache<T>(resourcePath);
     }
 
     protected static T[] GetAllOnce<T>(string resourcePath) where T : UnityEngine.Object

@@ -1,4 +1,3 @@
-using PelnoTo.Util;
 using UnityEngine;
 
 public class SelectEnemyBtnListener : MonoBehaviour

@@ -162,7 +162,7 @@ public sealed class SessionTracker : PersistentBehaviour {
     void OnApplicationQuit () {
 
         if (ProjectValues.AllowDebugging) { Debug.Log ( $"{CN}Evento detectado: OnApplicationQuit." ); }
-        if (Dao.OpenConnectionsCount > 0 && ProjectValues.AllowDebugging) {
+        if (DataService.OpenConnectionsCount > 0 && ProjectValues.AllowDebugging) {
             Debug.LogError ( $"{CN}Aun hay una conexión a BD abierta!" );
         }
     }

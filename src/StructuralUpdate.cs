@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
 using DRAVIVIA;
 
 /// <summary>
@@ -67,12 +66,12 @@ public class StructuralUpdate
         // The highest version among the applied files replaces it.
         int tempStrVer = int.Parse(new DaoGame().dbo_Select_ByName("dbStructureVersion").value);
 
-        Dao dao = new Dao(null, true);
+        DataService dao = new DataService(null, true);
         if(!dao.Error)
         {
             if(ProjectValues.AllowDebugging) Debug.Log(CN + "Capturando version actual de estructura: " + tempStrVer);
 
-            Func<Dao, bool> transition = new Func<Dao, bool>((daob) =>
+            Func<DataService, bool> transition = new Func<DataService, bool>((daob) =>
             {
                 foreach(var file in updateFiles)
                 {

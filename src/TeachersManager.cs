@@ -46,14 +46,14 @@ public class TeachersManager : MonoBehaviour
             {
                 PopupMessage.ShowMessage(
                     transform.GetComponentInParent<Canvas>().gameObject,
-                    "La cantidad de caracteres ingresada es incorrecta");
+                    "La cantidad de caracteres ingresada es incorrecta", BasePopup.DialogResult.Agree, null);
             }
         }
         else
         {
             PopupMessage.ShowMessage(
                 transform.GetComponentInParent<Canvas>().gameObject,
-                "Ingresa los datos solicitados");
+                "Ingresa los datos solicitados", BasePopup.DialogResult.Agree, null);
         }
     }
 
@@ -218,7 +218,7 @@ public class TeachersManager : MonoBehaviour
                                         + (classroom == null ? "null" : classroom.id.ToString())
                                         + " a la BD:.. ");
 
-                                PopupMessage.ShowMessage("¡Oh, no! ¡No se pudo guardar los datos!");
+                                PopupMessage.ShowMessage("¡Oh, no! ¡No se pudo guardar los datos!", BasePopup.DialogResult.Agree);
                             }
                         }
                         else if (wsh.LastProcessError != EnumErrorTypes.PROCESS_CANCELED)
@@ -235,7 +235,7 @@ public class TeachersManager : MonoBehaviour
                                 + profileC.Profile.id
                                 + " a la BD:.. ");
 
-                        PopupMessage.ShowMessage("¡Oh, no! ¡No se pudo guardar los datos!");
+                        PopupMessage.ShowMessage("¡Oh, no! ¡No se pudo guardar los datos!", BasePopup.DialogResult.Agree);
                     }
                 }
             }
@@ -248,7 +248,7 @@ public class TeachersManager : MonoBehaviour
             if (wsh.LastProcessError == EnumErrorTypes.ERROR_UNPROCESSABLE && unprocessableCauseLocalClassroom)
                 PopupMessage.ShowMessage("¡Oh, no!\n¡Este es un perfil de la versión colegios y no puede ser descargado!", BasePopup.DialogResult.Agree, null, 1080);
             else
-                PopupMessage.ShowMessage("¡Oh, no! ¡Estos datos no son correctos!");
+                PopupMessage.ShowMessage("¡Oh, no! ¡Estos datos no son correctos!", BasePopup.DialogResult.Agree);
         }
         else if (wsh.LastProcessError != EnumErrorTypes.PROCESS_CANCELED)
         {

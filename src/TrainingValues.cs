@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using AppConstants;
+using static AppConstants;
 using DRAVIVIA;
 
 public class TrainingValues {
@@ -26,7 +26,7 @@ public class TrainingValues {
 	
 	public static DateTime AssignmentInitTime { get; protected set; }
 
-	public enum AssignmentMenuMode { Training, Advices, Classroom }
+	public enum AssignmentMenuMode { Training, Advices, Classroom, Zero = Training, Assignments = Training, MyAssignments = Training }
 	public static AssignmentMenuMode Mode { get; protected set; }
 
 	public static List<Exercise_x_profile_BE> CurrentExercisesLog { get; protected set; }

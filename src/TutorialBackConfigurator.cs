@@ -517,6 +517,19 @@ public partial class TutorialBackConfigurator : MonoBehaviour
         FillHorizontalSides(rects);
     }
     /// <summary>
+    /// The extent of all rects: the lowest offsetMin and the highest offsetMax on each axis.
+    /// </summary>
+    private void GetRectsOffsets(List<RectTransform> rects, out Vector2 offsetMin, out Vector2 offsetMax)
+    {
+        offsetMin = rects[0].offsetMin;
+        offsetMax = rects[0].offsetMax;
+        foreach (RectTransform rect in rects)
+        {
+            offsetMin = new Vector2(Mathf.Min(offsetMin.x, rect.offsetMin.x), Mathf.Min(offsetMin.y, rect.offsetMin.y));
+            offsetMax = new Vector2(Mathf.Max(offsetMax.x, rect.offsetMax.x), Mathf.Max(offsetMax.y, rect.offsetMax.y));
+        }
+    }
+    /// <summary>
     /// Builds a temporary rectangle spanning the extent returned by GetRectsOffsets. RoundOne then
     /// darkens everything outside that extent, leaving the gaps inside it to the later passes.
     /// </summary>

@@ -5,7 +5,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using JsonFx.Json;
 using DRAVIVIA;
 
 /// <summary>

@@ -111,7 +111,7 @@ public class UrlsMenu : MonoBehaviour {
 
     public void OnClick_CheckURL() {
         if (!_refInputUrl.IsValidInputData()) {
-            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Ingrese una URL válida");
+            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Ingrese una URL válida", BasePopup.DialogResult.Agree, null);
             _refSetURL.Interactable = false;
         } else if (_refInputUrl.Value == "http://203.0.113.10/om-api/" ||
             _refInputUrl.Value == "http://app-server.example/" ||
@@ -121,7 +121,7 @@ public class UrlsMenu : MonoBehaviour {
                 Debug.Log(CN + "Ingresada URL no permitida: " + _refInputUrl.Value);
             }
 
-            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "URL no permitida");
+            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "URL no permitida", BasePopup.DialogResult.Agree, null);
             _refSetURL.Interactable = false;
         } else {
             if (ProjectValues.AllowDebugging) {
@@ -150,7 +150,7 @@ public class UrlsMenu : MonoBehaviour {
         yield return wst.MultiprocessTransaction(cancel);
 
         if (wst.IsLastProccessOK) {
-            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Conexión exitosa");
+            PopupMessage.ShowMessage(GetComponentInParent<Canvas>().gameObject, "Conexión exitosa", BasePopup.DialogResult.Agree, null);
             _refSetURL.Interactable = true;
         } else {
             // A user cancel is not reported as an error, but saving stays disabled.

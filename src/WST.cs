@@ -3,8 +3,6 @@ using System.Collections;
 using System.Text;
 
 using UnityEngine;
-using JsonFx.Json;
-using Ionic.Zlib;
 using System.Collections.Generic;
 using SimpleJSON;
 

@@ -1,7 +1,6 @@
 using System;
-using SQLite4Unity3d;
+using SQLite;
 using GardaTro;
-using OMObjectMethods;
 using ZALDARO;
 
 

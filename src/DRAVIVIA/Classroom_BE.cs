@@ -1,7 +1,6 @@
 using System;
 
-using SQLite4Unity3d;
-using OMObjectMethods;
+using SQLite;
 using GardaTro;
 using SimpleJSON;
 

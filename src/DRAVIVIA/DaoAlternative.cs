@@ -18,8 +18,8 @@ namespace DRAVIVIA
         public List<Alternative_BE> dbo_Select_ByExerciseId(int id_exercise)
         {
             // The query runs when the list is built, before the connection is handed back.
-            Func<Dao, List<Alternative_BE>> q = dao => new List<Alternative_BE>(dao.Connection.Table<Alternative_BE>().Where(x => x.id_exercise == id_exercise));
-            return GenericConnection(q, completeClassNameSP: "SelectExercise");
+            Func<DataService, List<Alternative_BE>> q = dao => new List<Alternative_BE>(dao.Connection.Table<Alternative_BE>().Where(x => x.id_exercise == id_exercise));
+            return GenericConnection(q, description: "SelectExercise");
         }
     }
 }

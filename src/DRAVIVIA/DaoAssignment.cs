@@ -19,7 +19,7 @@ namespace DRAVIVIA {
         }
 
         public List<Assignment_BE> dbo_Select_ByGradeAndSubjectId (string grade, int id_subject) {
-            Func<Dao, List<Assignment_BE>> transaction = dao =>
+            Func<DataService, List<Assignment_BE>> transaction = dao =>
                 new List<Assignment_BE>(
                     dao.Connection.Table<Assignment_BE>().Where(x =>
 												x.grade == grade &&
@@ -31,7 +31,7 @@ namespace DRAVIVIA {
         }
 
         public List<Assignment_BE> dbo_Select_BySubjectWithAdvice (int id_subject) {
-            Func<Dao, List<Assignment_BE>> transaction = dao =>
+            Func<DataService, List<Assignment_BE>> transaction = dao =>
                 new List<Assignment_BE>(
                     dao.Connection.Table<Assignment_BE>().Where(x => 
 												x.id_subject == id_subject &&
@@ -43,7 +43,7 @@ namespace DRAVIVIA {
         }
 
         public List<Assignment_BE> dbo_Select_ByAllowMode (int allowMode) {
-            Func<Dao, List<Assignment_BE>> transaction = dao =>
+            Func<DataService, List<Assignment_BE>> transaction = dao =>
                 new List<Assignment_BE>(
                     dao.Connection.Table<Assignment_BE>().Where(x => x.allowed_for_all == allowMode && x.deleted != 1)
 				);
@@ -55,7 +55,7 @@ namespace DRAVIVIA {
 
         #region Delete
 
-        static Func<Dao, bool> transaction;
+        static Func<DataService, bool> transaction;
 
         internal bool dbo_Delete_ByAllowMode (int allowMode) {
             // This removes only assignment rows, including soft-deleted ones; their exercises and
@@ -64,7 +64,7 @@ namespace DRAVIVIA {
         }
 
         public bool dbo_Delete_AllRelated_ByAllowMode (int allowMode) {
-            Func<Dao, bool> transaction = delegate (Dao dao) {
+            Func<DataService, bool> transaction = delegate (DataService dao) {
 	            // Deleted assignments are matched here too, so soft-deleted rows lose their
 	            // exercises and links along with the rest. An empty match makes every delete below
 	            // remove nothing.

@@ -4,8 +4,6 @@ using System.Linq;
 using UnityEngine;
 using System.Linq.Expressions;
 using SQLite;
-using OMEGA_XTypes;
-using ComponentObjectModel;
 
 namespace DRAVIVIA
 {
@@ -14,7 +12,7 @@ namespace DRAVIVIA
 		#region Constructor
 
 		public DaoAssignment_x_profile()
-			:base(typeof(Assignment_x_profile_BE), true, false)
+			:base(null, true, false)
 		{ }
 
 		#endregion
@@ -140,7 +138,7 @@ namespace DRAVIVIA
 		/// </summary>
 		public List<Assignment_x_profile_BE> dbo_Select_All_Completed_And_Repeated_Except_Lastest() 
 		{ 
-			Func<Dao, List<Assignment_x_profile_BE>> query = (dao) =>
+			Func<DataService, List<Assignment_x_profile_BE>> query = (dao) =>
 			{
 				// Groups completed rows by profile and assignment and keeps only groups with two
 				// or more rows; max(created) picks the newest time per group, and the other
@@ -173,7 +171,7 @@ namespace DRAVIVIA
 		/// </summary>
 		public bool dbo_SafeInsert(Int32 id_assignment, Int32 id_profile, DateTime created)
 		{
-			Func<Dao, bool> safeInsert = (dao) => 
+			Func<DataService, bool> safeInsert = (dao) => 
 				{
 					var x = Expression.Parameter(typeof(Assignment_x_profile_BE), "x");
 
@@ -209,7 +207,7 @@ namespace DRAVIVIA
 		/// </summary>
 		public bool dbo_Delete_ByProfileId(Int32 id_profile)
 		{
-			Func<Dao, bool> delete = (dao) =>
+			Func<DataService, bool> delete = (dao) =>
 				{
 					var x = Expression.Parameter(typeof(Assignment_x_profile_BE), "x");
 					

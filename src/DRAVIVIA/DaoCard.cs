@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using System.Linq.Expressions;
 using SQLite;
-using OMEGA_XTypes;
-using ComponentObjectModel;
-using Bson;
 
 namespace DRAVIVIA
 {
@@ -13,7 +10,7 @@ namespace DRAVIVIA
 		#region Constructor
 
 		public DaoCard()
-			:base(typeof(Card_BE), true, false)
+			:base(null, true, false)
 		{
 		}
 

@@ -2,7 +2,6 @@ namespace DRAVIVIA {
 	using System.Collections.Generic;
 	using System.Linq;
 	using SQLite;
-    using Debug = AuxiliarClasses.Debug;
     
 	#pragma warning disable 162    
 	/// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using SQLite;
-using Debug = AuxiliarClasses.Debug;
 
 namespace DRAVIVIA {
 #pragma warning disable 162

@@ -19,7 +19,7 @@ namespace DRAVIVIA
         /// </summary>
         public override Exercise_BE dbo_Select(int id)
         {
-            System.Func<Dao, Exercise_BE> selectExercise = new System.Func<Dao, Exercise_BE>((Dao dao) =>
+            System.Func<DataService, Exercise_BE> selectExercise = new System.Func<DataService, Exercise_BE>((DataService dao) =>
             {
                 return dao.Connection.Find<Exercise_BE>(x => x.id == id
                                                                 && x.deleted != 1);
@@ -34,7 +34,7 @@ namespace DRAVIVIA
         /// </summary>
         public List<Exercise_BE> dbo_Select_ByAssignmentId(int id_assignment)
         {
-            System.Func<Dao, List<Exercise_BE>> selectExercises = new System.Func<Dao, List<Exercise_BE>>((Dao dao) =>
+            System.Func<DataService, List<Exercise_BE>> selectExercises = new System.Func<DataService, List<Exercise_BE>>((DataService dao) =>
             {
                 var query = dao.Connection.Table<Exercise_BE>().Where(x => x.id_assignment == id_assignment && x.deleted != 1);
                 return new List<Exercise_BE>(query);
@@ -49,7 +49,7 @@ namespace DRAVIVIA
         /// </summary>
         public List<Exercise_BE> dbo_Select_ByCountAndEnemy(int count, GameConstants.EnumEnemies enemy)
         {
-            System.Func<Dao, List<Exercise_BE>> selectExercises = new System.Func<Dao, List<Exercise_BE>>((Dao dao) =>
+            System.Func<DataService, List<Exercise_BE>> selectExercises = new System.Func<DataService, List<Exercise_BE>>((DataService dao) =>
             {
                 // Difficulties below 4 keep each exercise as its own group; 4 and above collapse
                 // all exercises of one assignment into a single pick.

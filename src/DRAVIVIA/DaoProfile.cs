@@ -22,7 +22,7 @@ namespace DRAVIVIA
         public int dbo_Count_Offline()
         {
             // Counts only profiles whose id is 40 or lower. Higher ids are not included.
-            Func<Dao, int> transaction = (dao) => dao.Connection.Table<Profile_BE>().Count(x => x.id <= 40);
+            Func<DataService, int> transaction = (dao) => dao.Connection.Table<Profile_BE>().Count(x => x.id <= 40);
             return GenericConnection<int>(transaction, "CountOffline");
         }
 
@@ -30,7 +30,7 @@ namespace DRAVIVIA
         {
             // Returns the highest id not above 1000. If no row qualifies, indexing [0] throws, and
             // GenericConnection rethrows that to the caller.
-            Func<Dao, int> transaction = (dao) => dao.Connection.Query<Profile_BE>("select * from Profile_BE" +
+            Func<DataService, int> transaction = (dao) => dao.Connection.Query<Profile_BE>("select * from Profile_BE" +
                            " where id <= " + 1000 +
                             " Order by id DESC Limit 1")[0].id;
             return GenericConnection<int>(transaction, "GetLastestID");
@@ -38,7 +38,7 @@ namespace DRAVIVIA
 
         public bool dbo_Delete_ProfileAndRelatedData_All()
         {
-            Func<Dao, bool> transaction = (dao) =>
+            Func<DataService, bool> transaction = (dao) =>
             {
                 bool error = false;
                 try
@@ -65,7 +65,7 @@ namespace DRAVIVIA
 
         public bool dbo_Delete_ProfileAndRelatedData(int id_profile)
         {
-            Func<Dao, bool> transaction = (dao) =>
+            Func<DataService, bool> transaction = (dao) =>
             {
                 bool isWhateverTheError = false;
                 try

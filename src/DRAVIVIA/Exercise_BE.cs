@@ -1,8 +1,7 @@
 using System;
 using System.IO;
 
-using SQLite4Unity3d;
-using OMObjectMethods;
+using SQLite;
 using GardaTro;
 using SimpleJSON;
 

@@ -1,7 +1,6 @@
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 
-using OMObjectMethods;
 
 namespace DRAVIVIA
 {

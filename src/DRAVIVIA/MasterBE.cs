@@ -1,6 +1,6 @@
 using System;
 using System.Reflection;
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 
 namespace DRAVIVIA

@@ -143,7 +143,7 @@ namespace DRAVIVIA
 
         public bool IsAventureCompleted
         {
-            get { return Enemies.Exists(x => x.id_enemy == (int)GameConstants.EnumEnemies.Lachesis && x.counter_defeats > 0); }
+            get { return Enemies.Exists(x => x.id_enemy == (int)GameConstants.FINAL && x.counter_defeats > 0); }
              
         }
 
@@ -239,9 +239,9 @@ namespace DRAVIVIA
                 exerXprof.Add(list[i].Id_exercise);
                 // Incomplete takes precedence over Incorrect, and Incorrect over Correct. If none
                 // of the flags is 1, the entry holds only the exercise id.
-                if (list[i].Incomplete == 1) { exerXprof.Add((int)AppConstants.EnumExerciseStatus.IncompleteExercise); }
-                else if (list[i].Incorrect == 1) { exerXprof.Add((int)AppConstants.EnumExerciseStatus.IncorrectExercise); }
-                else if (list[i].Correct == 1) { exerXprof.Add((int)AppConstants.EnumExerciseStatus.CorrectExercise); }
+                if (list[i].Incomplete == 1) { exerXprof.Add((int)AppConstants.EnumExerciseStatus.Incomplete); }
+                else if (list[i].Incorrect == 1) { exerXprof.Add((int)AppConstants.EnumExerciseStatus.Incorrect); }
+                else if (list[i].Correct == 1) { exerXprof.Add((int)AppConstants.EnumExerciseStatus.Correct); }
 
                 exercises.Add(exerXprof);
             }

@@ -1,8 +1,7 @@
 using System;
 
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
-using	OMObjectMethods;
 using GardaTro;
 using	SimpleJSON;
 

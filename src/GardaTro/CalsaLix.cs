@@ -38,6 +38,11 @@ namespace GardaTro
             return sb.ToString();
         }
 
+        public static int UnsafeLength<T>(this T[] array)
+        {
+            return array == null ? 0 : array.Length;
+        }
+
         public static bool IsValid(this string str)
         {
             return !string.IsNullOrEmpty(str);

@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
-using AppConstants;
-using DapperDino.UMD;
+using static AppConstants;
 using DRAVIVIA;
 using UnityEngine;
 

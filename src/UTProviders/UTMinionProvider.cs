@@ -54,7 +54,7 @@ public class UTMinionProvider: IUTProvider
     {
         // Uses the same name as CreateProfile, so this step only finds the profile if the earlier
         // step created it.
-        return UTProfiles.Select.SelectProfileByCodeOrName(onReturn, name: "Gato");
+        return UTProfiles.Select.SelectProfileByCodeOrName(onReturn, profileCode: null, profileName: "Gato");
     }
 
     /// <summary>

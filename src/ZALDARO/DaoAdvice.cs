@@ -8,7 +8,7 @@ namespace ZALDARO
 
         public override Advice_BE dbo_Select(int id)
         {
-            return GenericConnection((Dao dao) =>
+            return GenericConnection((DataService dao) =>
             {
                 // Rows marked Deleted == 1 are treated as missing.
                 return dao.Connection.Find<Advice_BE>(x => x.Id == id && x.Deleted != 1);

@@ -19,8 +19,8 @@ namespace ZALDARO
         {
             // Deleted options are not filtered here, and an exercise with no options yields an
             // empty list.
-            Func<Dao, List<Alternative_BE>> q = dao => new List<Alternative_BE>(dao.Connection.Table<Alternative_BE>().Where(x => x.Id_exercise == id_exercise));
-            return GenericConnection(q, completeClassNameSP: null);
+            Func<DataService, List<Alternative_BE>> q = dao => new List<Alternative_BE>(dao.Connection.Table<Alternative_BE>().Where(x => x.Id_exercise == id_exercise));
+            return GenericConnection(q, description: null);
         }
     }
 }

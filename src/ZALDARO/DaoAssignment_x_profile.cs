@@ -1,5 +1,4 @@
 using System;
-using JsonFx.Json;
 using System.Collections.Generic;
 using SQLite;
 using System.Linq;

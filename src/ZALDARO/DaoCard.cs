@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Linq.Expressions;
 using SQLite;
-using OMEGA_XTypes;
-using ComponentObjectModel;
-using Bson;
 
 namespace ZALDARO
 {
@@ -15,7 +12,7 @@ namespace ZALDARO
 		#region Constructor
 
 		public DaoCard()
-			:base(typeof(Card_BE), true, false)
+			:base(null, true, false)
 		{ }
 
 		#endregion

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using SQLite;
-using OMEGA_XTypes;
-using ComponentObjectModel;
 
 namespace ZALDARO
 {
@@ -13,7 +11,7 @@ namespace ZALDARO
 		#region Constructor
 
 		public DaoCards_unblocked_x_profile()
-			:base(typeof(Cards_unblocked_x_profile_BE), true, false)
+			:base(null, true, false)
 		{ }
 
 		#endregion
@@ -25,7 +23,7 @@ namespace ZALDARO
 		/// </summary>
 		public List<Cards_unblocked_x_profile_BE> dbo_Select_ByProfileId(Int32 id_profile, Boolean onlyInDeck)
 		{
-			Func<Dao, List<Cards_unblocked_x_profile_BE>> selectByProfile = dao =>
+			Func<DataService, List<Cards_unblocked_x_profile_BE>> selectByProfile = dao =>
 			{
 				var x = Expression.Parameter(typeof(Cards_unblocked_x_profile_BE), "x");
 
@@ -57,7 +55,7 @@ namespace ZALDARO
 		public int dbo_Count_CardsInDeckWithAbilities(Int32 id_profile)
 		{
 			// Sums deck copies, not distinct cards. Two copies of one card with an ability add 2.
-			Func<Dao, Int32> selectByProfile = dao =>
+			Func<DataService, Int32> selectByProfile = dao =>
 			{
 				var x = Expression.Parameter(typeof(Cards_unblocked_x_profile_BE), "x");
 

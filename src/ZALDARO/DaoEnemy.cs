@@ -1,6 +1,5 @@
 namespace ZALDARO {
 	using SQLite;
-    using Debug = AuxiliarClasses.Debug;
     
 	#pragma warning disable 162    
 	/// <summary>

@@ -17,7 +17,7 @@ namespace ZALDARO
         /// </summary>
         public List<Exercise_x_profile_BE> dbo_Select_ByProfileId(int id_profile)
         {
-            System.Func<Dao, List<Exercise_x_profile_BE>> selectByAssignment = new System.Func<Dao, List<Exercise_x_profile_BE>>((Dao dao) =>
+            System.Func<DataService, List<Exercise_x_profile_BE>> selectByAssignment = new System.Func<DataService, List<Exercise_x_profile_BE>>((DataService dao) =>
             {
                 return new List<Exercise_x_profile_BE>(dao.Connection.Table<Exercise_x_profile_BE>().
                             Where(x => x.Id_profile == id_profile));

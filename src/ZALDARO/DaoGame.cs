@@ -12,7 +12,7 @@ namespace ZALDARO
         /// </summary>
         public Game_BE dbo_Select_ByName(string name)
         {
-            System.Func<Dao, Game_BE> selectGame = new System.Func<Dao, Game_BE>((Dao dao) =>
+            System.Func<DataService, Game_BE> selectGame = new System.Func<DataService, Game_BE>((DataService dao) =>
             {
                 return dao.Connection.Find<Game_BE>(x => x.Name == name);
             });

@@ -1,7 +1,5 @@
 using System.Linq;
 using System;
-using DB.Controllers;
-using R_PUSH_NOTIFICATIONS.Controllers;
 using UnityEngine;
 using DRAVIVIA;
 
@@ -29,7 +27,7 @@ namespace ZALDARO
         /// <returns>The object with the id <paramref name="id"/>. Returns null if the object is not present.</returns>
         public override Profile_BE dbo_Select(int id)
         {
-            System.Func<Dao, Profile_BE> selectTxScenario = new System.Func<Dao, Profile_BE>((Dao dao) =>
+            System.Func<DataService, Profile_BE> selectTxScenario = new System.Func<DataService, Profile_BE>((DataService dao) =>
             {
                 // Profiles marked deleted count as absent, so the result is null for them too.
                 return dao.Connection.Find<Profile_BE>(x => x.Id == id
@@ -47,7 +45,7 @@ namespace ZALDARO
         /// </summary>
         public int dbo_Count_Offline()
         {
-            System.Func<Dao, int> deleteAll = new System.Func<Dao, int>((Dao dao) =>
+            System.Func<DataService, int> deleteAll = new System.Func<DataService, int>((DataService dao) =>
             {
                 // The id bound of 40 is fixed here; callers rely on ids at or below it.
                 return dao.Connection.Table<Profile_BE>().Count(x => x.Id <= 40);
@@ -61,7 +59,7 @@ namespace ZALDARO
         /// </summary>
         public bool dbo_Delete_ProfileAndRelatedData_All()
         {
-            System.Func<Dao, bool> transaction = new System.Func<Dao, bool>((Dao dao) =>
+            System.Func<DataService, bool> transaction = new System.Func<DataService, bool>((DataService dao) =>
             {
                 bool error = false;
                 try
@@ -88,7 +86,7 @@ namespace ZALDARO
 
             });
 
-            return GenericConnection<bool>((Dao dao) =>
+            return GenericConnection<bool>((DataService dao) =>
             {
                 return TryRollableTransaction(dao, transaction);
             }, null);
@@ -102,7 +100,7 @@ namespace ZALDARO
         {
             // Same child-first order as the bulk delete, limited to one profile; an unknown id
             // deletes nothing and still succeeds.
-            System.Func<Dao, bool> transaction = new System.Func<Dao, bool>((Dao dao) =>
+            System.Func<DataService, bool> transaction = new System.Func<DataService, bool>((DataService dao) =>
             {
                 bool error = false;
                 try
@@ -126,7 +124,7 @@ namespace ZALDARO
                 return !error;
             });
 
-            return GenericConnection<bool>((Dao dao) =>
+            return GenericConnection<bool>((DataService dao) =>
             {
                 return TryRollableTransaction(dao, transaction);
             }, null);

@@ -1,7 +1,7 @@
 using System;
 
 using SimpleJSON;
-using SQLite4Unity3d;
+using SQLite;
 using GardaTro;
 using ZALDARO;
 

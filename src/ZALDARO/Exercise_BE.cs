@@ -1,10 +1,9 @@
 using System;
 
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 
 
-using OMObjectMethods;
 
 namespace ZALDARO
 {	

@@ -1,5 +1,5 @@
 using System;
-using SQLite4Unity3d;
+using SQLite;
 using ZALDARO;
 
 
@@ -45,11 +45,11 @@ namespace ZALDARO
 
 namespace DRAVIVIA
 {
-	using SQLite4Unity3d;
+	using SQLite;
 	using SimpleJSON;
 	using System;
 	using ZALDARO;
-	using AppConstants;
+	using static AppConstants;
 
 	/// <summary>
 	/// Newer exercise result, holding one status instead of three counters.

@@ -1,5 +1,5 @@
 using System;
-using SQLite4Unity3d;
+using SQLite;
 
 namespace ZALDARO
 {
@@ -19,6 +19,12 @@ namespace ZALDARO
 		public int Deleted {get; set;}
 		public DateTime Created {get; set;}
 		public DateTime Modified {get; set;}
+
+		/// <summary>Values of the Deleted flag.</summary>
+		public static class DeletedAuxEnum_State
+		{
+			public const int TRUE = 1;
+		}
 
 		protected MasterBE ()
 		{

@@ -1,9 +1,8 @@
 using System;
 
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 
-using OMObjectMethods;
 
 namespace ZALDARO
 {

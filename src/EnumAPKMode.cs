@@ -1,0 +1,5 @@
+public enum EnumAPKMode
+{
+    LOCAL_ACCOUNTS,
+    SERVER_LOGIN
+}

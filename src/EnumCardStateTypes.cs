@@ -1,0 +1,5 @@
+public enum EnumCardStateTypes
+{
+    Frozen,
+    Buff
+}

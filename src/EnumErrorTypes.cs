@@ -1,0 +1,27 @@
+/// <summary>
+/// Outcome of a web or database process. NO_ERROR must stay 0: a process that has not run yet
+/// holds the default value and is read as successful (WST.IsLastProccessOK).
+/// </summary>
+public enum EnumErrorTypes
+{
+    NO_ERROR = 0,
+    PROCESS_CANCELED,
+    ERROR_UNHANDLED,
+    ERROR_BAD_CONNECTION,
+    ERROR_NOT_FOUND,
+    ERROR_PROCESS_TIMEOUT,
+    ERROR_UNPROCESSABLE,
+    ERROR_DB_UNHANDLED_ERROR,
+    ERROR_WS_BAD_REQUEST,
+    ERROR_WS_CLASSROOM_BLOCKED,
+    ERROR_WS_CLASSROOM_NOTFOUND,
+    ERROR_WS_FORBIDDEN,
+    ERROR_WS_INVALID_IMEI_FORMAT,
+    ERROR_WS_INVALID_JSON_RESPONSE,
+    ERROR_WS_INVALID_PROFILE_TOKEN,
+    ERROR_WS_INVALID_TOKEN,
+    ERROR_WS_PROFILE_NOTFOUND,
+    ERROR_WS_RESPONSE_FORMAT,
+    ERROR_WS_TRANSACTION_ERROR,
+    ERROR_WS_UNHANDLED_ERROR
+}

@@ -1,0 +1,5 @@
+public enum EnumTurns
+{
+    AI,
+    Player
+}

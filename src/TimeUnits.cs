@@ -1,0 +1,5 @@
+public enum TimeUnits
+{
+    MINUTES,
+    HOURS
+}
