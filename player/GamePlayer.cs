@@ -49,6 +49,9 @@ public static class GamePlayer
         Settings = JsonDocument.Parse(settingsJson ?? File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json"))).RootElement;
         _answered.Clear();
         Shown.Clear();
+        JsonElement player, url;
+        if (Settings.TryGetProperty("Player", out player) && player.TryGetProperty("localServerURL", out url))
+            SetServerAddress(persistentDataPath, url.GetString());
         if (!_hooked)
         {
             SceneManager.sceneLoaded += (scene, mode) => { Shown.Add("scene " + scene.name); Scenes.CreateRoots(scene.name); };
@@ -109,6 +112,22 @@ public static class GamePlayer
             string answer = Answers.Count > 0 && buttons.Contains(Answers.Peek()) ? Answers.Dequeue()
                 : buttons.Length == 1 ? buttons[0] : AskAnswer(popup.Message, buttons);
             if (answer != null) Press(popup, answer);
+        }
+    }
+
+    /// <summary>
+    /// Points the game at a server as the hidden URL panel (UrlsMenu) does: the game-table row localServerURL
+    /// of the install's store, unpacked from the package first when the install has none yet.
+    /// </summary>
+    static void SetServerAddress(string persistentDataPath, string url)
+    {
+        string store = Path.Combine(persistentDataPath, ProjectValues.DBName);
+        if (!File.Exists(store)) File.Copy(Path.Combine(PackagePath, "assets", ProjectValues.DBName), store);
+        using (var db = new SQLite.SQLiteConnection(store))
+        {
+            long now = DateTime.Now.Ticks;
+            if (db.Execute("UPDATE Game_BE SET value = ?, modified = ? WHERE name = 'localServerURL'", url, now) == 0)
+                db.Execute("INSERT INTO Game_BE (id, deleted, created, modified, name, value) SELECT COUNT(*) + 1, 0, ?, ?, 'localServerURL', ? FROM Game_BE", now, now, url);
         }
     }
 

@@ -6,20 +6,40 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Prefabs
+public static partial class Prefabs
 {
-    static readonly Dictionary<string, Func<GameObject>> Table = new Dictionary<string, Func<GameObject>>
-    {
-        { "Prefabs/Popups/PopupMessage", () => Popup<PopupMessage>("PopupMessage") },
-        { "Prefabs/Popups/PopupConfirmation", () => Popup<PopupConfirmation>("PopupConfirmation", "Agree", "Cancel") },
-        { "Prefabs/Popups/PopupProgress", () => Popup<PopupProgress>("PopupProgress") },
-    };
+    static Dictionary<string, Func<GameObject>> _table;
+
+    // Each part of the game registers its prefabs in a file of its own (Prefabs.<Part>.cs).
+    static partial void RegisterProfiles(Dictionary<string, Func<GameObject>> prefabs);
+    static partial void RegisterTraining(Dictionary<string, Func<GameObject>> prefabs);
+    static partial void RegisterClassrooms(Dictionary<string, Func<GameObject>> prefabs);
+    static partial void RegisterCardGame(Dictionary<string, Func<GameObject>> prefabs);
+    static partial void RegisterDeckEditor(Dictionary<string, Func<GameObject>> prefabs);
+    static partial void RegisterContests(Dictionary<string, Func<GameObject>> prefabs);
+    static partial void RegisterOthers(Dictionary<string, Func<GameObject>> prefabs);
 
     /// <summary>The template for a Resources path, or null where the table holds none.</summary>
     public static UnityEngine.Object Create(string path, Type type)
     {
+        if (_table == null)
+        {
+            _table = new Dictionary<string, Func<GameObject>>
+            {
+                { "Prefabs/Popups/PopupMessage", () => Popup<PopupMessage>("PopupMessage") },
+                { "Prefabs/Popups/PopupConfirmation", () => Popup<PopupConfirmation>("PopupConfirmation", "Agree", "Cancel") },
+                { "Prefabs/Popups/PopupProgress", () => Popup<PopupProgress>("PopupProgress") },
+            };
+            RegisterProfiles(_table);
+            RegisterTraining(_table);
+            RegisterClassrooms(_table);
+            RegisterCardGame(_table);
+            RegisterDeckEditor(_table);
+            RegisterContests(_table);
+            RegisterOthers(_table);
+        }
         Func<GameObject> build;
-        if (type != typeof(GameObject) || !Table.TryGetValue(path, out build)) return null;
+        if (type != typeof(GameObject) || !_table.TryGetValue(path, out build)) return null;
         return build();
     }
 
@@ -36,7 +56,7 @@ public static class Prefabs
     /// A popup: its text and its answer buttons (those of its _refButtonX fields, or the given ones), each
     /// wired to the popup's own answer method.
     /// </summary>
-    static GameObject Popup<T>(string name, params string[] buttons) where T : BasePopup
+    public static GameObject Popup<T>(string name, params string[] buttons) where T : BasePopup
     {
         var popup = Template<T>(name);
         foreach (var answer in new[] { "Agree", "Cancel", "Close", "CloseApp" })

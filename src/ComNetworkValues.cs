@@ -73,17 +73,19 @@ public class ComNetworkValues : NetworkValues {
 
         Game_BE game_be = null;
 
+        // The address set in the store (UrlsMenu) wins in every mode.
+        if (DataService.ExistsDatabase("OraculoDB_v3.db")) {
+            try { game_be = new DaoGame().dbo_Select_ByName("localServerURL"); }
+            catch { game_be = null; }
+        }
+        if(game_be != null && !String.IsNullOrEmpty(game_be.value)) {
+            if(!game_be.value.EndsWith("/")) { game_be.value = game_be.value + "/"; }
+            return game_be.value;
+        }
+
         switch (ProjectValues.ApkMode)
         {
             case EnumAPKMode.SERVER_LOGIN:
-                if (DataService.ExistsDatabase("OraculoDB_v3.db")) {
-                    try { game_be = new DaoGame().dbo_Select_ByName("localServerURL"); }
-                    catch { game_be = null; }
-                }
-                if(game_be != null && !String.IsNullOrEmpty(game_be.value)) {
-                    if(!game_be.value.EndsWith("/")) { game_be.value = game_be.value + "/"; }
-                    return game_be.value;
-                }
                 if (ProjectValues.AllowDebugging) {
                     Debug.LogWarning(CN + ": No se ha encontrado la dirección del servidor en la BD. Entregando la URL por defecto.");
                 }
@@ -141,17 +143,18 @@ public class ComNetworkValues : NetworkValues {
 			DaoGame dao = new DaoGame();
 
 			Game_BE game_be = dao.dbo_Select_ByName("localServerURL");
-			if (game_be.id == 0) {
+			if (game_be == null) {
 				if (ProjectValues.AllowDebugging) {
 					Debug.Log("Campo no encontrado en base de datos. Creando nuevo.");
                 }
 				game_be = new Game_BE();
+				game_be.id = dao.dbo_Count() + 1;
                 game_be.name = "localServerURL";
             }
 			game_be.value = newURL;
 			game_be.modified = SessionTracker.StaticInstance.SyncPlusAppTime;
 
-			dao.dbo_Update(game_be);
+			dao.dbo_UpdateOrInsert(game_be);
 
 			SetUrl(game_be.value);
 		} else {

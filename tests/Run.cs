@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 // The engine stand-in and the game keep their state in statics, as Unity does: one test at a time.
@@ -18,5 +19,19 @@ public sealed class Install : IDisposable
     public void Dispose()
     {
         try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+}
+
+/// <summary>The player's settings file with the values a test changes.</summary>
+public static class Settings
+{
+    public static string With(string apkMode = "LOCAL_ACCOUNTS", bool unplugged = true, string serverUrl = null, Action<JsonNode> change = null)
+    {
+        var settings = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json")));
+        settings["AppConfig"]["APKMode"] = apkMode;
+        settings["AppConfig"]["UnpluggedMode"] = unplugged;
+        if (serverUrl != null) settings["Player"] = new JsonObject { ["localServerURL"] = serverUrl };
+        if (change != null) change(settings);
+        return settings.ToJsonString();
     }
 }
