@@ -42,6 +42,8 @@ public static class GamePlayer
     public static void Boot(string persistentDataPath, string settingsJson = null)
     {
         EngineHost.Reset();
+        // A start of the program has no session user yet (the game keeps it in a static, which outlives a Reset).
+        typeof(SessionValues).GetProperty("CurrentUserInfo").SetValue(null, null);
         Directory.CreateDirectory(persistentDataPath);
         EngineHost.DataPath = PackagePath;
         EngineHost.PersistentDataPath = persistentDataPath;

@@ -65,38 +65,10 @@ public class AIAbility
 	/// 4. The AI's own side: PUMP_WHEN_ALONE, BUFF_SELF, BUFF_ALL_ALLIES, INMUNITY, TRAMPLE,
 	///    FIRST_STRIKE, INMUNITY_TO_NEARBY_ALLIES, TARGET_INMUNITY_TO_ALLY, TARGET_ONETURN_BUFFALLY,
 	///    UNBLOCKABLE (after the freezes, which may already have opened its lane).
-	/// Within a step cards go left to right. Nothing is used in the tutorial duel, whose guide
-	/// scripts the AI's turn.
+	/// Within a step cards go left to right.
 	/// </summary>
 	public void CardsActiveAbilities(List<Info> aiField, List<Info> playerField)
 	{
-		if (aiField == null || GameValues.CurrentTurn != EnumTurns.AI)
-		{
-			return;
-		}
-
-		if (GameValues.TutorialGuideActivated)
-		{
-			return;
-		}
-
-		// A special summon is still on its way; the call made when it lands goes on.
-		if (GameValues.SpecialSummonAIisActivated)
-		{
-			return;
-		}
-
-		if (playerField == null)
-		{
-			playerField = new List<Info>();
-		}
-
-		// Freezes and buffs are recorded in this list; it is null until ClearTargeting first runs.
-		if (GameValues.LCardWithStateSetted == null)
-		{
-			GameValues.LCardWithStateSetted = new List<CardsWithStateSetted>();
-		}
-
 		pendingCardDamage.Clear();
 		pendingAvatarDamage = 0;
 		avatarDamageCaster = null;

@@ -28,33 +28,10 @@ public class AISummon
 	/// </summary>
 	public Info SelectCardToSummon(List<Info> hand, List<Info> aiField, List<Info> playerField)
 	{
-		if (hand == null)
-		{
-			return null;
-		}
-
-		Info firstInHand = null;
-		List<Info> cards = new List<Info>();
-		for (int i = 0; i < hand.Count; i++)
-		{
-			if (hand[i] == null)
-			{
-				continue;
-			}
-			if (firstInHand == null)
-			{
-				firstInHand = hand[i];
-			}
-			// A card without its data cannot be read; it is only taken when nothing else is left.
-			if (!hand[i].IsEmpty())
-			{
-				cards.Add(hand[i]);
-			}
-		}
-
+		List<Info> cards = hand.FindAll(card => card != null);
 		if (cards.Count == 0)
 		{
-			return firstInHand;
+			return null;
 		}
 
 		Info comboCard = cardOfStrongestCombo(cards);

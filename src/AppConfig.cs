@@ -110,6 +110,8 @@ public class AppConfig : MonoBehaviour
 
 	void Awake()
 	{
+		// EncryptKey's Awake picks the API key by this mode, so it is set before any Start.
+		ComProjectValues.SetAPKMode(APKMode);
 		// Only the first instance is kept; a later duplicate destroys this component, not its
 		// GameObject, so Start never runs twice on the singleton.
 		if (StaticInstance == null)

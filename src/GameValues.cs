@@ -65,8 +65,7 @@ public abstract class GameValues
     public static bool ContestMode;
     public static List<bool> decksUnlocked;
     /// <summary>
-    /// Indexed by (int)CurrentEnemy - 1, so enemy value 1 maps to slot 0. The list needs one entry
-    /// per enemy, and an enemy value of 0 would index -1.
+    /// Indexed by (int)CurrentEnemy, as CommandInitGameValues fills it: one entry per enemy id.
     /// </summary>
     public static List<int> enemyCounterDefeats;
 
@@ -148,7 +147,7 @@ public abstract class GameValues
     /// <summary>
     /// Dice si el enemigo actual ya ha sido derrotado
     /// </summary>
-    public static bool CurrentEnemyIsAlreadyDefeated { get { return enemyCounterDefeats[(int)CurrentEnemy - 1] > 0; } }
+    public static bool CurrentEnemyIsAlreadyDefeated { get { return enemyCounterDefeats[(int)CurrentEnemy] > 0; } }
 
     /// <summary>
     /// Limpia el target y sus cantidades, (usado al momento de invocar una carta con habilidad y STAT = range)

@@ -44,7 +44,7 @@ public class MinorTests : MonoBehaviour {
         UnityEngine.Debug.Log(CN + "... Data created. Inserting to the Database.");
 
         DRAVIVIA.DaoAssignment_x_profile dao_a_x_p = new DRAVIVIA.DaoAssignment_x_profile();
-        dao_a_x_p.dbo_InsertOrUpdate(a_x_p_list);
+        dao_a_x_p.dbo_Insert(a_x_p_list);
 
         UnityEngine.Debug.Log(CN + "... Insert Done. Getting Server Time.");
     }

@@ -149,7 +149,7 @@ public class PopupProfileProgress : MonoBehaviour
             }
 
             if (localClassroomRemovedCount > 0)
-                _refTxtNoDownloadContent.GetComponentInChildren<Text>().text =
+                _refTxtNoDownloadContent.GetComponentInChildren<Text>(true).text =
                     "¡<size=30> </size>DESCARGA EL CONTENIDO DE TU SALÓN PARA VER TODOS TUS AVANCES<size=30> </size>!";
 
             _refTxtNoDownloadContent.SetActive(localClassroomRemovedCount > 0);

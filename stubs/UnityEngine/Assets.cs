@@ -109,9 +109,24 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         string m_State = "";
+        // The controller's states as the host lays them out (EngineHost.SetAnimatorStates): the first plays when the
+        // animator comes on, and a state whose clip ends goes on to the next (a stand-in clip ends after a frame).
+        internal string[] m_States = new string[0];
+        int m_Since;
+        bool m_Playing;
 
-        public void CrossFade(string stateName, float transitionDuration) { m_State = stateName ?? ""; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State); }
+        public void CrossFade(string stateName, float transitionDuration) { m_State = stateName ?? ""; m_Since = Engine.FrameCount; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            int at = Array.IndexOf(m_States, m_State);
+            return new AnimatorStateInfo(at < 0 ? m_State : m_States[Math.Min(m_States.Length - 1, at + Engine.FrameCount - m_Since)]);
+        }
+        internal void UpdatePlaying()
+        {
+            bool on = m_Enabled && m_GameObject is not null && m_GameObject.IsLive;
+            if (on && !m_Playing && m_States.Length > 0) CrossFade(m_States[0], 0f);
+            m_Playing = on;
+        }
         public void SetLayerWeight(int layerIndex, float weight) { }
     }
 

@@ -254,7 +254,7 @@ namespace UnityEngine
                 string rootName = slash < 0 ? path : path.Substring(0, slash);
                 foreach (GameObject go in Engine.Objects.ToArray())
                 {
-                    if (go.m_Transform.m_Parent is not null || !go.IsLive || go.name != rootName) continue;
+                    if ((name[0] == '/' && go.m_Transform.m_Parent is not null) || !go.IsLive || go.name != rootName) continue;
                     if (slash < 0) return go;
                     Transform t = go.m_Transform.Find(path.Substring(slash + 1));
                     if (t is not null && t.m_GameObject.IsLive) return t.m_GameObject;

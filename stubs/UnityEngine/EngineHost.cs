@@ -44,6 +44,9 @@ namespace UnityEngine
         /// <summary>A prefab template: a GameObject outside every scene; its components (and its children's) wake
         /// only in the copies Instantiate makes.</summary>
         public static GameObject NewPrefab(string name) { return new GameObject(name, false); }
+
+        /// <summary>An animator's controller: its states in the order they play, the default one first.</summary>
+        public static void SetAnimatorStates(Animator animator, params string[] states) { animator.m_States = states; }
     }
 
     internal static class Engine
@@ -243,6 +246,7 @@ namespace UnityEngine
         /// <summary>Brings one component in line with its object's state: Awake once live, OnEnable/OnDisable on changes.</summary>
         internal static void UpdateBehaviour(Component c)
         {
+            if (c is Animator animator) animator.UpdatePlaying();
             if (!(c is MonoBehaviour mb) || mb.m_Destroyed || mb.m_GameObject is null || mb.m_GameObject.m_Destroying) return;
             GameObject go = mb.m_GameObject;
             bool live = go.IsLive;

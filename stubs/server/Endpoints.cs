@@ -215,14 +215,17 @@ namespace GameServerStandIn
                         {
                             int? id = JInt(o["id"]);
                             if (id.HasValue && id.Value != p.Id) return AppError("Error en transación. id " + id.Value + " no corresponde a global_idProfile " + p.Id);
+                            DateTime m;
+                            bool hasModified = TryDate(JStr(o["modified"]), out m);
+                            // A profile older than the server's copy does not replace it (the client raises its date first).
+                            if (hasModified && m < p.Modified) return AppError("Error en transación. el perfil enviado (" + D(m) + ") es anterior al del servidor (" + D(p.Modified) + ")");
                             int? v;
                             if ((v = JInt(o["gold"])).HasValue) p.Gold = v.Value;
                             if ((v = JInt(o["total_time"])).HasValue) p.TotalTime = v.Value;
                             if ((v = JInt(o["cont_sessions"])).HasValue) p.ContSessions = v.Value;
                             if ((v = JInt(o["deck_unblocked"])).HasValue) p.DeckUnblocked = v.Value;
                             if (o.ContainsKey("cards_unblocked")) p.CardsUnblocked = JStr(o["cards_unblocked"]) ?? string.Empty;
-                            DateTime m;
-                            p.Modified = TryDate(JStr(o["modified"]), out m) ? m : now;
+                            p.Modified = hasModified ? m : now;
                             break;
                         }
                     case "assignment_x_profile":
@@ -273,7 +276,8 @@ namespace GameServerStandIn
             p.CardsUnblocked = r.Get("cards_unblocked") ?? string.Empty;
             p.DeckUnblocked = Int(r.Get("deck_unblocked")) ?? 0;
             p.Created = now;
-            p.Modified = now;
+            // Not modified on the server yet: the client's first upload sets it.
+            p.Modified = DateTime.MinValue;
             return Resp.Json(200, new JsonObject { ["Result"] = "OK", ["Record"] = new JsonObject { ["id"] = p.Id, ["code"] = p.Code } });
         }
 

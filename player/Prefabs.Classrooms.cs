@@ -1,0 +1,15 @@
+// The classroom scenes' prefabs: the download list's item (one per subject, a line per assignment).
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Prefabs
+{
+    /// <summary>M_14's download item: a ProfileProgressItem whose line template is a Text.</summary>
+    public static GameObject ClassroomDownloadItem()
+    {
+        var item = Template<ProfileProgressItem>("DownloadItem");
+        var line = (GameObject)typeof(ProfileProgressItem).GetField("_refTextTemplate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(item);
+        line.AddComponent<Text>();
+        return item.gameObject;
+    }
+}

@@ -1,0 +1,168 @@
+// The training scenes (M_07 subjects, M_08 assignments, M_09 exercises, M_10 reward, M_11 advice): their root
+// objects, the prefabs the managers hold, and the buttons the scenes wire in the editor to the public handlers.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static partial void RegisterTraining(Dictionary<string, Action> scenes)
+    {
+        scenes["M_07_Training"] = Training;
+        scenes["M_08_Assignment"] = Assignments;
+        scenes["M_09_Exercise"] = Exercise;
+        scenes["M_10_ScoreReward"] = Reward;
+        scenes["M_11_Advice"] = Advice;
+    }
+
+    static void Training()
+    {
+        var canvas = Canvas();
+        var header = TrainingHeader(canvas.transform);
+        // One page per grade range in a grid under a viewport.
+        var viewport = new GameObject("Viewport");
+        viewport.transform.SetParent(canvas.transform, false);
+        var pages = new GameObject("Grades");
+        pages.transform.SetParent(viewport.transform, false);
+        pages.AddComponent<GridLayoutGroup>();
+        var scroll = TrainingScroll(canvas.transform, pages.transform);
+        Add<TrainingManager>("TrainingManager", canvas.transform, m =>
+        {
+            Set(m, "_refHeader", header);
+            Set(m, "_refGradeContainer", pages.transform);
+            Set(m, "_refAutoScroll", scroll);
+            var hint = TrainingButton(m.transform, "FirstTrainingMessage", m.InitialMessage_Click).gameObject;
+            hint.AddComponent<CanvasGroup>();
+            Prefabs.Child<Text>(hint.transform, "Text");
+            Set(m, "_refFirstTrnMsg", hint);
+            var item = Prefabs.Template<SubjectItem>("SubjectItem");
+            item.gameObject.AddComponent<Image>();
+            item.gameObject.AddComponent<Button>().onClick.AddListener(item.Button_Click);
+            var menu = Prefabs.Template<SubjectMenu>("SubjectMenu");
+            Set(menu, "_refSubjectItem", item.gameObject);
+            Set(m, "_prfSubjectMenu", menu.gameObject);
+        });
+    }
+
+    static void Assignments()
+    {
+        var canvas = Canvas();
+        var header = TrainingHeader(canvas.transform);
+        var list = new GameObject("AssignmentList");
+        list.transform.SetParent(canvas.transform, false);
+        var scroll = TrainingScroll(canvas.transform, list.transform);
+        var search = Add<InputValidation>("SearchBar", canvas.transform);
+        Add<AssignmentMenuManager>("AssignmentMenuManager", canvas.transform, m =>
+        {
+            Set(m, "_refHeaderManager", header);
+            Set(m, "_refAsignmentList", list);
+            Set(m, "_refAutoScrollList", scroll);
+            Set(m, "_refSearchBar", search);
+            var empty = Prefabs.Child<Text>(m.transform, "NoContentFound").gameObject;
+            empty.SetActive(false);
+            Set(m, "_refNoContentFound", empty);
+            TrainingButton(m.transform, "Search", m.OnClick_SearchAssignments);
+            var item = Prefabs.Template<AssignmentItem>("AssignmentItem");
+            Set(item, "_refTitle", Prefabs.Child<Text>(item.transform, "txtTitle"));
+            item.gameObject.AddComponent<Button>().onClick.AddListener(item.OnClick);
+            Set(m, "_prefAssignmentItem", item.gameObject);
+        });
+    }
+
+    static void Exercise()
+    {
+        var canvas = Canvas();
+        var header = TrainingHeader(canvas.transform);
+        var bar = Add<ProgressBarManager>("ProgressBar", canvas.transform, p =>
+            TrainingField<RectTransform>(p, "_refForegroundTransform").gameObject.AddComponent<Image>());
+        // ExerciseUI wires its check and continue buttons itself.
+        var ui = Add<ExerciseUI>("ExerciseUI", canvas.transform, u =>
+        {
+            foreach (var button in new[] { "_refBtnCheck", "_refBtnCntRed", "_refBtnCntGreen" })
+                TrainingField<GameObject>(u, button).AddComponent<Button>();
+            Set(u, "_refAnsGUI_Text_Vert", TrainingAnswers("AnsGUI_Text_Vert", false));
+            Set(u, "_refAnsGUI_Img_Horz", TrainingAnswers("AnsGUI_Img_Horz", true));
+            Set(u, "_refQstGUI_TextImg", PrefabLib.Training.QuestionContent);
+        });
+        Add<ExerciseSceneManager>("ExerciseSceneManager", canvas.transform, m =>
+        {
+            Set(m, "_refHeader", header);
+            Set(m, "_refProgressBar", bar);
+            Set(m, "_refExerciseUI", ui);
+        });
+    }
+
+    static void Reward()
+    {
+        var canvas = Canvas();
+        var header = TrainingHeader(canvas.transform);
+        Add<RewardManager>("RewardManager", canvas.transform, m =>
+        {
+            Set(m, "_refHeader", header);
+            TrainingField<GameObject>(m, "_refBtnAdvice").AddComponent<Button>().onClick.AddListener(m.BtnCheckAdvice_Click);
+            TrainingField<GameObject>(m, "_refBtnGreen").AddComponent<Button>().onClick.AddListener(m.BtnContinue_Click);
+            TrainingField<GameObject>(m, "_refBtnRed").AddComponent<Button>().onClick.AddListener(m.BtnContinue_Click);
+        });
+    }
+
+    static void Advice()
+    {
+        var canvas = Canvas();
+        var header = TrainingHeader(canvas.transform);
+        Add<AdviceManagerScene>("AdviceManagerScene", canvas.transform, m =>
+        {
+            Set(m, "_refHeaderManager", header);
+            TrainingField<GameObject>(m, "_refWebPlugin").AddComponent<RawImage>();
+        });
+    }
+
+    /// <summary>A header whose return button carries the ReturnButton the managers listen to.</summary>
+    static HeaderManager TrainingHeader(Transform parent)
+    {
+        return Add<HeaderManager>("Header", parent, h =>
+        {
+            var back = Prefabs.Child<ReturnButton>(h.transform, "Return");
+            back.gameObject.AddComponent<Button>().onClick.AddListener(back.OnClick);
+            Set(h, "_refReturnButton", back.gameObject);
+        });
+    }
+
+    /// <summary>A paged list over container, its scroll and arrows wired to the list's handlers.</summary>
+    static AutoScrollList TrainingScroll(Transform parent, Transform container)
+    {
+        return Add<AutoScrollList>("AutoScrollList", parent, a =>
+        {
+            Set(a, "_refListConteiner", container);
+            TrainingField<ScrollRect>(a, "_refContentScroll").onValueChanged.AddListener(v => a.OnValueChanged_ScrollRect());
+            TrainingField<GameObject>(a, "_refScrollArrowLeft").AddComponent<Button>().onClick.AddListener(a.OnClick_ArrowLeft);
+            TrainingField<GameObject>(a, "_refScrollArrowRight").AddComponent<Button>().onClick.AddListener(a.OnClick_ArrowRight);
+        });
+    }
+
+    /// <summary>An answers layout: one column of answer items showing text, or images.</summary>
+    static GameObject TrainingAnswers(string name, bool images)
+    {
+        var item = Prefabs.Template<AnswerItem>("AnswerItem");
+        Set(item, images ? "_refText" : "_refImage", null);
+        Set(item, "_refInput", null);
+        item.gameObject.AddComponent<Button>().onClick.AddListener(item.OnClick);
+        var content = Prefabs.Template<AnswerContent>(name);
+        Set(content, "_refRealContainerOptional", null);
+        Set(content, "_prefAnswerItemGO", item.gameObject);
+        return content.gameObject;
+    }
+
+    static Button TrainingButton(Transform parent, string name, UnityAction handler)
+    {
+        var button = Prefabs.Child<Button>(parent, name);
+        button.onClick.AddListener(handler);
+        return button;
+    }
+
+    static T TrainingField<T>(object target, string field)
+    {
+        return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+    }
+}
