@@ -42,11 +42,10 @@ public static class GamePlayer
     public static void Boot(string persistentDataPath, string settingsJson = null)
     {
         EngineHost.Reset();
-        // A start of the program has no session user yet (the game keeps it in a static, which outlives a Reset).
-        typeof(SessionValues).GetProperty("CurrentUserInfo").SetValue(null, null);
         Directory.CreateDirectory(persistentDataPath);
         EngineHost.DataPath = PackagePath;
         EngineHost.PersistentDataPath = persistentDataPath;
+        ResetSessionValues();
         EngineHost.ResourceFactory = Prefabs.Create;
         Settings = JsonDocument.Parse(settingsJson ?? File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json"))).RootElement;
         _answered.Clear();
@@ -60,6 +59,29 @@ public static class GamePlayer
             _hooked = true;
         }
         SceneManager.LoadScene(FIRST_SCENE);
+    }
+
+    static Dictionary<FieldInfo, object> _initialValues;
+
+    /// <summary>
+    /// A start is a new process: the game's session, training and match values, statics that outlive
+    /// EngineHost.Reset, go back to what their classes start with (an empty collection where they start with one).
+    /// </summary>
+    static void ResetSessionValues()
+    {
+        var types = new[] { typeof(SessionValues), typeof(SessionValues.ClassroomValues), typeof(SessionValues.ContestValues), typeof(TrainingValues), typeof(GameValues) };
+        if (_initialValues == null)
+        {
+            _initialValues = new Dictionary<FieldInfo, object>();
+            foreach (var type in types)
+            {
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!field.IsLiteral && !field.IsInitOnly) _initialValues[field] = field.GetValue(null);
+            }
+        }
+        foreach (var initial in _initialValues)
+            initial.Key.SetValue(null, initial.Value == null || initial.Value.GetType().IsValueType ? initial.Value : Activator.CreateInstance(initial.Value.GetType()));
     }
 
     /// <summary>Runs frames until done() holds, the program quits or maxFrames pass.</summary>

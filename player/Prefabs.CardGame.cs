@@ -71,17 +71,17 @@ public static partial class Prefabs
 {
     static partial void RegisterCardGame(Dictionary<string, Func<GameObject>> prefabs)
     {
-        prefabs["Prefabs/Game/EmptyCard"] = Card;
+        prefabs["Prefabs/Game/EmptyCard"] = CardGameCard;
         prefabs["Prefabs/Tutorial/TutorialFront"] = () => Template<TutorialFrontConfigurator>("TutorialFront").gameObject;
         foreach (var ratio in new[] { "16_9", "4_3", "5_3", "128_75", "16_10" })
             prefabs["Prefabs/Tutorial/" + ratio + "/TutorialBack"] = TutorialBack;
         // The channeling quiz shows its questions with the training's question view.
         if (!prefabs.ContainsKey("Prefabs/Exercises/QuestionContent_Scroll"))
-            prefabs["Prefabs/Exercises/QuestionContent_Scroll"] = () => Bare<QuestionContent>("QuestionContent_Scroll", "_questionContent", "_questionsObject", "_refRollerContainer", "_refRollerContent").gameObject;
+            prefabs["Prefabs/Exercises/QuestionContent_Scroll"] = () => CardGameBare<QuestionContent>("QuestionContent_Scroll", "_questionContent", "_questionsObject", "_refRollerContainer", "_refRollerContent").gameObject;
     }
 
     /// <summary>A template whose listed reference fields stay empty, as the prefab leaves them.</summary>
-    public static T Bare<T>(string name, params string[] emptyFields) where T : Component
+    public static T CardGameBare<T>(string name, params string[] emptyFields) where T : Component
     {
         var component = Template<T>(name);
         foreach (var field in emptyFields) Scenes.Set(component, field, null);
@@ -93,7 +93,7 @@ public static partial class Prefabs
     /// components pointing at each other, and its overlays two levels below it (card/Overlays/overlay), each
     /// with the clip whose end event OverlayFade waits for.
     /// </summary>
-    static GameObject Card()
+    static GameObject CardGameCard()
     {
         GameObject card = EngineHost.NewPrefab("EmptyCard");
         card.AddComponent<Image>();
@@ -115,13 +115,13 @@ public static partial class Prefabs
         var overlays = new GameObject("Overlays");
         overlays.transform.SetParent(card.transform, false);
         foreach (var field in new[] { "_attackBuffedOverlay", "_attackDebuffedOverlay", "_resistanceBuffedOverlay", "_resistanceDebuffedOverlay", "_targeteableOverlay" })
-            Scenes.Set(ui, field, Overlay(overlays, field.TrimStart('_'), ui, null));
-        Scenes.Set(ui, "_attackTopOverlay", Overlay(overlays, "AtaqueTop", ui, "endTriggerCombatAnimation"));
-        Scenes.Set(ui, "_attackBottomOverlay", Overlay(overlays, "AtaqueBottom", ui, "endTriggerCombatAnimation"));
-        Scenes.Set(ui, "_dealDamageTopOverlay", Overlay(overlays, "DamageTop", ui, "endDirectDamageAnimation"));
-        Scenes.Set(ui, "_dealDamageBottomOverlay", Overlay(overlays, "DamageBottom", ui, "endDirectDamageAnimation"));
+            Scenes.Set(ui, field, CardOverlay(overlays, field.TrimStart('_'), ui, null));
+        Scenes.Set(ui, "_attackTopOverlay", CardOverlay(overlays, "AtaqueTop", ui, "endTriggerCombatAnimation"));
+        Scenes.Set(ui, "_attackBottomOverlay", CardOverlay(overlays, "AtaqueBottom", ui, "endTriggerCombatAnimation"));
+        Scenes.Set(ui, "_dealDamageTopOverlay", CardOverlay(overlays, "DamageTop", ui, "endDirectDamageAnimation"));
+        Scenes.Set(ui, "_dealDamageBottomOverlay", CardOverlay(overlays, "DamageBottom", ui, "endDirectDamageAnimation"));
         foreach (var field in new[] { "_firstStrikeBuffOverlay", "_unblockableBuffOverlay", "_trampleBuffOverlay", "_inmunityBuffOverlay", "_frozenOverlay" })
-            Scenes.Set(ui, field, Overlay(overlays, field.TrimStart('_'), ui, "endAnimationForward"));
+            Scenes.Set(ui, field, CardOverlay(overlays, field.TrimStart('_'), ui, "endAnimationForward"));
         EngineHost.FillSerializedFields(ui);
         EngineHost.FillSerializedFields(movement);
         EngineHost.FillSerializedFields(rotation);
@@ -129,7 +129,7 @@ public static partial class Prefabs
     }
 
     /// <summary>An inactive overlay; with an end event it carries OverlayFade and its clip.</summary>
-    static GameObject Overlay(GameObject parent, string name, UI_Card ui, string endEvent)
+    static GameObject CardOverlay(GameObject parent, string name, UI_Card ui, string endEvent)
     {
         var overlay = new GameObject(name);
         overlay.transform.SetParent(parent.transform, false);

@@ -20,7 +20,7 @@ public static partial class Scenes
     /// Like Add, but init sets the scene's references (and adds the object's other components) first; the
     /// references of the object's own components left empty then get blank engine objects.
     /// </summary>
-    public static T Build<T>(string name, Transform parent, Action<T> init = null, bool active = true) where T : Component
+    public static T CardGameObject<T>(string name, Transform parent, Action<T> init = null, bool active = true) where T : Component
     {
         var go = new GameObject(name);
         go.SetActive(false);
@@ -35,7 +35,7 @@ public static partial class Scenes
     }
 
     /// <summary>A button object wired in the editor to the given handler.</summary>
-    public static Button ButtonTo(Transform parent, string name, UnityAction onClick, bool active = true)
+    public static Button CardGameButton(Transform parent, string name, UnityAction onClick, bool active = true)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
@@ -46,7 +46,7 @@ public static partial class Scenes
         return button;
     }
 
-    static GameObject Inactive(Transform parent, string name)
+    static GameObject CardGameInactive(Transform parent, string name)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
@@ -58,35 +58,35 @@ public static partial class Scenes
     static void MenuGame()
     {
         var canvas = Canvas().transform;
-        var editDeck = Build<OM_ShaderManager>("BtnEditDeck", canvas, s =>
+        var editDeck = CardGameObject<OM_ShaderManager>("BtnEditDeck", canvas, s =>
         {
             Set(s, "_imgComponent", s.GetComponent<Image>());
             s.gameObject.AddComponent<Button>();
         });
-        var back = Build<ReturnButton>("BtnReturn", canvas);
-        var menu = Build<MenuGameBtnsListener>("MenuGameBtnsListener", canvas, m =>
+        var back = CardGameObject<ReturnButton>("BtnReturn", canvas);
+        var menu = CardGameObject<MenuGameBtnsListener>("MenuGameBtnsListener", canvas, m =>
         {
             Set(m, "_refBtnEditDeck", editDeck.gameObject);
             Set(m, "_refReturnButton", back);
         });
         back.gameObject.AddComponent<Button>().onClick.AddListener(back.OnClick);
         editDeck.GetComponent<Button>().onClick.AddListener(menu.ListenerGoEditDeckScreen);
-        ButtonTo(canvas, "BtnDuel", menu.ListenerGoSelectEnemyScreen);
+        CardGameButton(canvas, "BtnDuel", menu.ListenerGoSelectEnemyScreen);
     }
 
     /// <summary>One locked button per enemy after the tutorial (Amunet .. Hayden), each choosing its enemy.</summary>
     static void SelectEnemy()
     {
         var canvas = Canvas().transform;
-        var listener = Build<SelectEnemyBtnListener>("SelectEnemyBtnListener", canvas, l => l.gameObject.AddComponent<ReturnButton>());
-        Build<Unlock_AI>("Unlock_AI", canvas, u =>
+        var listener = CardGameObject<SelectEnemyBtnListener>("SelectEnemyBtnListener", canvas, l => l.gameObject.AddComponent<ReturnButton>());
+        CardGameObject<Unlock_AI>("Unlock_AI", canvas, u =>
         {
             var images = new Image[6];
             var sprites = new Sprite[6];
             for (int i = 0; i < 6; i++)
             {
                 int enemy = i + (int)GameConstants.EnumEnemies.AMUNET_SIRA;
-                var button = ButtonTo(u.transform, "BtnEnemy" + enemy, () => listener.ListenerGoToDuel(enemy));
+                var button = CardGameButton(u.transform, "BtnEnemy" + enemy, () => listener.ListenerGoToDuel(enemy));
                 button.interactable = false;
                 images[i] = button.GetComponent<Image>();
                 sprites[i] = new Sprite();
@@ -98,7 +98,7 @@ public static partial class Scenes
 
     static void Video()
     {
-        Build<MoviePlayer>("MoviePlayer", Canvas().transform, m =>
+        CardGameObject<MoviePlayer>("MoviePlayer", Canvas().transform, m =>
         {
             m.OnStartPlay = true;
             m.OnEndChangeScene = true;
@@ -108,36 +108,36 @@ public static partial class Scenes
     static void Canalization()
     {
         var canvas = Canvas().transform;
-        var exercise = Build<ExerciseUI>("ExerciseUI", canvas, e =>
+        var exercise = CardGameObject<ExerciseUI>("ExerciseUI", canvas, e =>
         {
-            Set(e, "_refBtnCheck", ButtonTo(e.transform, "BtnCheck", null).gameObject);
-            Set(e, "_refBtnCntRed", ButtonTo(e.transform, "BtnContinueRed", null).gameObject);
-            Set(e, "_refBtnCntGreen", ButtonTo(e.transform, "BtnContinueGreen", null).gameObject);
-            GameObject answers = AnswerContentTemplate();
+            Set(e, "_refBtnCheck", CardGameButton(e.transform, "BtnCheck", null).gameObject);
+            Set(e, "_refBtnCntRed", CardGameButton(e.transform, "BtnContinueRed", null).gameObject);
+            Set(e, "_refBtnCntGreen", CardGameButton(e.transform, "BtnContinueGreen", null).gameObject);
+            GameObject answers = CardGameAnswers();
             foreach (var field in new[] { "_refAnsGUI_Text_Vert", "_refAnsGUI_Img_Horz", "_refAnsGUI_Input_Unique" }) Set(e, field, answers);
         });
-        Build<ChannelingLabelFill>("ChannelingLabelFill", canvas, c => Set(c, "_refExerciseUI", exercise));
-        var exit = Build<ReturnButton>("BtnReturn", canvas, r => r.gameObject.AddComponent<ListenerBtnExitChanelling>());
+        CardGameObject<ChannelingLabelFill>("ChannelingLabelFill", canvas, c => Set(c, "_refExerciseUI", exercise));
+        var exit = CardGameObject<ReturnButton>("BtnReturn", canvas, r => r.gameObject.AddComponent<ListenerBtnExitChanelling>());
         exit.gameObject.AddComponent<Button>().onClick.AddListener(exit.OnClick);
         var exitListener = exit.GetComponent<ListenerBtnExitChanelling>();
-        var warning = Inactive(canvas, "PopupWarning");
+        var warning = CardGameInactive(canvas, "PopupWarning");
         Set(exitListener, "_popUpWarning", warning);
-        ButtonTo(warning.transform, "Agree", exitListener.ExitChanelling);
-        ButtonTo(warning.transform, "Cancel", exitListener.HidePopup);
-        Build<ListenerBtnTutorialCanalization>("ListenerBtnTutorialCanalization", canvas, l =>
+        CardGameButton(warning.transform, "Agree", exitListener.ExitChanelling);
+        CardGameButton(warning.transform, "Cancel", exitListener.HidePopup);
+        CardGameObject<ListenerBtnTutorialCanalization>("ListenerBtnTutorialCanalization", canvas, l =>
         {
-            Set(l, "_btnTutorial", ButtonTo(l.transform, "BtnTutorial", l.OnClickTutorial));
-            Set(l, "_channielingPhaseAnimation", Inactive(canvas, "ChannelingPhaseAnimation"));
+            Set(l, "_btnTutorial", CardGameButton(l.transform, "BtnTutorial", l.OnClickTutorial));
+            Set(l, "_channielingPhaseAnimation", CardGameInactive(canvas, "ChannelingPhaseAnimation"));
         });
-        Build<LoadBGMChanneling>("LoadBGMChanneling", canvas);
+        CardGameObject<LoadBGMChanneling>("LoadBGMChanneling", canvas);
     }
 
     /// <summary>The answers' view: its items are buttons that pick the answer (AnswerItem.OnClick).</summary>
-    static GameObject AnswerContentTemplate()
+    static GameObject CardGameAnswers()
     {
-        var item = Prefabs.Bare<AnswerItem>("AnswerItem", "_refImage", "_refInput");
+        var item = Prefabs.CardGameBare<AnswerItem>("AnswerItem", "_refImage", "_refInput");
         item.gameObject.AddComponent<Button>().onClick.AddListener(item.OnClick);
-        var content = Prefabs.Bare<AnswerContent>("AnswerContent", "_refRealContainerOptional");
+        var content = Prefabs.CardGameBare<AnswerContent>("AnswerContent", "_refRealContainerOptional");
         Set(content, "_prefAnswerItemGO", item.gameObject);
         return content.gameObject;
     }
@@ -149,57 +149,57 @@ public static partial class Scenes
     static void Board()
     {
         var canvas = Canvas().transform;
-        var positions = Build<BoardCardPositionLibrary>("BoardCardPositionLibrary", canvas, l =>
+        var positions = CardGameObject<BoardCardPositionLibrary>("BoardCardPositionLibrary", canvas, l =>
         {
-            l.aHandPlayerPositions = Slots(l.transform, "HandPlayer", -300);
-            l.aHandAIPositions = Slots(l.transform, "HandAI", 300);
-            l.aFieldPlayerPositions = Slots(l.transform, "FieldPlayer", -100);
-            l.aFieldAIPositions = Slots(l.transform, "FieldAI", 100);
-            l.handContenerPlayer = Area(l.transform, "HandContenerPlayer", 0, -300);
-            l.handContenerAI = Area(l.transform, "HandContenerAI", 0, 300);
-            l.deckContenerPlayer = Area(l.transform, "DeckContenerPlayer", 500, -300);
-            l.deckContenerAI = Area(l.transform, "DeckContenerAI", 500, 300);
-            l.PlayerGraveyard = Area(l.transform, "PlayerGraveyard", -500, -200);
-            l.AIGraveyard = Area(l.transform, "AIGraveyard", -500, 200);
+            l.aHandPlayerPositions = CardGameSlots(l.transform, "HandPlayer", -300);
+            l.aHandAIPositions = CardGameSlots(l.transform, "HandAI", 300);
+            l.aFieldPlayerPositions = CardGameSlots(l.transform, "FieldPlayer", -100);
+            l.aFieldAIPositions = CardGameSlots(l.transform, "FieldAI", 100);
+            l.handContenerPlayer = CardGameArea(l.transform, "HandContenerPlayer", 0, -300);
+            l.handContenerAI = CardGameArea(l.transform, "HandContenerAI", 0, 300);
+            l.deckContenerPlayer = CardGameArea(l.transform, "DeckContenerPlayer", 500, -300);
+            l.deckContenerAI = CardGameArea(l.transform, "DeckContenerAI", 500, 300);
+            l.PlayerGraveyard = CardGameArea(l.transform, "PlayerGraveyard", -500, -200);
+            l.AIGraveyard = CardGameArea(l.transform, "AIGraveyard", -500, 200);
         });
-        var label = Build<BoardPhaseLabelDisplay>("PhaseLabel", canvas, l =>
+        var label = CardGameObject<BoardPhaseLabelDisplay>("PhaseLabel", canvas, l =>
         {
             l.gameObject.AddComponent<PhaseAnimation>().label = l;
             Set(l, "animComponent", AnimationClipStandIn.On(l.gameObject, "StopAnim", 1f).animator);
         }, false);
-        var info = Build<CardInfoDisplay>("CardInfoDisplay", canvas, d =>
+        var info = CardGameObject<CardInfoDisplay>("CardInfoDisplay", canvas, d =>
         {
             Set(d, "_uiBtnSummon", CardButton(d.transform, "BtnSummon", d.ListenerSummon));
             Set(d, "_uiBtnAbility", CardButton(d.transform, "BtnAbility", d.ListenerAbility));
-            Set(d, "_uiCardDescription", Build<UI_CardDescriptionTextDisplay>("CardDescription", d.transform));
-            ButtonTo(d.transform, "BtnClose", d.ListenerHideThisShit);
+            Set(d, "_uiCardDescription", CardGameObject<UI_CardDescriptionTextDisplay>("CardDescription", d.transform));
+            CardGameButton(d.transform, "BtnClose", d.ListenerHideThisShit);
         }, false);
-        var end = Build<EndGamePanelDisplay>("EndGamePanel", canvas, null, false);
-        var exit = Build<ReturnButton>("BoardBtnListeners", canvas, r => r.gameObject.AddComponent<BoardBtnListeners>());
+        var end = CardGameObject<EndGamePanelDisplay>("EndGamePanel", canvas, null, false);
+        var exit = CardGameObject<ReturnButton>("BoardBtnListeners", canvas, r => r.gameObject.AddComponent<BoardBtnListeners>());
         var exitListener = exit.GetComponent<BoardBtnListeners>();
         exit.gameObject.AddComponent<Button>().onClick.AddListener(exitListener.ListenerExitGame);
-        ButtonTo(end.transform, "BtnContinue", exitListener.ExitGameNoConfirmation);
-        var popup = Inactive(canvas, "ConfirmationPopup");
-        ButtonTo(popup.transform, "Agree", exitListener.ConfirmButton);
-        ButtonTo(popup.transform, "Cancel", exitListener.RejectButton);
-        var guide = Build<TutorialGuideDisplay>("TutorialGuideDisplay", canvas, g =>
+        CardGameButton(end.transform, "BtnContinue", exitListener.ExitGameNoConfirmation);
+        var popup = CardGameInactive(canvas, "ConfirmationPopup");
+        CardGameButton(popup.transform, "Agree", exitListener.ConfirmButton);
+        CardGameButton(popup.transform, "Cancel", exitListener.RejectButton);
+        var guide = CardGameObject<TutorialGuideDisplay>("TutorialGuideDisplay", canvas, g =>
         {
-            Set(g, "_refBtnSkipTutorial", ButtonTo(g.transform, "BtnSkipTutorial", g.ListenerSkipTutorial).gameObject);
-            Set(g, "_refBtnContinue", ButtonTo(g.transform, "BtnContinue", g.ListenerNextImg).gameObject);
+            Set(g, "_refBtnSkipTutorial", CardGameButton(g.transform, "BtnSkipTutorial", g.ListenerSkipTutorial).gameObject);
+            Set(g, "_refBtnContinue", CardGameButton(g.transform, "BtnContinue", g.ListenerNextImg).gameObject);
         }, false);
-        var phases = Build<PhaseControlDisplayAndListener>("PhaseControl", canvas);
-        ButtonTo(phases.transform, "BtnBattle", phases.ListenerCombat);
-        ButtonTo(phases.transform, "BtnEndTurn", phases.ListenerEndTurn);
-        Build<BoardGameObjects>("BoardGameObjects", canvas, b =>
+        var phases = CardGameObject<PhaseControlDisplayAndListener>("PhaseControl", canvas);
+        CardGameButton(phases.transform, "BtnBattle", phases.ListenerCombat);
+        CardGameButton(phases.transform, "BtnEndTurn", phases.ListenerEndTurn);
+        CardGameObject<BoardGameObjects>("BoardGameObjects", canvas, b =>
         {
             b.PhaseDisplay = label;
             b.InfoDisplay = info;
-            b.AI = Build<AIInit>("AI", canvas);
-            b.lifeBarPlayer = Build<LifeBarDisplay>("LifeBarPlayer", canvas);
-            b.lifeBarAI = Build<LifeBarDisplay>("LifeBarAI", canvas);
-            b.MagicPointsDisplay = Build<MagicPointsDisplay>("MagicPoints", canvas);
-            b.PlayerTarget = Avatar(canvas, "PlayerAvatar");
-            b.AITarget = Avatar(canvas, "AIAvatar");
+            b.AI = CardGameObject<AIInit>("AI", canvas);
+            b.lifeBarPlayer = CardGameObject<LifeBarDisplay>("LifeBarPlayer", canvas);
+            b.lifeBarAI = CardGameObject<LifeBarDisplay>("LifeBarAI", canvas);
+            b.MagicPointsDisplay = CardGameObject<MagicPointsDisplay>("MagicPoints", canvas);
+            b.PlayerTarget = CardGameAvatar(canvas, "PlayerAvatar");
+            b.AITarget = CardGameAvatar(canvas, "AIAvatar");
             b.EndGamePanelDisplay = end;
             b.tutorialGuideDisplay = guide;
             b.confirmationPopup = popup;
@@ -208,41 +208,41 @@ public static partial class Scenes
             b.firstTimeMultiplier = 2;
         });
         GameObject card = PrefabLib.Game.EmptyCard;
-        Build<PlayerDeckLoad>("PlayerDeckLoad", canvas, d =>
+        CardGameObject<PlayerDeckLoad>("PlayerDeckLoad", canvas, d =>
         {
             Set(d, "_cardPrefabGeneric", card);
             Set(d, "_cardPrefab_4_3", card);
             Set(d, "_cardContener", positions.deckContenerPlayer);
         });
-        Build<AIDeckLoad>("AIDeckLoad", canvas, d =>
+        CardGameObject<AIDeckLoad>("AIDeckLoad", canvas, d =>
         {
             Set(d, "cardPrefab_Generic", card);
             Set(d, "cardPrefab_4_3", card);
             Set(d, "cardContener", positions.deckContenerAI);
         });
-        Build<BoardCompose>("BoardCompose", canvas, c =>
+        CardGameObject<BoardCompose>("BoardCompose", canvas, c =>
         {
             foreach (var field in new[] { "_handPlayer", "_handAI", "_fieldPlayer", "_fieldAI" })
             {
                 var images = new Image[5];
-                for (int i = 0; i < 5; i++) images[i] = Inactive(c.transform, field + i).GetComponent<Image>();
+                for (int i = 0; i < 5; i++) images[i] = CardGameInactive(c.transform, field + i).GetComponent<Image>();
                 Set(c, field, images);
             }
         });
-        Build<AIAvatar>("AIAvatarImage", canvas);
-        Build<ComboListInit>("ComboListInit", canvas);
-        Build<LoadBGMGame>("LoadBGMGame", canvas);
-        Build<StateManagerInit>("StateManagerInit", canvas);
+        CardGameObject<AIAvatar>("AIAvatarImage", canvas);
+        CardGameObject<ComboListInit>("ComboListInit", canvas);
+        CardGameObject<LoadBGMGame>("LoadBGMGame", canvas);
+        CardGameObject<StateManagerInit>("StateManagerInit", canvas);
     }
 
-    static RectTransform[] Slots(Transform parent, string name, float y)
+    static RectTransform[] CardGameSlots(Transform parent, string name, float y)
     {
         var slots = new RectTransform[5];
-        for (int i = 0; i < 5; i++) slots[i] = Area(parent, name + i, -200 + 100 * i, y);
+        for (int i = 0; i < 5; i++) slots[i] = CardGameArea(parent, name + i, -200 + 100 * i, y);
         return slots;
     }
 
-    static RectTransform Area(Transform parent, string name, float x, float y)
+    static RectTransform CardGameArea(Transform parent, string name, float x, float y)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
@@ -253,7 +253,7 @@ public static partial class Scenes
 
     static UI_CardButtonDisplay CardButton(Transform parent, string name, UnityAction onClick)
     {
-        return Build<UI_CardButtonDisplay>(name, parent, b =>
+        return CardGameObject<UI_CardButtonDisplay>(name, parent, b =>
         {
             var button = b.gameObject.AddComponent<Button>();
             button.onClick.AddListener(onClick);
@@ -263,13 +263,13 @@ public static partial class Scenes
     }
 
     /// <summary>An avatar: a click picks it as a target; its fire animation ends with ApplyDirectDamage.</summary>
-    static AvatarTargetableDisplayAndDamage Avatar(Transform parent, string name)
+    static AvatarTargetableDisplayAndDamage CardGameAvatar(Transform parent, string name)
     {
-        return Build<AvatarTargetableDisplayAndDamage>(name, parent, a =>
+        return CardGameObject<AvatarTargetableDisplayAndDamage>(name, parent, a =>
         {
             a.gameObject.AddComponent<Button>().onClick.AddListener(a.ListenerSelectedOverlay);
-            Set(a, "targetOverlay", Inactive(a.transform, "TargetOverlay"));
-            var fire = Inactive(a.transform, "FireOverlay");
+            Set(a, "targetOverlay", CardGameInactive(a.transform, "TargetOverlay"));
+            var fire = CardGameInactive(a.transform, "FireOverlay");
             AnimationClipStandIn.On(fire, "ApplyDirectDamage", 0.5f, null, a.gameObject);
             Set(a, "fireOverlay", fire);
         });

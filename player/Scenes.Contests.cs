@@ -140,6 +140,7 @@ public static partial class Scenes
         var scroll = Add<ScrollRect>("ScrollDeck", canvas);
         var blocks = new GameObject[6];
         var locks = new GameObject[6];
+        // The unlock animations go by collection number (1..6): collection k's lock plays _lockAnimations[k].
         var lockAnimations = new Animation[7];
         for (int i = 0; i < 6; i++)
         {

@@ -35,7 +35,7 @@ public class StateEndTurnAI : State {
 				// An AI with no hand and no field loses; the EndGame test stops this from firing
 				// twice.
 				if (BoardCardPositionLibrary.StaticInstance.NCardsInHand (EnumTurns.AI) == 0 && BoardCardPositionLibrary.StaticInstance.NCardsInField (EnumTurns.AI) == 0 && AppStateManager.CurrentState != EnumGameState.EndGame){
-					BoardGameObjects.StaticInstance.EndGamePanelDisplay.Show (false);
+					BoardGameObjects.StaticInstance.EndGamePanelDisplay.Show (true);
 					AppStateManager.GoToState(EnumGameState.EndGame);
 				}
 			break;

@@ -33,7 +33,7 @@ public class StateEndTurnPlayer : State {
 		  case Callback.EnumStateCallbackFunctions.CardMovementToGraveyardCallback:
 				// A player with no hand and no field loses the game.
 				if (BoardCardPositionLibrary.StaticInstance.NCardsInHand (EnumTurns.Player) == 0 && BoardCardPositionLibrary.StaticInstance.NCardsInField (EnumTurns.Player) == 0 && AppStateManager.CurrentState != EnumGameState.EndGame){
-					BoardGameObjects.StaticInstance.EndGamePanelDisplay.Show (true);
+					BoardGameObjects.StaticInstance.EndGamePanelDisplay.Show (false);
 					AppStateManager.GoToState(EnumGameState.EndGame);
 				}
 			break;

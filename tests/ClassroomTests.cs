@@ -29,8 +29,6 @@ public class ClassroomTests
     static void OpenClassroom(Install install, StandInServer server, int profileId, string scene)
     {
         GamePlayer.AnswerPopups = true;
-        // A fresh process has no session (the engine's Reset leaves the game's statics).
-        typeof(SessionValues).GetProperty("CurrentUserInfo").SetValue(null, null);
         GamePlayer.Boot(install.DataPath, Settings.With("SERVER_LOGIN", false, server.Url));
         Assert.True(GamePlayer.RunUntilScene("M_03b_ProfileIxmelio", 3000));
         BackgroundProcess.ProcessInBackground(LogIn(profileId));

@@ -15,16 +15,13 @@ public class DevToolsTests
         Assert.True(GamePlayer.RunUntilScene("M_03a_ProfilePlaystore", 600));
     }
 
-    /// <summary>
-    /// A test build: AUTInterface in 01_Logo. Its log files stay off: CustomLogger keeps the data folder of the
-    /// first run in a static, which a later test's install no longer has.
-    /// </summary>
+    /// <summary>A test build: AUTInterface in 01_Logo.</summary>
     static string TestBuild(bool runAllOnStart, bool unplugged = true, string serverUrl = null)
     {
         return Settings.With(unplugged: unplugged, serverUrl: serverUrl, change: s =>
         {
             s["AppConfig"]["PrepareForAUTest"] = true;
-            s["AUTInterface"] = new System.Text.Json.Nodes.JsonObject { ["RunAllOnStart"] = runAllOnStart, ["RegisterTest"] = false, ["AllowSaveDebugLog"] = false };
+            s["AUTInterface"] = new System.Text.Json.Nodes.JsonObject { ["RunAllOnStart"] = runAllOnStart };
         });
     }
 

@@ -73,9 +73,6 @@ public class ProfileTests : IDisposable
     {
         using var install = new Install();
         string settings = Settings.With(change: s => s["AppConfig"]["ActivateZalnoRexs"] = true);
-        // CustomLogger keeps the data folder it first saw in a static (a device has one): made again for the run.
-        string logs = (string)typeof(CustomLogger).GetField("PersistentPath", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-        Directory.CreateDirectory(logs);
         Boot(install, settings, LIST);
         var eva = ComSessionValues.CreateDefaultProfileClass(ComSessionValues.CreateDefaultProfile(true, "Eva", "Paz", "", "F", AppConstants.EnumProfileMode.OFFLINE));
         Assert.True(ComSessionValues.DaoTools.Insert_ProfileClass(eva));
@@ -92,9 +89,8 @@ public class ProfileTests : IDisposable
         Assert.DoesNotContain(Object.FindObjectsOfType<Button>(), b => b.name == "BtnClassroom" || b.name == "BtnContest");
         Assert.Equal(1, new DaoProfile().dbo_Select(eva.Profile.id).cont_sessions);
         Assert.True(SessionTracker.StaticInstance.CountSessionTime);
-        Assert.Contains(Directory.GetFiles(logs, "ZalnoRexs*.txt").Select(File.ReadAllText),
+        Assert.Contains(Directory.GetFiles(install.DataPath, "ZalnoRexs*.txt").Select(File.ReadAllText),
             log => log.Contains("Iniciada sesión con perfil, id=" + eva.Profile.id + " name=Eva"));
-        if (Path.GetFullPath(logs) != Path.GetFullPath(install.DataPath + "/") && logs.Contains("game-tests")) Directory.Delete(logs, true);
 
         GamePlayer.Answers.Enqueue("Agree");
         ComSceneSwitch.GoProfileMenuScene();

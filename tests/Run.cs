@@ -6,19 +6,23 @@ using Xunit;
 // The engine stand-in and the game keep their state in statics, as Unity does: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>A fresh install: its own data folder, removed after the test.</summary>
+/// <summary>
+/// A fresh install: the data folder, emptied before and after the test. It is one folder for the whole run, as a
+/// device has one: the game keeps it in statics (CustomLogger) that outlive a start of the player.
+/// </summary>
 public sealed class Install : IDisposable
 {
-    public string DataPath { get; } = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    public string DataPath { get; } = Path.Combine(Path.GetTempPath(), "game-tests", Environment.ProcessId.ToString());
 
     public Install()
     {
+        Dispose();
         Directory.CreateDirectory(DataPath);
     }
 
     public void Dispose()
     {
-        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+        try { Directory.Delete(DataPath, true); } catch (DirectoryNotFoundException) { }
     }
 }
 

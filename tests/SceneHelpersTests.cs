@@ -177,31 +177,20 @@ public class SceneHelpersTests
     {
         using var install = new Install();
         GamePlayer.Boot(install.DataPath, Settings.With(change: s => s["AppConfig"]["ActivateZalnoRexs"] = true));
-        // CustomLogger keeps in a static the data folder it first sees (a device has one): an earlier test's
-        // folder, gone with its install, is made again for the run.
-        string folder = (string)typeof(CustomLogger).GetField("PersistentPath", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-        Directory.CreateDirectory(folder);
-        try
-        {
-            Assert.True(GamePlayer.RunUntilScene(MENU, 600));
-            LogIn();
-            ComSessionValues.ComContestValues.StartContestAdventure();
-            Run(ComSessionValues.LogOut());
+        Assert.True(GamePlayer.RunUntilScene(MENU, 600));
+        LogIn();
+        ComSessionValues.ComContestValues.StartContestAdventure();
+        Run(ComSessionValues.LogOut());
 
-            string log = Directory.GetFiles(folder, "ZalnoRexs*.txt").Single();
-            Assert.Matches(@"^ZalnoRexs\d{14}\.txt$", Path.GetFileName(log));
-            var lines = File.ReadAllLines(log);
-            Assert.Equal("== ZalnoRexs ==", lines[0]);
-            Assert.Contains("Aplicación iniciada, DeviceModel=", lines[1]);
-            Assert.Contains(lines, l => l.EndsWith("Iniciada sesión con perfil, id=41 name=Eva"));
-            Assert.Contains(lines, l => l.EndsWith("Finalizada sección tomos de concurso"));
-            Assert.Contains(lines, l => l.EndsWith("Iniciada sección aventura de concurso"));
-            Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d, Cerrada sesión del perfil actual$", lines.Last());
-        }
-        finally
-        {
-            if (Path.GetFullPath(folder) != Path.GetFullPath(install.DataPath + "/")) Directory.Delete(folder, true);
-        }
+        string log = Directory.GetFiles(install.DataPath, "ZalnoRexs*.txt").Single();
+        Assert.Matches(@"^ZalnoRexs\d{14}\.txt$", Path.GetFileName(log));
+        var lines = File.ReadAllLines(log);
+        Assert.Equal("== ZalnoRexs ==", lines[0]);
+        Assert.Contains("Aplicación iniciada, DeviceModel=", lines[1]);
+        Assert.Contains(lines, l => l.EndsWith("Iniciada sesión con perfil, id=41 name=Eva"));
+        Assert.Contains(lines, l => l.EndsWith("Finalizada sección tomos de concurso"));
+        Assert.Contains(lines, l => l.EndsWith("Iniciada sección aventura de concurso"));
+        Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d, Cerrada sesión del perfil actual$", lines.Last());
     }
 
     /// <summary>Opens a scene directly, as the editor does, with a debug helper placed among its roots.</summary>
@@ -236,6 +225,7 @@ public class SceneHelpersTests
             Assert.True(ProjectValues.AllowDebugging);
             Assert.True(GameObject.Find("Grades").transform.childCount > 0);
 
+            ComTrainingValues.SetListExercises(null);   // a scene opened directly has no exercise list yet
             OpenWith<DebugExercise>("M_09_Exercise", d => d._asgmID = 2);
             Assert.Equal(2, TrainingValues.CurrentAssignment.id);
             Assert.Equal(7, TrainingValues.CurrentSubject.id);

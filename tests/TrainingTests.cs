@@ -23,13 +23,9 @@ public class TrainingTests : IDisposable
         Fresh();
     }
 
-    /// <summary>No session and popups answered, as a new process starts (a user logged in by an earlier test would
-    /// be logged out into this install).</summary>
     static void Fresh()
     {
         GamePlayer.AnswerPopups = true;
-        typeof(SessionValues).GetProperty("CurrentUserInfo").SetValue(null, null);
-        ComTrainingValues.ClearAllValues();
     }
 
     /// <summary>
