@@ -25,12 +25,12 @@ public static partial class Scenes
     static void ContestMenu()
     {
         var canvas = Canvas().transform;
-        var header = ContestHeader(canvas);
+        var header = Header(canvas);
         Add<ContestManager>("ContestManager", canvas, m =>
         {
             Set(m, "_refHeader", header);
-            ContestButton(m.transform, "BtnUpcomingContest", m.BtnUpcomingContest_Click);
-            ContestButton(m.transform, "BtnFinishedContest", m.BtnFinishedContest_Click);
+            Button(m.transform, "BtnUpcomingContest", m.BtnUpcomingContest_Click);
+            Button(m.transform, "BtnFinishedContest", m.BtnFinishedContest_Click);
         });
     }
 
@@ -38,7 +38,7 @@ public static partial class Scenes
     static void ContestList()
     {
         var canvas = Canvas().transform;
-        var header = ContestHeader(canvas);
+        var header = Header(canvas);
         Add<ContestListManager_M>("ContestListManager", canvas, m =>
         {
             Set(m, "_refHeader", header);
@@ -51,7 +51,7 @@ public static partial class Scenes
     static void ContestInfo()
     {
         var canvas = Canvas().transform;
-        var header = ContestHeader(canvas);
+        var header = Header(canvas);
         Add<ContestInfoManager_M>("ContestInfoManager", canvas, m =>
         {
             Set(m, "_refHeader", header);
@@ -63,7 +63,7 @@ public static partial class Scenes
             }));
             Set(m, "_refContestResults", Add<ContestResults_UI>("ContestResults", m.transform));
             Set(m, "_refContestTimer", Add<ContestTimer>("ContestTimer", m.transform));
-            Set(m, "_refBtnStartContest", ContestButton(m.transform, "BtnStartContest", m.BtnStartContest_Click));
+            Set(m, "_refBtnStartContest", Button(m.transform, "BtnStartContest", m.BtnStartContest_Click));
         });
     }
 
@@ -71,7 +71,7 @@ public static partial class Scenes
     static void ContestAssignments()
     {
         var canvas = Canvas().transform;
-        var header = ContestHeader(canvas);
+        var header = Header(canvas);
         var list = new GameObject("AssignmentList");
         list.transform.SetParent(canvas, false);
         var scroll = Add<AutoScrollList>("AutoScrollList", canvas, a => Set(a, "_refListConteiner", list.transform));
@@ -89,7 +89,7 @@ public static partial class Scenes
     static void ContestExercise()
     {
         var canvas = Canvas().transform;
-        var header = ContestHeader(canvas);
+        var header = Header(canvas);
         var bar = Add<ProgressBarManager>("ProgressBar", canvas, p =>
             ((RectTransform)typeof(ProgressBarManager).GetField("_refForegroundTransform", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(p)).gameObject.AddComponent<Image>());
         var timer = ContestTimer(canvas);
@@ -114,13 +114,13 @@ public static partial class Scenes
     static void ContestReward()
     {
         var canvas = Canvas().transform;
-        var header = ContestHeader(canvas);
+        var header = Header(canvas);
         var timer = ContestTimer(canvas);
         Add<ContestRewardManager_M>("ContestRewardManager", canvas, m =>
         {
             Set(m, "_refHeader", header);
             Set(m, "_refContestController", timer);
-            Set(m, "_refBtnGreen", ContestButton(m.transform, "BtnContinue", m.BtnContinue_Click).gameObject);
+            Set(m, "_refBtnGreen", Button(m.transform, "BtnContinue", m.BtnContinue_Click).gameObject);
         });
     }
 
@@ -181,10 +181,10 @@ public static partial class Scenes
                 Set(b, "_btnComponent", button);
                 Set(b, "_imgComponent", b.GetComponent<Image>());
             }));
-            ContestButton(p.transform, "BtnClose", p.Hide);
+            Button(p.transform, "BtnClose", p.Hide);
         }, false);
         var points = Add<Contest_UI_RemainingPMs>("RemainingPMs", canvas);
-        var warning = Add<EditorDeck_WarningPopUp>("WarningPopUp", canvas, w => ContestButton(w.transform, "BtnClose", w.Hide), false);
+        var warning = Add<EditorDeck_WarningPopUp>("WarningPopUp", canvas, w => Button(w.transform, "BtnClose", w.Hide), false);
         var timer = ContestTimer(canvas);
         Add<ContestEditDeck_Manager>("ContestEditDeck_Manager", canvas, m =>
         {
@@ -195,7 +195,7 @@ public static partial class Scenes
             Set(m, "_playerCardSlots", slots);
             Set(m, "_playerRemainingPMs", points);
             Set(m, "_refWarningPopup", warning);
-            ContestButton(m.transform, "BtnPlay", m.SaveDeckAndStartBoard);
+            Button(m.transform, "BtnPlay", m.SaveDeckAndStartBoard);
         });
     }
 
@@ -235,23 +235,5 @@ public static partial class Scenes
     static ContestController ContestTimer(Transform parent)
     {
         return Add<ContestController>("ContestController", parent, c => Set(c, "_contestTimerUI", Add<ContestTimer_UI>("ContestTimer_UI", c.transform)));
-    }
-
-    /// <summary>A header whose return button carries the ReturnButton it listens to.</summary>
-    static HeaderManager ContestHeader(Transform parent)
-    {
-        return Add<HeaderManager>("Header", parent, h =>
-        {
-            var back = Prefabs.Child<ReturnButton>(h.transform, "BtnReturn");
-            back.gameObject.AddComponent<Button>().onClick.AddListener(back.OnClick);
-            Set(h, "_refReturnButton", back.gameObject);
-        });
-    }
-
-    static Button ContestButton(Transform parent, string name, UnityAction handler)
-    {
-        var button = Prefabs.Child<Button>(parent, name);
-        button.onClick.AddListener(handler);
-        return button;
     }
 }

@@ -21,7 +21,7 @@ public static partial class Scenes
     static void ProfilePlaystore()
     {
         var canvas = Canvas();
-        var header = ProfilesHeader(canvas.transform);
+        var header = Header(canvas.transform);
         var list = ProfilesPanel(canvas.transform, "ProfileList");
         GameObject rows = null;
         Add<StdVertScrollList>("StdVertScrollList", list.transform, s =>
@@ -35,10 +35,10 @@ public static partial class Scenes
             Set(m, "_refHeader", header);
             Set(m, "_refProfilesContainer", rows);
             Set(m, "_prefProfileItemGO", Prefabs.ProfileItemPrefab());
-            var create = ProfilesButton(m.transform, "BtnCreateProfile", null);
+            var create = Button(m.transform, "BtnCreateProfile", null);
             create.onClick.AddListener(create.gameObject.AddComponent<NewProfile>().OnClick);
             Set(m, "_refBtnCreateProfile", create.gameObject);
-            Set(m, "_refBtnTeacherModule", ProfilesButton(m.transform, "BtnLoadProfile", m.BtnLoadProfile_Click).gameObject);
+            Set(m, "_refBtnTeacherModule", Button(m.transform, "BtnLoadProfile", m.BtnLoadProfile_Click).gameObject);
         });
     }
 
@@ -48,31 +48,31 @@ public static partial class Scenes
         var canvas = Canvas();
         Add<ProfileIxmelioManager>("ProfileIxmelioManager", canvas.transform, m =>
         {
-            var header = ProfilesHeader(m.transform);
+            var header = Header(m.transform);
             Set(m, "_refHeaderManager", header);
             Set(m, "_refLogin", Add<LoginMenu>("Login", m.transform, l =>
             {
                 Set(l, "_refHeader", header);
                 Set(l, "_refInput", ProfilesInput(l.transform, "InputFieldIDN"));
-                ProfilesButton(l.transform, "ButtonEnterIDN", l.OnClick_Enter);
-                ProfilesButton(l.transform, "ButtonGuest", l.OnClick_Guest);
-                ProfilesButton(l.transform, "SecretButton", l.OnClick_HiddenMenu);
+                Button(l.transform, "ButtonEnterIDN", l.OnClick_Enter);
+                Button(l.transform, "ButtonGuest", l.OnClick_Guest);
+                Button(l.transform, "SecretButton", l.OnClick_HiddenMenu);
             }).gameObject);
             Set(m, "_refHiddenMenu", Add<HiddenMenu>("HiddenMenu", m.transform, h =>
             {
                 Set(h, "_refInputValidation", ProfilesInput(h.transform, "InputFieldPassword"));
-                ProfilesButton(h.transform, "ButtonEnterPassword", h.OnClick_CheckPassword);
+                Button(h.transform, "ButtonEnterPassword", h.OnClick_CheckPassword);
             }).gameObject);
             // UrlsMenu holds both URL panels, so it stays active while the manager switches them.
             Add<UrlsMenu>("Urls", m.transform, u =>
             {
                 var show = ProfilesPanel(u.transform, "UrlShow");
                 Set(u, "_refCurrentUrl", Prefabs.Child<Text>(show.transform, "CurrentUrl"));
-                ProfilesButton(show.transform, "ButtonChange", u.ActivateConfigureURLPanel);
+                Button(show.transform, "ButtonChange", u.ActivateConfigureURLPanel);
                 var config = ProfilesPanel(u.transform, "UrlConfig");
                 Set(u, "_refInputUrl", ProfilesInput(config.transform, "InputField_Url"));
                 Set(u, "_refInputPort", ProfilesInput(config.transform, "InputField_Port"));
-                ProfilesButton(config.transform, "ButtonTryConnection", u.OnClick_CheckURL);
+                Button(config.transform, "ButtonTryConnection", u.OnClick_CheckURL);
                 var setUrl = Prefabs.Child<StandardButton>(config.transform, "ButtonSetUrl");
                 var setButton = setUrl.gameObject.AddComponent<Button>();
                 setButton.onClick.AddListener(u.OnClicK_SetUrl);
@@ -88,21 +88,21 @@ public static partial class Scenes
     static void CreateUser()
     {
         var canvas = Canvas();
-        var header = ProfilesHeader(canvas.transform);
+        var header = Header(canvas.transform);
         Add<CreateUserManager>("CreateUserManager", canvas.transform, m =>
         {
             Set(m, "_refHeader", header);
             Set(m, "_refReturnButton", header.ReturnManager);
             Set(m, "_inputName", ProfilesInput(m.transform, "Name"));
             Set(m, "_inputLastName", ProfilesInput(m.transform, "LastName"));
-            ProfilesButton(m.transform, "btnToggleMale", () => m.OnGenderSelection(1));
-            ProfilesButton(m.transform, "btnToggleFemale", () => m.OnGenderSelection(2));
-            ProfilesButton(m.transform, "btnCreateUser", m.OnClick_CreateProfile);
-            ProfilesButton(m.transform, "BtnPlusInfo", m.BtnPlusInfo_Click);
+            Button(m.transform, "btnToggleMale", () => m.OnGenderSelection(1));
+            Button(m.transform, "btnToggleFemale", () => m.OnGenderSelection(2));
+            Button(m.transform, "btnCreateUser", m.OnClick_CreateProfile);
+            Button(m.transform, "BtnPlusInfo", m.BtnPlusInfo_Click);
             var form = Add<ResetForm>("PopupConnectUser", m.transform, f =>
             {
                 var selection = ProfilesPanel(f.transform, "ProfileModeSelection");
-                var next = ProfilesButton(selection.transform, "btnContinue", m.OnClick_ContinueConnectedState);
+                var next = Button(selection.transform, "btnContinue", m.OnClick_ContinueConnectedState);
                 Set(f, "_refPopupConnectUser", f.gameObject);
                 Set(f, "_refProfileModeSelection", selection);
                 Set(f, "_refRadioOnlineMode", ProfilesToggle(selection.transform, "rdbOnlineMode", () =>
@@ -117,7 +117,7 @@ public static partial class Scenes
                 }));
                 Set(f, "_refBtnContinue", next);
                 Set(f, "_refTextLoading", ProfilesPanel(f.transform, "TextLoading"));
-                ProfilesButton(f.transform, "BtnCancel", m.OnClick_CancelCreateUser);
+                Button(f.transform, "BtnCancel", m.OnClick_CancelCreateUser);
             });
             Set(m, "_refPopupConnectUser", form);
             Set(m, "_refPopupConnectedUser", form.gameObject);
@@ -128,15 +128,15 @@ public static partial class Scenes
     static void LoadExtProfile()
     {
         var canvas = Canvas();
-        var header = ProfilesHeader(canvas.transform);
+        var header = Header(canvas.transform);
         Add<TeachersManager>("TeachersManager", canvas.transform, t =>
         {
             Set(t, "_refHeader", header);
             Set(t, "_refInputUserCode", ProfilesInput(t.transform, "imgInputUserCode"));
             Set(t, "_refInputClasroomCode", ProfilesInput(t.transform, "imgInputClassroomCode"));
-            ProfilesButton(t.transform, "ButtonGoldRectangle", t.OnClick_ButtonLoadProfile);
-            ProfilesButton(t.transform, "BtnInfoUserCode", t.BtnInfoMessageUserCode_Click);
-            ProfilesButton(t.transform, "BtnInfoClassroomCode", t.BtnInfoMessageClassroomCode_Click);
+            Button(t.transform, "ButtonGoldRectangle", t.OnClick_ButtonLoadProfile);
+            Button(t.transform, "BtnInfoUserCode", t.BtnInfoMessageUserCode_Click);
+            Button(t.transform, "BtnInfoClassroomCode", t.BtnInfoMessageClassroomCode_Click);
         });
     }
 
@@ -153,8 +153,8 @@ public static partial class Scenes
             Set(m, "_refProfileProgress", Add<PopupProfileProgress>("PopupProfileProgress", m.transform, p =>
             {
                 Set(p, "_prfProgressItem", Prefabs.ProfileProgressItemPrefab());
-                Prefabs.Child<Text>(ProfilesField<GameObject>(p, "_refTxtNoDownloadContent").transform, "Text");
-                ProfilesButton(p.transform, "BtnClose", p.BtnClose_Click);
+                Prefabs.Child<Text>(Get<GameObject>(p, "_refTxtNoDownloadContent").transform, "Text");
+                Button(p.transform, "BtnClose", p.BtnClose_Click);
             }, false));
             // The menu buttons sit in a layout whose rows S_AppMenuButtons pads along a circle.
             var buttons = ProfilesPanel(m.transform, "ListMenu");
@@ -171,23 +171,6 @@ public static partial class Scenes
         });
     }
 
-    static T ProfilesField<T>(object target, string field)
-    {
-        return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
-    }
-
-    /// <summary>A header with its return button (ReturnButton, clicked through its Button).</summary>
-    static HeaderManager ProfilesHeader(Transform parent)
-    {
-        return Add<HeaderManager>("Header", parent, h =>
-        {
-            var button = ProfilesButton(h.transform, "BtnReturn", null);
-            button.gameObject.AddComponent<Image>();
-            button.onClick.AddListener(button.gameObject.AddComponent<ReturnButton>().OnClick);
-            Set(h, "_refReturnButton", button.gameObject);
-        });
-    }
-
     static GameObject ProfilesPanel(Transform parent, string name)
     {
         var panel = new GameObject(name);
@@ -195,16 +178,9 @@ public static partial class Scenes
         return panel;
     }
 
-    static Button ProfilesButton(Transform parent, string name, UnityAction onClick)
-    {
-        var button = Prefabs.Child<Button>(parent, name);
-        if (onClick != null) button.onClick.AddListener(onClick);
-        return button;
-    }
-
     static GameObject ProfilesMenuButton(GameObject menu, string name, UnityAction onClick)
     {
-        var button = ProfilesButton(menu.transform, name, onClick);
+        var button = Button(menu.transform, name, onClick);
         button.gameObject.AddComponent<HorizontalLayoutGroup>();
         return button.gameObject;
     }

@@ -20,7 +20,7 @@ public static partial class Scenes
     static void Training()
     {
         var canvas = Canvas();
-        var header = TrainingHeader(canvas.transform);
+        var header = Header(canvas.transform);
         // One page per grade range in a grid under a viewport.
         var viewport = new GameObject("Viewport");
         viewport.transform.SetParent(canvas.transform, false);
@@ -33,7 +33,7 @@ public static partial class Scenes
             Set(m, "_refHeader", header);
             Set(m, "_refGradeContainer", pages.transform);
             Set(m, "_refAutoScroll", scroll);
-            var hint = TrainingButton(m.transform, "FirstTrainingMessage", m.InitialMessage_Click).gameObject;
+            var hint = Button(m.transform, "FirstTrainingMessage", m.InitialMessage_Click).gameObject;
             hint.AddComponent<CanvasGroup>();
             Prefabs.Child<Text>(hint.transform, "Text");
             Set(m, "_refFirstTrnMsg", hint);
@@ -49,7 +49,7 @@ public static partial class Scenes
     static void Assignments()
     {
         var canvas = Canvas();
-        var header = TrainingHeader(canvas.transform);
+        var header = Header(canvas.transform);
         var list = new GameObject("AssignmentList");
         list.transform.SetParent(canvas.transform, false);
         var scroll = TrainingScroll(canvas.transform, list.transform);
@@ -63,7 +63,7 @@ public static partial class Scenes
             var empty = Prefabs.Child<Text>(m.transform, "NoContentFound").gameObject;
             empty.SetActive(false);
             Set(m, "_refNoContentFound", empty);
-            TrainingButton(m.transform, "Search", m.OnClick_SearchAssignments);
+            Button(m.transform, "Search", m.OnClick_SearchAssignments);
             var item = Prefabs.Template<AssignmentItem>("AssignmentItem");
             Set(item, "_refTitle", Prefabs.Child<Text>(item.transform, "txtTitle"));
             item.gameObject.AddComponent<Button>().onClick.AddListener(item.OnClick);
@@ -74,14 +74,14 @@ public static partial class Scenes
     static void Exercise()
     {
         var canvas = Canvas();
-        var header = TrainingHeader(canvas.transform);
+        var header = Header(canvas.transform);
         var bar = Add<ProgressBarManager>("ProgressBar", canvas.transform, p =>
-            TrainingField<RectTransform>(p, "_refForegroundTransform").gameObject.AddComponent<Image>());
+            Get<RectTransform>(p, "_refForegroundTransform").gameObject.AddComponent<Image>());
         // ExerciseUI wires its check and continue buttons itself.
         var ui = Add<ExerciseUI>("ExerciseUI", canvas.transform, u =>
         {
             foreach (var button in new[] { "_refBtnCheck", "_refBtnCntRed", "_refBtnCntGreen" })
-                TrainingField<GameObject>(u, button).AddComponent<Button>();
+                Get<GameObject>(u, button).AddComponent<Button>();
             Set(u, "_refAnsGUI_Text_Vert", TrainingAnswers("AnsGUI_Text_Vert", false));
             Set(u, "_refAnsGUI_Img_Horz", TrainingAnswers("AnsGUI_Img_Horz", true));
             Set(u, "_refQstGUI_TextImg", PrefabLib.Training.QuestionContent);
@@ -97,35 +97,24 @@ public static partial class Scenes
     static void Reward()
     {
         var canvas = Canvas();
-        var header = TrainingHeader(canvas.transform);
+        var header = Header(canvas.transform);
         Add<RewardManager>("RewardManager", canvas.transform, m =>
         {
             Set(m, "_refHeader", header);
-            TrainingField<GameObject>(m, "_refBtnAdvice").AddComponent<Button>().onClick.AddListener(m.BtnCheckAdvice_Click);
-            TrainingField<GameObject>(m, "_refBtnGreen").AddComponent<Button>().onClick.AddListener(m.BtnContinue_Click);
-            TrainingField<GameObject>(m, "_refBtnRed").AddComponent<Button>().onClick.AddListener(m.BtnContinue_Click);
+            Get<GameObject>(m, "_refBtnAdvice").AddComponent<Button>().onClick.AddListener(m.BtnCheckAdvice_Click);
+            Get<GameObject>(m, "_refBtnGreen").AddComponent<Button>().onClick.AddListener(m.BtnContinue_Click);
+            Get<GameObject>(m, "_refBtnRed").AddComponent<Button>().onClick.AddListener(m.BtnContinue_Click);
         });
     }
 
     static void Advice()
     {
         var canvas = Canvas();
-        var header = TrainingHeader(canvas.transform);
+        var header = Header(canvas.transform);
         Add<AdviceManagerScene>("AdviceManagerScene", canvas.transform, m =>
         {
             Set(m, "_refHeaderManager", header);
-            TrainingField<GameObject>(m, "_refWebPlugin").AddComponent<RawImage>();
-        });
-    }
-
-    /// <summary>A header whose return button carries the ReturnButton the managers listen to.</summary>
-    static HeaderManager TrainingHeader(Transform parent)
-    {
-        return Add<HeaderManager>("Header", parent, h =>
-        {
-            var back = Prefabs.Child<ReturnButton>(h.transform, "Return");
-            back.gameObject.AddComponent<Button>().onClick.AddListener(back.OnClick);
-            Set(h, "_refReturnButton", back.gameObject);
+            Get<GameObject>(m, "_refWebPlugin").AddComponent<RawImage>();
         });
     }
 
@@ -135,9 +124,9 @@ public static partial class Scenes
         return Add<AutoScrollList>("AutoScrollList", parent, a =>
         {
             Set(a, "_refListConteiner", container);
-            TrainingField<ScrollRect>(a, "_refContentScroll").onValueChanged.AddListener(v => a.OnValueChanged_ScrollRect());
-            TrainingField<GameObject>(a, "_refScrollArrowLeft").AddComponent<Button>().onClick.AddListener(a.OnClick_ArrowLeft);
-            TrainingField<GameObject>(a, "_refScrollArrowRight").AddComponent<Button>().onClick.AddListener(a.OnClick_ArrowRight);
+            Get<ScrollRect>(a, "_refContentScroll").onValueChanged.AddListener(v => a.OnValueChanged_ScrollRect());
+            Get<GameObject>(a, "_refScrollArrowLeft").AddComponent<Button>().onClick.AddListener(a.OnClick_ArrowLeft);
+            Get<GameObject>(a, "_refScrollArrowRight").AddComponent<Button>().onClick.AddListener(a.OnClick_ArrowRight);
         });
     }
 
@@ -152,17 +141,5 @@ public static partial class Scenes
         Set(content, "_refRealContainerOptional", null);
         Set(content, "_prefAnswerItemGO", item.gameObject);
         return content.gameObject;
-    }
-
-    static Button TrainingButton(Transform parent, string name, UnityAction handler)
-    {
-        var button = Prefabs.Child<Button>(parent, name);
-        button.onClick.AddListener(handler);
-        return button;
-    }
-
-    static T TrainingField<T>(object target, string field)
-    {
-        return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
     }
 }
