@@ -31,6 +31,7 @@ INSERT INTO Subject_BE VALUES (9, 0, 636188256000000000, 636188256000000000, 'So
 INSERT INTO Subject_BE VALUES (10, 0, 636188256000000000, 636188256000000000, 'Auguromancia', 'Estadística y probabilidad');
 
 -- Advice_BE
+INSERT INTO Advice_BE VALUES (0, 0, 636188256000000000, 636188256000000000, 'Sabiduría Matemágica', 'Lee con calma cada enunciado, resuelve paso a paso y revisa tu respuesta antes de marcarla.', NULL);
 INSERT INTO Advice_BE VALUES (1, 0, 636188256000000000, 636188256000000000, 'Sumas', 'Para sumar, junta las dos cantidades. Ejemplo: 3 + 4 = 7.', NULL);
 INSERT INTO Advice_BE VALUES (2, 0, 636188256000000000, 636188256000000000, 'Restas', 'Para restar, quita la segunda cantidad de la primera. Ejemplo: 9 - 4 = 5.', NULL);
 INSERT INTO Advice_BE VALUES (3, 0, 636188256000000000, 636188256000000000, 'Multiplicaciones', 'Multiplicar es sumar varias veces el mismo número. Ejemplo: 3 x 4 = 4 + 4 + 4 = 12.', NULL);
