@@ -150,8 +150,8 @@ public static class GamePlayer
         using (var db = new SQLite.SQLiteConnection(store))
         {
             long now = DateTime.Now.Ticks;
-            if (db.Execute("UPDATE Game_BE SET value = ?, modified = ? WHERE name = 'localServerURL'", url, now) == 0)
-                db.Execute("INSERT INTO Game_BE (id, deleted, created, modified, name, value) SELECT COUNT(*) + 1, 0, ?, ?, 'localServerURL', ? FROM Game_BE", now, now, url);
+            if (db.Execute("UPDATE Game_BE SET value = ?, modified = ? WHERE name = ?", url, now, "localServerURL") == 0)
+                db.Execute("INSERT INTO Game_BE (id, deleted, created, modified, name, value) SELECT COUNT(*) + 1, 0, ?, ?, ?, ? FROM Game_BE", now, now, "localServerURL", url);
         }
     }
 

@@ -166,10 +166,10 @@ public class ClassroomTests
         Assert.True(GamePlayer.Press(progress, "Agree"));
         Assert.True(GamePlayer.RunUntilScene("M_13_Classroom_Welcome", 100));
 
-        Assert.Equal(2, Count(install, "SELECT COUNT(*) FROM Assignment_BE WHERE id IN (1001, 1002)"));
-        Assert.Equal(3, Count(install, "SELECT COUNT(*) FROM Exercise_BE WHERE id_assignment IN (1001, 1002)"));
-        Assert.Equal(9, Count(install, "SELECT COUNT(*) FROM Alternative_BE WHERE id_exercise IN (100101, 100102, 100201)"));
-        Assert.Equal(2, Count(install, "SELECT COUNT(*) FROM Assignment_x_classroom_BE WHERE id_classroom = 501"));
+        Assert.Equal(2, Count(install, "SELECT COUNT(*) FROM Assignment_BE WHERE id IN (?, ?)", 1001, 1002));
+        Assert.Equal(3, Count(install, "SELECT COUNT(*) FROM Exercise_BE WHERE id_assignment IN (?, ?)", 1001, 1002));
+        Assert.Equal(9, Count(install, "SELECT COUNT(*) FROM Alternative_BE WHERE id_exercise IN (?, ?, ?)", 100101, 100102, 100201));
+        Assert.Equal(2, Count(install, "SELECT COUNT(*) FROM Assignment_x_classroom_BE WHERE id_classroom = ?", 501));
         Assert.True(File.Exists(StreamAssets.GetImagePersistentDir(ImgResType.Question) + "cls1001_e1.png"));
 
         GamePlayer.AnswerPopups = true;
@@ -178,10 +178,10 @@ public class ClassroomTests
         Assert.Equal(new[] { 1001, 1002 }, Ids(TrainingValues.Assignments.Select(a => a.id)));
     }
 
-    static int Count(Install install, string sql)
+    static int Count(Install install, string sql, params object[] values)
     {
         using var db = new SQLite.SQLiteConnection(Path.Combine(install.DataPath, ProjectValues.DBName));
-        return db.ExecuteScalar<int>(sql);
+        return db.ExecuteScalar<int>(sql, values);
     }
 
     [Fact]
@@ -210,8 +210,8 @@ public class ClassroomTests
         Assert.Empty(GamePlayer.OpenPopups());
 
         Assert.Equal("M_14_Classroom_Download", SceneManager.GetActiveScene().name);
-        Assert.Equal(0, Count(install, "SELECT COUNT(*) FROM Assignment_BE WHERE id IN (1001, 1002)"));
-        Assert.Equal(0, Count(install, "SELECT COUNT(*) FROM Assignment_x_classroom_BE WHERE id_classroom = 501"));
+        Assert.Equal(0, Count(install, "SELECT COUNT(*) FROM Assignment_BE WHERE id IN (?, ?)", 1001, 1002));
+        Assert.Equal(0, Count(install, "SELECT COUNT(*) FROM Assignment_x_classroom_BE WHERE id_classroom = ?", 501));
     }
 
     [Fact]
