@@ -257,14 +257,13 @@ namespace UnityEngine
     {
         // The game's auto-updater plug-in (ApkUpdate) is absent: no download starts, so its download reads as
         // finished (IsDownloadFinish) and not OK (DownloadResultOk false), and the code takes its failure path.
-        static readonly Dictionary<string, object> s_Fields = new Dictionary<string, object> { { "com.zalsafen.autoupdater.AutoUpdater.IsDownloadFinish", true } };
-        readonly string m_Class;
+        static readonly Dictionary<string, object> s_Fields = new Dictionary<string, object> { { "IsDownloadFinish", true } };
 
-        public AndroidJavaObject(string className, params object[] args) { m_Class = className; }
+        public AndroidJavaObject(string className, params object[] args) { }
 
         public void Call(string methodName, params object[] args) { }
         public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(); }
-        public FieldType Get<FieldType>(string fieldName) { object v; return s_Fields.TryGetValue(m_Class + "." + fieldName, out v) ? (FieldType)v : Answer<FieldType>(); }
+        public FieldType Get<FieldType>(string fieldName) { object v; return s_Fields.TryGetValue(fieldName, out v) ? (FieldType)v : Answer<FieldType>(); }
         public FieldType GetStatic<FieldType>(string fieldName) { return Answer<FieldType>(); }
         public void Dispose() { }
 
