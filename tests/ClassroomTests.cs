@@ -151,10 +151,7 @@ public class ClassroomTests
     {
         using var install = new Install();
         using var server = Server();
-        OpenClassroom(install, server, Ana, "M_13_Classroom_Welcome");
-        Click("BtDownload");
-        Assert.True(GamePlayer.RunUntilScene("M_14_Classroom_Download", 600));
-        GamePlayer.RunUntil(() => false, 2);
+        OpenDownload(install, server);
 
         GamePlayer.AnswerPopups = false;
         Click("BtnDownload");
@@ -178,6 +175,15 @@ public class ClassroomTests
         Assert.Equal(new[] { 1001, 1002 }, Ids(TrainingValues.Assignments.Select(a => a.id)));
     }
 
+    /// <summary>Ana's classroom, then its download scene as BtDownload opens it.</summary>
+    static void OpenDownload(Install install, StandInServer server)
+    {
+        OpenClassroom(install, server, Ana, "M_13_Classroom_Welcome");
+        Click("BtDownload");
+        Assert.True(GamePlayer.RunUntilScene("M_14_Classroom_Download", 600));
+        GamePlayer.RunUntil(() => false, 2);
+    }
+
     static int Count(Install install, string sql, params object[] values)
     {
         using var db = new SQLite.SQLiteConnection(Path.Combine(install.DataPath, ProjectValues.DBName));
@@ -189,10 +195,7 @@ public class ClassroomTests
     {
         using var install = new Install();
         using var server = Server();
-        OpenClassroom(install, server, Ana, "M_13_Classroom_Welcome");
-        Click("BtDownload");
-        Assert.True(GamePlayer.RunUntilScene("M_14_Classroom_Download", 600));
-        GamePlayer.RunUntil(() => false, 2);
+        OpenDownload(install, server);
 
         // The image of 1001's first exercise is missing: the download stops with the code's message.
         lock (server.Data.Sync) server.Data.Images.Remove("cls1001_e1.png");
