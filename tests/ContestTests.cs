@@ -283,6 +283,8 @@ public class ContestTests : IDisposable
         Solve(items[0], true, true);
         PackageResult sent;
         lock (server.Data.Sync) sent = server.Data.PackageResults.Single();
+        // Stored under the profile whose token the results PUT carried.
+        Assert.Equal(Ana, sent.ProfileId);
         Assert.Equal(3001, sent.PackageId);
         Assert.Equal(new[] { "300101:1", "300102:1" }, sent.Entries.Select(e => e[0] + ":" + e[1]));
         var reward = Object.FindObjectOfType<ContestRewardManager>();
@@ -400,6 +402,7 @@ public class ContestTests : IDisposable
         Go("BtnContestContinueWin", "sc_Contest_EditDeck");
         EnemyResult sent;
         lock (server.Data.Sync) sent = server.Data.EnemyResults.Single();
+        Assert.Equal(Ana, sent.ProfileId);
         Assert.Equal((2, 2, 30), (sent.IdEnemy, sent.AttemptsCount, sent.Points));
         Assert.False(PlayerPrefs.HasKey(attempts));
         Assert.Equal(2, SessionValues.ContestValues.CurrentContestInfo.LastEnemyDefeated);

@@ -400,7 +400,6 @@ namespace GameServerStandIn
         {
             var p = BearerProfile(r);
             if (p == null) return TokenNotProvided();
-            Data.LastContestProfileId = p.Id;
             string type = r.Get("type");
             var mine = Data.Contests.Where(c => c.EnrolledProfileIds.Contains(p.Id)).ToList();
             var arr = new JsonArray();
@@ -414,14 +413,11 @@ namespace GameServerStandIn
         }
 
         /// <summary>Checks Bearer and enrolment; on success sets contest/profile and returns null.</summary>
-        private Resp ContestAccess(Req r, int id, bool allowLastProfile, out ContestRecord contest, out ProfileRecord profile)
+        private Resp ContestAccess(Req r, int id, out ContestRecord contest, out ProfileRecord profile)
         {
             contest = null;
             profile = BearerProfile(r);
-            if (profile == null && allowLastProfile && string.IsNullOrEmpty(r.Header("Authorization")) && Data.LastContestProfileId.HasValue)
-                profile = Data.FindProfile(Data.LastContestProfileId.Value);
             if (profile == null) return TokenNotProvided();
-            Data.LastContestProfileId = profile.Id;
             contest = Data.FindContest(id);
             if (contest == null) return Resp.Json(404, new JsonObject { ["error"] = "contest_not_found" });
             if (!contest.EnrolledProfileIds.Contains(profile.Id)) return Resp.Json(403, new JsonObject { ["error"] = "not_enrolled" });
@@ -431,7 +427,7 @@ namespace GameServerStandIn
         private Resp ContestDetails(Req r, int id)
         {
             ContestRecord c; ProfileRecord p;
-            var err = ContestAccess(r, id, false, out c, out p);
+            var err = ContestAccess(r, id, out c, out p);
             if (err != null) return err;
             return Resp.Json(200, new JsonObject { ["result"] = ContestXProfileJson(c, p) });
         }
@@ -439,7 +435,7 @@ namespace GameServerStandIn
         private Resp ContestPackages(Req r, int id)
         {
             ContestRecord c; ProfileRecord p;
-            var err = ContestAccess(r, id, false, out c, out p);
+            var err = ContestAccess(r, id, out c, out p);
             if (err != null) return err;
             if (c.Status == ContestStatus.NOT_STARTED) return Resp.Json(403, new JsonObject { ["error"] = "contest_not_started" });
             var arr = new JsonArray();
@@ -451,7 +447,6 @@ namespace GameServerStandIn
         {
             var p = BearerProfile(r);
             if (p == null) return TokenNotProvided();
-            Data.LastContestProfileId = p.Id;
             var a = Data.FindAssignment(id);
             if (a == null || !Data.Contests.Any(c => c.PackageIds.Contains(id))) return Resp.Json(404, new JsonObject { ["error"] = "package_not_found" });
             if (!Data.Contests.Any(c => c.PackageIds.Contains(id) && c.EnrolledProfileIds.Contains(p.Id))) return Resp.Json(403, new JsonObject { ["error"] = "not_enrolled" });
@@ -461,7 +456,7 @@ namespace GameServerStandIn
         private Resp SendPackageResults(Req r, int id)
         {
             ContestRecord c; ProfileRecord p;
-            var err = ContestAccess(r, id, true, out c, out p);
+            var err = ContestAccess(r, id, out c, out p);
             if (err != null) return err;
             if (c.Status != ContestStatus.STARTED) return Resp.Json(403, new JsonObject { ["error"] = "contest_not_running", ["contest_status"] = c.Status });
             int? pkg = Int(r.Get("id_package"));
@@ -490,7 +485,7 @@ namespace GameServerStandIn
         private Resp SendEnemyResults(Req r, int id)
         {
             ContestRecord c; ProfileRecord p;
-            var err = ContestAccess(r, id, true, out c, out p);
+            var err = ContestAccess(r, id, out c, out p);
             if (err != null) return err;
             if (c.Status != ContestStatus.STARTED) return Resp.Json(403, new JsonObject { ["error"] = "contest_not_running", ["contest_status"] = c.Status });
             int idEnemy = Int(r.Get("id_enemy")) ?? 1; // the client leaves id_enemy out when it is 1
@@ -511,7 +506,7 @@ namespace GameServerStandIn
         private Resp ContestProgress(Req r, int id)
         {
             ContestRecord c; ProfileRecord p;
-            var err = ContestAccess(r, id, false, out c, out p);
+            var err = ContestAccess(r, id, out c, out p);
             if (err != null) return err;
             var packages = new JsonArray();
             foreach (var pr in Data.PackageResults.Where(x => x.ContestId == c.Id && x.ProfileId == p.Id).OrderBy(x => x.PackageId))

@@ -234,9 +234,6 @@ namespace GameServerStandIn
         public List<EnemyResult> EnemyResults { get; } = new List<EnemyResult>();
         /// <summary>"METHOD path" of every request, in order.</summary>
         public List<string> RequestLog { get; } = new List<string>();
-        /// <summary>The last profile that called a contest endpoint with a valid Bearer token; the PUT result
-        /// endpoints (which carry no Bearer) are credited to it.</summary>
-        public int? LastContestProfileId { get; set; }
 
         private int _nextProfileId = 50000001;
 
