@@ -50,6 +50,8 @@ public class WebTests
     public void TheOnlineStartRefreshesTheTokenSyncsTheClockAndReachesTheProfileMenu(string apkMode)
     {
         using var server = Server();
+        // The game's own version code (player/settings.json): not below the latest, so no update.
+        server.Data.LatestVersionCode = 30;
         using var install = new Install();
         GamePlayer.Boot(install.DataPath, Settings.With(apkMode, false, server.Url));
 
@@ -57,6 +59,7 @@ public class WebTests
         Assert.Equal(new[] { "POST version/check_for_updates", "POST service/generatePublicKey", "POST version/check_for_updates",
             "GET DateTimeSync.php", "POST service/requestAssignmentsSyncDown" }, Requests(server));
         Assert.True(SessionTracker.StaticInstance.IsSyncronised);
+        Assert.DoesNotContain("popup " + UPDATE_PROMPT, GamePlayer.Shown);
         Assert.False(ProjectValues.RequireApkUpdate);
         Assert.False(ProjectValues.RequireDataUpdate);
     }
@@ -68,7 +71,8 @@ public class WebTests
     public void TheUpdatePromptContinuesOpensTheStoreOrTriesTheDownload(string apkMode, string answer)
     {
         using var server = Server();
-        server.Data.UpdateAvailable = true;
+        // Above the game's version code, 30 (player/settings.json).
+        server.Data.LatestVersionCode = 31;
         using var install = new Install();
         GamePlayer.Answers.Clear();
         GamePlayer.Answers.Enqueue(answer);

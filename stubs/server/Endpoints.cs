@@ -92,7 +92,7 @@ namespace GameServerStandIn
             if (!AppTokenValid(r)) return InvalidToken();
             int? bundle = Int(r.Get("bundleVersion"));
             if (!bundle.HasValue) return Invalid("bundleVersion", "required");
-            bool update = Data.UpdateAvailable && bundle.Value < Data.UpdateVersionCode;
+            bool update = Data.LatestVersionCode.HasValue && bundle.Value < Data.LatestVersionCode.Value;
             if (!update) return Resp.Json(200, new JsonObject { ["status"] = 0 });
             string url = Data.UpdateUrl ?? string.Empty;
             if (r.Get("url_relative") != "1" && !url.Contains("://")) url = Url + url.TrimStart('/');

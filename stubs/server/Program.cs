@@ -1,5 +1,5 @@
 // Stand-in for the game's web service (not rebuilt): command line. Usage:
-//   dotnet run --project stubs/server -- [--port N] [--api-key KEY]... [--playstore-product-type N] [--update-available] [--verbose]
+//   dotnet run --project stubs/server -- [--port N] [--api-key KEY]... [--playstore-product-type N] [--latest-version-code N] [--verbose]
 // Prints "listening on http://127.0.0.1:PORT/" when ready and runs until killed (Ctrl+C / SIGTERM).
 using System;
 using System.Threading;
@@ -12,8 +12,8 @@ namespace GameServerStandIn
         {
             int port = 0;
             var apiKeys = new System.Collections.Generic.List<string>();
-            int? playstoreType = null;
-            bool update = false, verbose = false;
+            int? playstoreType = null, latestVersionCode = null;
+            bool verbose = false;
             for (int i = 0; i < args.Length; i++)
             {
                 string a = args[i];
@@ -23,11 +23,11 @@ namespace GameServerStandIn
                     case "--port": port = int.Parse(next); i++; break;
                     case "--api-key": apiKeys.Add(next); i++; break;
                     case "--playstore-product-type": playstoreType = int.Parse(next); i++; break;
-                    case "--update-available": update = true; break;
+                    case "--latest-version-code": latestVersionCode = int.Parse(next); i++; break;
                     case "--verbose": verbose = true; break;
                     case "-h":
                     case "--help":
-                        Console.WriteLine("usage: GameServerStandIn [--port N (0 = free port)] [--api-key KEY (<= 58 chars; repeat to accept several)] [--playstore-product-type N] [--update-available] [--verbose]");
+                        Console.WriteLine("usage: GameServerStandIn [--port N (0 = free port)] [--api-key KEY (<= 58 chars; repeat to accept several)] [--playstore-product-type N] [--latest-version-code N (an update is offered below it)] [--verbose]");
                         return 0;
                     default:
                         Console.Error.WriteLine("unknown argument: " + a);
@@ -45,7 +45,7 @@ namespace GameServerStandIn
             {
                 if (apiKeys.Count > 0) { server.Data.ApiKeys.Clear(); server.Data.ApiKeys.AddRange(apiKeys); }
                 if (playstoreType.HasValue) server.Data.PlaystoreProductType = playstoreType.Value;
-                server.Data.UpdateAvailable = update;
+                server.Data.LatestVersionCode = latestVersionCode;
                 if (verbose) server.Log = line => Console.Error.WriteLine(line);
                 Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
                 AppDomain.CurrentDomain.ProcessExit += (s, e) => stop.Set();

@@ -212,9 +212,9 @@ namespace GameServerStandIn
         /// insert/update/deleted shape and absolute image URLs. Any other value: SERVER_LOGIN shapes, relative image paths.</summary>
         public int PlaystoreProductType { get; set; } = 0;
 
-        /// <summary>APK update check: status 1 only when set and the posted bundleVersion is below UpdateVersionCode.</summary>
-        public bool UpdateAvailable { get; set; }
-        public int UpdateVersionCode { get; set; } = int.MaxValue;
+        /// <summary>APK update check: the latest version code; status 1 only when the posted bundleVersion is below it,
+        /// never when it is null (none given).</summary>
+        public int? LatestVersionCode { get; set; }
         /// <summary>Relative url returned with status 1 (the client prefixes ServerURL).</summary>
         public string UpdateUrl { get; set; } = "apk/game-update.apk";
 
