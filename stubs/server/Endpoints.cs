@@ -252,10 +252,10 @@ namespace GameServerStandIn
                             break;
                         }
                     default:
-                        break; // cards/exercises (2016 tables): kept in Uploads only
+                        break; // cards/exercises (2016 tables): only recorded in Uploads
                 }
             }
-            Data.Uploads.Add(new ProgressUpload { ProfileId = p.Id, TableName = table, Data = dataText, DataSize = rows.Count, Received = now });
+            Data.Uploads.Add(new ProgressUpload { ProfileId = p.Id, TableName = table });
             return Resp.Json(200, new JsonObject { ["Result"] = "OK", ["Message"] = "Datos guardados", ["tableName"] = table, ["rows"] = rows.Count });
         }
 
@@ -471,11 +471,10 @@ namespace GameServerStandIn
             var correctIds = new HashSet<int>(entries.Where(e => e.Length >= 2 && e[1] == 1 && exIds.Contains(e[0])).Select(e => e[0]));
             var result = new PackageResult
             {
-                ContestId = c.Id, ProfileId = p.Id, PackageId = pkg.Value, ExerciseStatus = statusText, Entries = entries,
+                ContestId = c.Id, ProfileId = p.Id, PackageId = pkg.Value, Entries = entries,
                 Points = 10 * correctIds.Count,
                 Score = 5.0 * correctIds.Count,
-                Bonus = exIds.Count > 0 && correctIds.Count == exIds.Count ? 10.0 : 0.0,
-                Received = DateTime.Now
+                Bonus = exIds.Count > 0 && correctIds.Count == exIds.Count ? 10.0 : 0.0
             };
             Data.PackageResults.RemoveAll(x => x.ContestId == c.Id && x.ProfileId == p.Id && x.PackageId == pkg.Value);
             Data.PackageResults.Add(result);
@@ -496,7 +495,7 @@ namespace GameServerStandIn
             var result = new EnemyResult
             {
                 ContestId = c.Id, ProfileId = p.Id, IdEnemy = idEnemy, AttemptsCount = attempts.Value, Points = points.Value,
-                Score = Math.Round(points.Value / 10.0, 2), Received = DateTime.Now
+                Score = Math.Round(points.Value / 10.0, 2)
             };
             Data.EnemyResults.RemoveAll(x => x.ContestId == c.Id && x.ProfileId == p.Id && x.IdEnemy == idEnemy);
             Data.EnemyResults.Add(result);

@@ -14,7 +14,6 @@ namespace GameServerStandIn
     {
         public const int NOT_STARTED = 0;
         public const int STARTED = 1;
-        public const int PROCESSING = 2;
         public const int ENDED = 3;
     }
 
@@ -32,7 +31,7 @@ namespace GameServerStandIn
         public int? IdClassroom { get; set; }
         public string CardsUnblocked { get; set; } = string.Empty;
         public int DeckUnblocked { get; set; }
-        public int Deleted { get; set; }
+        public int Deleted { get; }
         public DateTime Created { get; set; }
         public DateTime Modified { get; set; }
         /// <summary>Profile token, sent back as Bearer on contest calls.</summary>
@@ -68,8 +67,8 @@ namespace GameServerStandIn
         public int IdGrade { get; set; }
         public string Section { get; set; }
         public int Block { get; set; }
-        public int Closed { get; set; }
-        public int Deleted { get; set; }
+        public int Closed { get; }
+        public int Deleted { get; }
         /// <summary>A classroom of the schools' (web) version: its profiles cannot be downloaded (422 validation.web_classroom).</summary>
         public bool WebClassroom { get; set; }
         public int IdSchool { get; set; }
@@ -89,9 +88,9 @@ namespace GameServerStandIn
         public int IdSubject { get; set; }
         public int IdTopic { get; set; }
         public int? IdAdvice { get; set; }
-        public int IdGui { get; set; } = 1;
+        public int IdGui { get; } = 1;
         public int SubId { get; set; } = 1;
-        public int Deleted { get; set; }
+        public int Deleted { get; }
         public DateTime Created { get; set; }
         public DateTime Modified { get; set; }
         public List<ExerciseRecord> Exercises { get; } = new List<ExerciseRecord>();
@@ -112,7 +111,7 @@ namespace GameServerStandIn
         public int Id { get; set; }
         public string Desc { get; set; }
         /// <summary>Image file name under img/, or null.</summary>
-        public string Graphic { get; set; }
+        public string Graphic { get; }
         public bool IsCorrect { get; set; }
     }
 
@@ -123,7 +122,7 @@ namespace GameServerStandIn
         public string Description { get; set; }
         /// <summary>Image file name under img/, or null.</summary>
         public string Graphic { get; set; }
-        public int Deleted { get; set; }
+        public int Deleted { get; }
         public DateTime Created { get; set; }
         public DateTime Modified { get; set; }
     }
@@ -157,9 +156,6 @@ namespace GameServerStandIn
     {
         public int ProfileId { get; set; }
         public string TableName { get; set; }
-        public string Data { get; set; }
-        public int DataSize { get; set; }
-        public DateTime Received { get; set; }
     }
 
     public sealed class PackageResult
@@ -167,14 +163,11 @@ namespace GameServerStandIn
         public int ContestId { get; set; }
         public int ProfileId { get; set; }
         public int PackageId { get; set; }
-        /// <summary>The posted exercise_status text.</summary>
-        public string ExerciseStatus { get; set; }
         /// <summary>Parsed entries: [id_exercise, status, timeSpent...].</summary>
         public List<int[]> Entries { get; set; } = new List<int[]>();
         public int Points { get; set; }
         public double Score { get; set; }
         public double Bonus { get; set; }
-        public DateTime Received { get; set; }
     }
 
     public sealed class EnemyResult
@@ -185,7 +178,6 @@ namespace GameServerStandIn
         public int AttemptsCount { get; set; }
         public int Points { get; set; }
         public double Score { get; set; }
-        public DateTime Received { get; set; }
     }
 
     /// <summary>
@@ -199,15 +191,9 @@ namespace GameServerStandIn
 
         public readonly object Sync = new object();
 
-        /// <summary>The API keys an app token may decrypt to (Encoding.Unicode text); the first is <see cref="ApiKey"/>.
+        /// <summary>The API keys an app token may decrypt to (Encoding.Unicode text).
         /// One key per build is usual (the game has a Play Store key and a SERVER_LOGIN key); add both to accept both.</summary>
         public List<string> ApiKeys { get; } = new List<string> { DefaultApiKey };
-        /// <summary>The (first) API key; setting it replaces the list.</summary>
-        public string ApiKey
-        {
-            get { return ApiKeys.Count > 0 ? ApiKeys[0] : null; }
-            set { ApiKeys.Clear(); if (!string.IsNullOrEmpty(value)) ApiKeys.Add(value); }
-        }
         /// <summary>product_type value that means the Play Store build (LOCAL_ACCOUNTS): update data in the
         /// insert/update/deleted shape and absolute image URLs. Any other value: SERVER_LOGIN shapes, relative image paths.</summary>
         public int PlaystoreProductType { get; set; } = 0;
@@ -216,7 +202,7 @@ namespace GameServerStandIn
         /// never when it is null (none given).</summary>
         public int? LatestVersionCode { get; set; }
         /// <summary>Relative url returned with status 1 (the client prefixes ServerURL).</summary>
-        public string UpdateUrl { get; set; } = "apk/game-update.apk";
+        public string UpdateUrl { get; } = "apk/game-update.apk";
 
         public List<ProfileRecord> Profiles { get; } = new List<ProfileRecord>();
         public List<ClassroomRecord> Classrooms { get; } = new List<ClassroomRecord>();
@@ -269,7 +255,7 @@ namespace GameServerStandIn
         public static ServerData CreateDefault(string apiKey = null)
         {
             var d = new ServerData();
-            if (!string.IsNullOrEmpty(apiKey)) d.ApiKey = apiKey;
+            if (!string.IsNullOrEmpty(apiKey)) { d.ApiKeys.Clear(); d.ApiKeys.Add(apiKey); }
             var now = DateTime.Now;
             now = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
 

@@ -30,10 +30,9 @@ namespace GameServerStandIn
         private volatile bool _disposed;
 
         /// <summary>Starts listening on http://127.0.0.1:port/ (port 0 = a free port).</summary>
-        public StandInServer(int port = 0, string apiKey = null, ServerData data = null)
+        public StandInServer(int port = 0, string apiKey = null)
         {
-            Data = data ?? ServerData.CreateDefault(apiKey);
-            if (data != null && !string.IsNullOrEmpty(apiKey)) Data.ApiKey = apiKey;
+            Data = ServerData.CreateDefault(apiKey);
             _rsa = RSA.Create(1024);
             _publicKeyXml = _rsa.ToXmlString(false);
 
@@ -64,21 +63,8 @@ namespace GameServerStandIn
         public string Url { get; }
         public int Port { get; }
         public ServerData Data { get; }
-        /// <summary>The public key endpoint 1 hands out (RSAKeyValue XML).</summary>
-        public string PublicKeyXml { get { return _publicKeyXml; } }
         /// <summary>Optional request log line sink (e.g. Console.Error.WriteLine).</summary>
         public Action<string> Log { get; set; }
-
-        /// <summary>What a client's RefreshToken computes: Base64 of the PKCS#1 v1.5 encryption of the
-        /// Encoding.Unicode bytes of the API key with this server's public key.</summary>
-        public string MakeAppToken(string apiKey = null)
-        {
-            using (var pub = RSA.Create())
-            {
-                pub.FromXmlString(_publicKeyXml);
-                return Convert.ToBase64String(pub.Encrypt(Encoding.Unicode.GetBytes(apiKey ?? Data.ApiKey), RSAEncryptionPadding.Pkcs1));
-            }
-        }
 
         public void Dispose()
         {
