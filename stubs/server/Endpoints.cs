@@ -1,5 +1,5 @@
-// Stand-in for the game's web service (not rebuilt): the endpoints of shared/protocol.md section 3 (1-3, 6-11,
-// 13-26) and the static images, each answer computed from the request and the stand-in's data.
+// Stand-in for the game's web service (not rebuilt): the endpoints that src/WebServicesURLs.cs and the sync classes
+// call (1-3, 6-11, 13-26 below) and the static images, each answer computed from the request and the stand-in's data.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -578,7 +578,7 @@ namespace GameServerStandIn
             };
         }
 
-        // ---------------- JSON shapes (protocol.md section 4) ----------------
+        // ---------------- JSON shapes (as the sync classes read them) ----------------
 
         /// <summary>Image reference: absolute URL for the Play Store build, else a path the client prefixes with ServerURL.</summary>
         private string ImageRef(string name, bool absolute)
