@@ -13,15 +13,15 @@ public class GoogleDrive
     {
     }
 
-    public string ClientID { get; set; }
-    public string ClientSecret { get; set; }
-    public string[] Scopes { get; set; }
+    public string ClientID { set { } }
+    public string ClientSecret { set { } }
+    public string[] Scopes { set { } }
 
     /// <summary>Always false: there is no sign-in on this machine.</summary>
     public bool IsAuthorized { get; private set; }
 
     /// <summary>The signed-in account; always null.</summary>
-    public string UserAccount { get; private set; }
+    public string UserAccount { get; }
 
     /// <summary>Tries to sign in: yields once, the reason it failed, and ends unauthorized.</summary>
     public IEnumerator Authorize()

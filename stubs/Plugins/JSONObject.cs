@@ -93,7 +93,6 @@ public class JSONObject
     public JSONObject this[int index]
     {
         get { return list[index]; }
-        set { list[index] = value ?? new JSONObject(Type.NULL); }
     }
 
     /// <summary>Adds a named string field (null writes JSON null).</summary>

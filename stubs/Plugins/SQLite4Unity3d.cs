@@ -3,15 +3,12 @@ namespace SQLite
 {
     public static class SQLite4Unity3dExtensions
     {
-        private static bool useOriginal;
-
         extension(SQLite3)
         {
-            /// <summary>Chose between the original and the encrypting native library; only recorded, as there is one library.</summary>
+            /// <summary>Chose between the original and the encrypting native library; ignored, as there is one library.</summary>
             public static bool UseOriginal
             {
-                get => useOriginal;
-                set => useOriginal = value;
+                set { }
             }
         }
 

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>Where the web view slides in from when shown with an animation.</summary>
-public enum UniWebViewTransitionEdge { None, Top, Left, Bottom, Right }
+public enum UniWebViewTransitionEdge { None }
 
 /// <summary>Margins of the web view from the screen edges, in pixels; set member-wise.</summary>
 public class UniWebViewEdgeInsets
@@ -32,18 +32,15 @@ public class UniWebView : MonoBehaviour
     /// <summary>Where the view would sit on screen.</summary>
     public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets();
 
-    public bool backButtonEnable { get; set; } = true;
-    public bool bouncesEnable { get; set; } = true;
+    public bool backButtonEnable { set { } }
+    public bool bouncesEnable { set { } }
 
     /// <summary>The url of the last Load, and the text it read (null when it failed).</summary>
     public string LoadedUrl { get; private set; }
     public string LoadedText { get; private set; }
 
-    /// <summary>What the game set: shown, tool bar hidden, background colour, spinner.</summary>
+    /// <summary>Whether the game showed it.</summary>
     public bool Shown { get; private set; }
-    public bool ToolBarHidden { get; private set; }
-    public Color BackgroundColor { get; private set; }
-    public bool ShowSpinnerWhenLoading { get; private set; } = true;
 
     /// <summary>Reads the page of <see cref="url"/>: only file:// urls can be read here (no browser engine).</summary>
     public void Load()
@@ -79,16 +76,13 @@ public class UniWebView : MonoBehaviour
 
     public void HideToolBar(bool animate)
     {
-        ToolBarHidden = true;
     }
 
     public void SetBackgroundColor(Color color)
     {
-        BackgroundColor = color;
     }
 
     public void SetShowSpinnerWhenLoading(bool show)
     {
-        ShowSpinnerWhenLoading = show;
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         readonly string m_Text = "";
 
-        public TextAsset() { }
         public TextAsset(string text) { m_Text = text ?? ""; }
 
         public string text { get { return m_Text; } }
@@ -204,7 +203,7 @@ namespace UnityEngine.SceneManagement
         public string name { get { return m_Name; } }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public class SceneManager
     {

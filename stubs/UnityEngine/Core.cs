@@ -179,8 +179,8 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (needed != null && GetComponent(needed) is null) AddComponent(needed);
+                Type needed = req.m_Type0;
+                if (needed != null && GetComponent(needed) is null) AddComponent(needed);
             }
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
@@ -343,8 +343,7 @@ namespace UnityEngine
         internal readonly List<Transform> m_Children = new List<Transform>();
         internal Vector3 m_LocalPosition;
         internal Vector3 m_LocalScale = new Vector3(1f, 1f, 1f);
-        internal Quaternion m_Rotation = Quaternion.identity;
-        internal Vector3 m_Euler;
+        internal Quaternion m_Rotation;
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
 
@@ -355,10 +354,10 @@ namespace UnityEngine
             set { m_LocalPosition = m_Parent is null ? value : Vector3.Sub(value, m_Parent.position); }
         }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Quaternion rotation { get { return m_Rotation; } set { m_Rotation = value; } }
-        public Vector3 eulerAngles { get { return m_Euler; } set { m_Euler = value; } }
+        public Quaternion rotation { get { return m_Rotation; } }
+        public Vector3 eulerAngles { set { } }
 
-        public void Rotate(Vector3 eulers) { m_Euler = Vector3.Add(m_Euler, eulers); }
+        public void Rotate(Vector3 eulers) { }
 
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index)

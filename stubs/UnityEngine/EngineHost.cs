@@ -13,15 +13,13 @@ namespace UnityEngine
     {
         public static string DataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Data");
         public static string PersistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
-        static string s_ResourcesPath;
-        /// <summary>Where Resources finds shipped text files; unless set, &lt;DataPath&gt;/Resources.</summary>
+        /// <summary>Where Resources finds shipped text files: &lt;DataPath&gt;/Resources.</summary>
         public static string ResourcesPath
         {
-            get { return s_ResourcesPath ?? Path.Combine(DataPath ?? "", "Resources"); }
-            set { s_ResourcesPath = value; }
+            get { return Path.Combine(DataPath ?? "", "Resources"); }
         }
-        public static string Version { get; set; } = "1.0.0";
-        public static float FrameDelta { get; set; } = 1f / 30f;
+        public static string Version { get; } = "1.0.0";
+        public static float FrameDelta { get; } = 1f / 30f;
         public static int ScreenWidth { get; set; } = 1280;
         public static int ScreenHeight { get; set; } = 800;
         public static Func<string, Type, Object> ResourceFactory { get; set; }
@@ -30,12 +28,6 @@ namespace UnityEngine
         public static bool QuitRequested { get; set; }
 
         public static void Frame() { Engine.Frame(); }
-
-        public static bool RunUntil(Func<bool> done, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !done(); i++) Engine.Frame();
-            return done();
-        }
 
         public static void Reset() { Engine.Reset(); }
 
@@ -510,7 +502,6 @@ namespace UnityEngine
             to.m_LocalPosition = from.m_LocalPosition;
             to.m_LocalScale = from.m_LocalScale;
             to.m_Rotation = from.m_Rotation;
-            to.m_Euler = from.m_Euler;
             to.m_SizeDelta = from.m_SizeDelta;
             foreach (Component c in source.m_Components)
             {
@@ -679,7 +670,6 @@ namespace UnityEngine
             Time = 0;
             DeltaTime = EngineHost.FrameDelta;
             PlayerPrefs.ClearCache();
-            Screen.ResetValues();
             EngineHost.OpenedUrls.Clear();
             EngineHost.PlayedMovies.Clear();
             EngineHost.QuitRequested = false;

@@ -49,14 +49,6 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-        public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
     }
 
     public struct Color
@@ -92,20 +84,18 @@ namespace UnityEngine
 
     public struct Rect
     {
-        float m_X, m_Y, m_Width, m_Height;
+        float m_Width, m_Height;
 
-        public Rect(float x, float y, float width, float height) { m_X = x; m_Y = y; m_Width = width; m_Height = height; }
+        public Rect(float x, float y, float width, float height) { m_Width = width; m_Height = height; }
 
-        public float width { get { return m_Width; } set { m_Width = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
-        public Vector2 size { get { return new Vector2(m_Width, m_Height); } set { m_Width = value.x; m_Height = value.y; } }
+        public float width { get { return m_Width; } }
+        public float height { get { return m_Height; } }
+        public Vector2 size { get { return new Vector2(m_Width, m_Height); } }
     }
 
     public class RectOffset
     {
-        int m_Left, m_Right, m_Top, m_Bottom;
-
-        public RectOffset(int left, int right, int top, int bottom) { m_Left = left; m_Right = right; m_Top = top; m_Bottom = bottom; }
+        public RectOffset(int left, int right, int top, int bottom) { }
     }
 
     public struct Mathf
@@ -152,16 +142,12 @@ namespace UnityEngine
     {
         public Color color;
         public float time;
-
-        public GradientColorKey(Color col, float time) { color = col; this.time = time; }
     }
 
     public struct GradientAlphaKey
     {
         public float alpha;
         public float time;
-
-        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
     }
 
     public class Gradient

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, Android = 11 }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public sealed class Application
     {
@@ -71,7 +71,7 @@ namespace UnityEngine
 
         public static float time { get { return (float)Engine.Time; } }
         public static float deltaTime { get { return Engine.DeltaTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
     }
 
@@ -188,20 +188,11 @@ namespace UnityEngine
         public static int width { get { return EngineHost.ScreenWidth; } }
         public static int height { get { return EngineHost.ScreenHeight; } }
         public static float dpi { get { return 160f; } }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-        internal static void ResetValues()
-        {
-            orientation = ScreenOrientation.LandscapeLeft;
-            autorotateToPortrait = false;
-            autorotateToLandscapeLeft = true;
-            autorotateToLandscapeRight = true;
-            sleepTimeout = SleepTimeout.SystemSetting;
-        }
+        public static ScreenOrientation orientation { set { } }
+        public static bool autorotateToPortrait { set { } }
+        public static bool autorotateToLandscapeLeft { set { } }
+        public static bool autorotateToLandscapeRight { set { } }
+        public static int sleepTimeout { set { } }
     }
 
     public enum TextureFormat
@@ -222,7 +213,7 @@ namespace UnityEngine
         public static bool SupportsTextureFormat(TextureFormat format) { return true; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, C = 99, LeftControl = 306 }
+    public enum KeyCode { Escape = 27, C = 99, LeftControl = 306 }
 
     /// <summary>Nothing is ever pressed.</summary>
     public sealed class Input
@@ -238,9 +229,9 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { }
     }
 
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum FullScreenMovieControlMode { CancelOnInput = 2, Hidden = 3 }
 
-    public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+    public enum FullScreenMovieScalingMode { Fill = 3 }
 
     public class Handheld
     {
@@ -290,28 +281,25 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class TooltipAttribute : Attribute
     {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+        public TooltipAttribute(string tooltip) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public readonly float height;
-        public SpaceAttribute(float height) { this.height = height; }
+        public SpaceAttribute(float height) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
 

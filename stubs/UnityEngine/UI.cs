@@ -23,8 +23,6 @@ namespace UnityEngine.Events
 
         public UnityEvent() { }
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
         public void Invoke()
         {
             foreach (UnityAction call in m_Calls.ToArray()) call();
@@ -43,8 +41,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in m_Calls.ToArray()) call(arg0);
@@ -66,7 +62,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { }
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
@@ -102,7 +98,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Sliced = 1 }
 
         public Sprite sprite { get; set; }
         public Type type { get; set; }
@@ -153,8 +149,8 @@ namespace UnityEngine.UI
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
-        public RectTransform content { get; set; }
-        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+        public RectTransform content { get; }
+        public ScrollRectEvent onValueChanged { get; } = new ScrollRectEvent();
 
         float m_Horizontal;
         public float horizontalNormalizedPosition
@@ -181,9 +177,9 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
-        public enum Axis { Horizontal, Vertical }
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+        public enum Corner { }
+        public enum Axis { }
+        public enum Constraint { }
 
         public Corner startCorner { get; set; }
         public Axis startAxis { get; set; }
