@@ -16,7 +16,7 @@ public static class GamePlayer
     public const string FIRST_SCENE = "01_Logo";
 
     static bool _hooked;
-    static readonly HashSet<BasePopup> _answered = new HashSet<BasePopup>();
+    static readonly HashSet<(BasePopup popup, string message)> _answered = new HashSet<(BasePopup, string)>();
 
     /// <summary>The settings file's values: one object per component whose inspector values it gives.</summary>
     public static JsonElement Settings { get; private set; }
@@ -24,7 +24,7 @@ public static class GamePlayer
     /// <summary>Buttons to press on the next popups that offer them (Agree, Cancel, Close, CloseApp).</summary>
     public static readonly Queue<string> Answers = new Queue<string>();
 
-    /// <summary>When false, popups are left for the caller to answer.</summary>
+    /// <summary>When false, popups are left for the caller (or the person typing) to answer.</summary>
     public static bool AnswerPopups = true;
 
     /// <summary>Reads an answer for a popup with more than one button; null leaves it open.</summary>
@@ -125,16 +125,18 @@ public static class GamePlayer
 
     static void AnswerOpenPopups()
     {
-        _answered.RemoveWhere(p => p == null || !p.gameObject.activeInHierarchy);
+        // A popup shown again with a new message is a new popup.
+        _answered.RemoveWhere(p => p.popup == null || !p.popup.gameObject.activeInHierarchy || p.popup.Message != p.message);
         foreach (var popup in OpenPopups())
         {
-            if (_answered.Contains(popup)) continue;
+            if (_answered.Contains((popup, popup.Message))) continue;
             var buttons = Buttons(popup);
             if (buttons.Length == 0) continue;
-            _answered.Add(popup);
+            _answered.Add((popup, popup.Message));
             Shown.Add("popup " + popup.Message);
+            // A lone Cancel stops what is under way (the server login's "Cargando..."): it is left open.
             string answer = Answers.Count > 0 && buttons.Contains(Answers.Peek()) ? Answers.Dequeue()
-                : buttons.Length == 1 ? buttons[0] : AskAnswer(popup.Message, buttons);
+                : buttons.Length > 1 ? AskAnswer(popup.Message, buttons) : buttons[0] != "Cancel" ? buttons[0] : null;
             if (answer != null) Press(popup, answer);
         }
     }

@@ -27,7 +27,7 @@ public static partial class Scenes
             popup.transform.SetParent(m.transform, false);
             Set(m, "_refPopupJoinClassroom", popup);
             Set(m, "_refMessage", Prefabs.Child<Text>(popup.transform, "Message"));
-            var input = Add<InputValidation>("ClassroomInput", popup.transform);
+            var input = Input(popup.transform, "ClassroomInput");
             Set(m, "_refInput", input);
             var join = Add<ClassroomBtnDoJoin>("BtnDoJoin", popup.transform, b => Set(b, "_refInput", input.Input));
             join.gameObject.AddComponent<Button>().onClick.AddListener(m.BtnDoJoin_Click);

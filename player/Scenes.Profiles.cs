@@ -53,14 +53,14 @@ public static partial class Scenes
             Set(m, "_refLogin", Add<LoginMenu>("Login", m.transform, l =>
             {
                 Set(l, "_refHeader", header);
-                Set(l, "_refInput", ProfilesInput(l.transform, "InputFieldIDN"));
+                Set(l, "_refInput", Input(l.transform, "InputFieldIDN"));
                 Button(l.transform, "ButtonEnterIDN", l.OnClick_Enter);
                 Button(l.transform, "ButtonGuest", l.OnClick_Guest);
                 Button(l.transform, "SecretButton", l.OnClick_HiddenMenu);
             }).gameObject);
             Set(m, "_refHiddenMenu", Add<HiddenMenu>("HiddenMenu", m.transform, h =>
             {
-                Set(h, "_refInputValidation", ProfilesInput(h.transform, "InputFieldPassword"));
+                Set(h, "_refInputValidation", Input(h.transform, "InputFieldPassword"));
                 Button(h.transform, "ButtonEnterPassword", h.OnClick_CheckPassword);
             }).gameObject);
             // UrlsMenu holds both URL panels, so it stays active while the manager switches them.
@@ -70,8 +70,8 @@ public static partial class Scenes
                 Set(u, "_refCurrentUrl", Prefabs.Child<Text>(show.transform, "CurrentUrl"));
                 Button(show.transform, "ButtonChange", u.ActivateConfigureURLPanel);
                 var config = ProfilesPanel(u.transform, "UrlConfig");
-                Set(u, "_refInputUrl", ProfilesInput(config.transform, "InputField_Url"));
-                Set(u, "_refInputPort", ProfilesInput(config.transform, "InputField_Port"));
+                Set(u, "_refInputUrl", Input(config.transform, "InputField_Url"));
+                Set(u, "_refInputPort", Input(config.transform, "InputField_Port"));
                 Button(config.transform, "ButtonTryConnection", u.OnClick_CheckURL);
                 var setUrl = Prefabs.Child<StandardButton>(config.transform, "ButtonSetUrl");
                 var setButton = setUrl.gameObject.AddComponent<Button>();
@@ -93,8 +93,8 @@ public static partial class Scenes
         {
             Set(m, "_refHeader", header);
             Set(m, "_refReturnButton", header.ReturnManager);
-            Set(m, "_inputName", ProfilesInput(m.transform, "Name"));
-            Set(m, "_inputLastName", ProfilesInput(m.transform, "LastName"));
+            Set(m, "_inputName", Input(m.transform, "Name"));
+            Set(m, "_inputLastName", Input(m.transform, "LastName"));
             Button(m.transform, "btnToggleMale", () => m.OnGenderSelection(1));
             Button(m.transform, "btnToggleFemale", () => m.OnGenderSelection(2));
             Button(m.transform, "btnCreateUser", m.OnClick_CreateProfile);
@@ -132,8 +132,8 @@ public static partial class Scenes
         Add<TeachersManager>("TeachersManager", canvas.transform, t =>
         {
             Set(t, "_refHeader", header);
-            Set(t, "_refInputUserCode", ProfilesInput(t.transform, "imgInputUserCode"));
-            Set(t, "_refInputClasroomCode", ProfilesInput(t.transform, "imgInputClassroomCode"));
+            Set(t, "_refInputUserCode", Input(t.transform, "imgInputUserCode"));
+            Set(t, "_refInputClasroomCode", Input(t.transform, "imgInputClassroomCode"));
             Button(t.transform, "ButtonGoldRectangle", t.OnClick_ButtonLoadProfile);
             Button(t.transform, "BtnInfoUserCode", t.BtnInfoMessageUserCode_Click);
             Button(t.transform, "BtnInfoClassroomCode", t.BtnInfoMessageClassroomCode_Click);
@@ -191,13 +191,5 @@ public static partial class Scenes
         var toggle = Prefabs.Child<Toggle>(parent, name);
         toggle.onValueChanged.AddListener(on => { if (on) onSelected(); });
         return toggle;
-    }
-
-    /// <summary>A text field with its validation (InputValidation needs an InputField and a tint).</summary>
-    static InputValidation ProfilesInput(Transform parent, string name)
-    {
-        var input = Prefabs.Child<InputValidation>(parent, name);
-        Set(input, "_inputComponent", input.GetComponent<InputField>());
-        return input;
     }
 }

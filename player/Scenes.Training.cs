@@ -53,7 +53,7 @@ public static partial class Scenes
         var list = new GameObject("AssignmentList");
         list.transform.SetParent(canvas.transform, false);
         var scroll = TrainingScroll(canvas.transform, list.transform);
-        var search = Add<InputValidation>("SearchBar", canvas.transform);
+        var search = Input(canvas.transform, "SearchBar");
         Add<AssignmentMenuManager>("AssignmentMenuManager", canvas.transform, m =>
         {
             Set(m, "_refHeaderManager", header);

@@ -209,6 +209,7 @@ public class ClassroomTests
         // Cancelled: the progress popup's Cancel, pressed at once, ends it without a message.
         lock (server.Data.Sync) server.Data.Images["cls1001_e1.png"] = TinyPng.Create(2, 2, 1, 2, 3);
         GamePlayer.AnswerPopups = true;
+        GamePlayer.Answers.Enqueue("Cancel");
         Click("BtnDownload", 300);
         Assert.Empty(GamePlayer.OpenPopups());
 

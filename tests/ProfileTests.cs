@@ -69,6 +69,28 @@ public class ProfileTests : IDisposable
     }
 
     [Fact]
+    public void TypedCommandsCreateAProfileAfterTheEmptyFormsMessageAndChooseIt()
+    {
+        using var install = new Install();
+        GamePlayer.Boot(install.DataPath, Settings.With());
+        var screen = new StringWriter();
+        Commands.Play(new StringReader(string.Join("\n", "press Close", "press BtnCreateProfile", "press btnCreateUser",
+            "press btnToggleMale", "jump", "press Agree", "type Name Lucía", "type LastName Torres Díaz", "toggle Name",
+            "press btnToggleFemale", "press btnCreateUser", "press ProfileListItem(Clone)", "quit", "press BtnLogout")), screen);
+
+        string[] lines = screen.ToString().Split('\n');
+        Assert.Contains("  popup \"Ingresa los datos solicitados\" [Agree]", lines);
+        // Behind the popup, an unknown command and name each print one line and change nothing.
+        Assert.Equal(new[] { "no button btnToggleMale", "unknown command jump (press, type, toggle, wait, show, quit)", "no toggle Name" },
+            lines.Where(l => l.StartsWith("no ") || l.StartsWith("unknown")));
+        Assert.Contains("  input LastName \"Torres Díaz\"", lines);
+        Assert.Equal(MENU, SceneManager.GetActiveScene().name);
+        var profile = new DaoProfile().dbo_Select_All().Single();
+        Assert.Equal(("Lucía", "T", "F"), (profile.name, profile.last_name, profile.gender));
+        Assert.Equal(profile.id, SessionValues.CurrentUserInfo.Profile.id);
+    }
+
+    [Fact]
     public void ChoosingAProfileLogsItInAndOpensTheMenuWhileTheHeaderAsksBeforeQuitting()
     {
         using var install = new Install();
@@ -107,11 +129,12 @@ public class ProfileTests : IDisposable
         using var server = Server(true);
         string settings = Settings.With("SERVER_LOGIN", false, server.Url);
         Boot(install, settings, LOGIN);
-        GamePlayer.AnswerPopups = false;
 
+        // Popups answered as in the player's scripted start: "Cargando..." offers only Cancel and stays open, and
+        // shown again as "¡DNI no registrado!" it is a new popup whose button gets pressed.
         Type("InputFieldIDN", "39999999");
         Click("ButtonEnterIDN");
-        Answer("¡DNI no registrado!");
+        Assert.True(GamePlayer.RunUntil(() => GamePlayer.Shown.Contains("popup ¡DNI no registrado!") && Popup() == null, 600));
         Assert.Empty(new DaoProfile().dbo_Select_All());
 
         Type("InputFieldIDN", "40123456");
