@@ -75,7 +75,7 @@ public static class Commands
     }
 
     /// <summary>Runs frames until the screen has stayed the same for a while, the program quits, or a minute of play passes.</summary>
-    public static void Settle()
+    static void Settle()
     {
         string last = null;
         int quiet = 0;
@@ -111,7 +111,7 @@ public static class Commands
     }
 
     /// <summary>The screen as a person sees it: scene, buttons, fields, toggles, texts and open popups.</summary>
-    public static string Screen()
+    static string Screen()
     {
         var text = new StringBuilder("scene " + SceneManager.GetActiveScene().name + "\n");
         var popups = GamePlayer.OpenPopups();
