@@ -122,6 +122,8 @@ namespace GameServerStandIn
                 r.StatusDescription = Reason(resp.Status);
                 r.ContentType = resp.ContentType;
                 r.ContentLength64 = resp.Body.Length;
+                // The listener drops an idle connection unannounced; a client that reused it would fail to send.
+                r.KeepAlive = false;
                 r.OutputStream.Write(resp.Body, 0, resp.Body.Length);
                 r.OutputStream.Close();
                 r.Close();
