@@ -52,9 +52,9 @@ public static class Commands
                 int index = 1, space = name == null ? -1 : name.LastIndexOf(' ');
                 var buttons = name == null ? new List<Button>() : Matching(name);
                 if (buttons.Count == 0 && space > 0 && int.TryParse(name.Substring(space + 1), out index))
-                    buttons = Matching(name = name.Substring(0, space));
-                if (index < 1 || index > buttons.Count) return "no button " + string.Join(" ", words.Skip(1));
-                if (!buttons[index - 1].interactable) return string.Join(" ", words.Skip(1)) + " is not interactable";
+                    buttons = Matching(name.Substring(0, space));
+                if (index < 1 || index > buttons.Count) return "no button " + name;
+                if (!buttons[index - 1].interactable) return name + " is not interactable";
                 buttons[index - 1].onClick.Invoke();
                 break;
             case "type":
