@@ -115,7 +115,7 @@ public static class Commands
     {
         var text = new StringBuilder("scene " + SceneManager.GetActiveScene().name + "\n");
         var popups = GamePlayer.OpenPopups();
-        var buttons = Active<Button>();
+        var buttons = Active<Button>().Where(Uncovered).ToList();
         foreach (var button in buttons.Where(b => !popups.Any(p => Ancestors(b.transform).Contains(p.transform))))
         {
             var same = buttons.Where(b => b.gameObject.name == button.gameObject.name).ToList();
@@ -148,7 +148,15 @@ public static class Commands
     static List<T> Reachable<T>() where T : Component
     {
         var popups = GamePlayer.OpenPopups();
-        return Active<T>().Where(c => popups.Count == 0 || popups.Any(p => Ancestors(c.transform).Contains(p.transform))).ToList();
+        return Active<T>().Where(c => Uncovered(c) && (popups.Count == 0 || popups.Any(p => Ancestors(c.transform).Contains(p.transform)))).ToList();
+    }
+
+    /// <summary>A deck is a pile: of its cards a tap reaches only the top one, its container's last child.</summary>
+    static bool Uncovered(Component c)
+    {
+        var card = c.GetComponent<Info>();
+        var pile = c.transform.parent;
+        return card == null || card.CardLocation != Info.Location.Deck || pile.GetChild(pile.childCount - 1) == c.transform;
     }
 
     static IEnumerable<Transform> Ancestors(Transform transform)

@@ -13,7 +13,7 @@ public static partial class Scenes
         scenes["sc_SelectEnemy_game"] = SelectEnemy;
         scenes["Video"] = Video;
         scenes["sc_Canalization_game"] = Canalization;
-        scenes["sc_Board_game"] = Board;
+        scenes["sc_Board_game"] = () => Board(false);
     }
 
     /// <summary>
@@ -144,9 +144,10 @@ public static partial class Scenes
 
     /// <summary>
     /// The board. The deck loaders come before StateManagerInit, so that their Start builds the decks before
-    /// the state machine starts (the original's script execution order).
+    /// the state machine starts (the original's script execution order). The end panel's contest continue
+    /// buttons start hidden; only the plain duel's panel has the continue button back to the game menu.
     /// </summary>
-    static void Board()
+    static void Board(bool contest)
     {
         var canvas = Canvas().transform;
         var positions = CardGameObject<BoardCardPositionLibrary>("BoardCardPositionLibrary", canvas, l =>
@@ -174,11 +175,15 @@ public static partial class Scenes
             Set(d, "_uiCardDescription", CardGameObject<UI_CardDescriptionTextDisplay>("CardDescription", d.transform));
             CardGameButton(d.transform, "BtnClose", d.ListenerHideThisShit);
         }, false);
-        var end = CardGameObject<EndGamePanelDisplay>("EndGamePanel", canvas, null, false);
+        var end = CardGameObject<EndGamePanelDisplay>("EndGamePanel", canvas, e =>
+        {
+            Set(e, "_btnContestContinueWin", CardGameButton(e.transform, "BtnContestContinueWin", null, false));
+            Set(e, "_btnContestContinueLose", CardGameButton(e.transform, "BtnContestContinueLose", null, false));
+        }, false);
         var exit = CardGameObject<ReturnButton>("BoardBtnListeners", canvas, r => r.gameObject.AddComponent<BoardBtnListeners>());
         var exitListener = exit.GetComponent<BoardBtnListeners>();
         exit.gameObject.AddComponent<Button>().onClick.AddListener(exitListener.ListenerExitGame);
-        CardGameButton(end.transform, "BtnContinue", exitListener.ExitGameNoConfirmation);
+        if (!contest) CardGameButton(end.transform, "BtnContinue", exitListener.ExitGameNoConfirmation);
         var popup = CardGameInactive(canvas, "ConfirmationPopup");
         CardGameButton(popup.transform, "Agree", exitListener.ConfirmButton);
         CardGameButton(popup.transform, "Cancel", exitListener.RejectButton);

@@ -200,9 +200,9 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The card game's board (Scenes.Board) with the contest's values: ContestBoard_ValuesSetup wakes first, so
-    /// that the enemy and the magic points it sets are those the board starts with; the end panel's contest
-    /// buttons lead on through its ChangeToNextScene.
+    /// The card game's board (Scenes.Board, without the plain duel's continue button) with the contest's values:
+    /// ContestBoard_ValuesSetup wakes first, so that the enemy and the magic points it sets are those the board
+    /// starts with; the end panel's contest buttons lead on through its ChangeToNextScene.
     /// </summary>
     static void ContestBoard()
     {
@@ -213,15 +213,10 @@ public static partial class Scenes
             Set(s, "_refRemainingPMs", points);
             Set(s, "_refContestController", timer);
         });
-        Board();
+        Board(true);
         var end = BoardGameObjects.StaticInstance.EndGamePanelDisplay;
-        foreach (var win in new[] { true, false })
-        {
-            var button = (Button)typeof(EndGamePanelDisplay).GetField(win ? "_btnContestContinueWin" : "_btnContestContinueLose", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(end);
-            button.gameObject.name = win ? "BtnContestContinueWin" : "BtnContestContinueLose";
-            button.onClick.AddListener(() => setup.ChangeToNextScene(win));
-            button.gameObject.SetActive(false);
-        }
+        Get<Button>(end, "_btnContestContinueWin").onClick.AddListener(() => setup.ChangeToNextScene(true));
+        Get<Button>(end, "_btnContestContinueLose").onClick.AddListener(() => setup.ChangeToNextScene(false));
     }
 
     static AnimationClip[] ContestClips()

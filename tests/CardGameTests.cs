@@ -240,11 +240,39 @@ public class CardGameTests
         Assert.Equal(GameConstants.EnumEnemies.T_HAYDEN, GameValues.LastEnemyDefeated);
         Assert.True(Run(() => new DaoProfile().dbo_Select(user.Profile.id).gold == 200, 30));
         Assert.Equal(1, new DaoEnemies_defeated().dbo_Select_ByProfileIdAndEnemyId(user.Profile.id, 1).counter_defeats);
+        Assert.Null(FindButton("BtnContestContinueWin"));
         Tap("BtnContinue");
         Assert.True(GamePlayer.RunUntilScene("M_sc_Menu_game", 60));
         Tap("BtnDuel");
         Assert.True(GamePlayer.RunUntilScene("sc_SelectEnemy_game", 60));
         Tap("BtnEnemy2");
+    }
+
+    /// <summary>
+    /// Typed at the console, a draw takes the top card of the deck (a tap reaches no other card of the pile), and
+    /// a later turn's draw leads on to the summon.
+    /// </summary>
+    [Fact]
+    public void TypedDrawsTakeTheTopCardOfTheDeckTurnAfterTurn()
+    {
+        using var install = new Install();
+        LogInAndOpenGameMenu(install, Defeated(0, 60));
+        Tap("BtnDuel");
+        EnterBoard();
+        ReadGuideUntilSkip();
+        var deck = Board.deckContenerPlayer;
+        var cards = Enumerable.Range(0, deck.childCount).Select(i => deck.GetChild(i).GetComponent<Info>()).ToArray();
+        var screen = new System.IO.StringWriter();
+        try
+        {
+            Commands.Play(new System.IO.StringReader(string.Join("\n", "press " + cards[0].name, "press " + cards[9].name,
+                "press " + cards[5].name, "press BtnSummon", "press BtnEndTurn", "wait 600", "press " + cards[4].name)), screen);
+        }
+        finally { GamePlayer.AnswerPopups = true; }
+        Assert.Contains("no button " + cards[0].name, screen.ToString().Split('\n'));
+        Assert.Equal(Info.Location.Field, cards[5].CardLocation);
+        Assert.Equal(Info.Location.Hand, cards[4].CardLocation);
+        Assert.Equal(EnumGameState.SummonPlayer, State);
     }
 
     [Fact]

@@ -392,6 +392,9 @@ public class ContestTests : IDisposable
         Assert.Equal(30, GameValues.ChannelingPoints);
         Assert.Equal(1, PlayerPrefs.GetInt(attempts));
         CommandGameValues.ReducePlayerLifePoints(20, "lost");
+        // The contest's end panel offers only its own continue button, not the plain duel's way to the game menu.
+        Assert.True(Run(() => Button("BtnContestContinueLose") != null, 60));
+        Assert.Null(Button("BtnContinue"));
         Go("BtnContestContinueLose", "sc_Contest_EditDeck");
         lock (server.Data.Sync) Assert.Empty(server.Data.EnemyResults);
 
