@@ -119,7 +119,7 @@ public static class Commands
         foreach (var button in buttons.Where(b => !popups.Any(p => Ancestors(b.transform).Contains(p.transform))))
         {
             var same = buttons.Where(b => b.gameObject.name == button.gameObject.name).ToList();
-            // A card shows where it lies: it moves between deck, hand and field without changing its parent.
+            // A card shows where it lies: it keeps the hand's container on the field and in the graveyard.
             var card = button.GetComponent<Info>();
             string place = card != null ? card.Owner + " " + card.CardLocation : button.transform.parent != null ? button.transform.parent.gameObject.name : null;
             string label = button.gameObject.name + (same.Count > 1 ? " " + (same.IndexOf(button) + 1) + " (" + Path(button.transform) + ")" : "")

@@ -151,7 +151,7 @@ public static partial class Prefabs
         var back = Template<TutorialBackConfigurator>("TutorialBack");
         foreach (var field in new[] { "_refImgBack", "_refImgTutorialArrow" })
         {
-            var template = (GameObject)typeof(TutorialBackConfigurator).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(back);
+            var template = Scenes.Get<GameObject>(back, field);
             template.AddComponent<Image>();
             template.SetActive(false);
         }

@@ -8,7 +8,7 @@ public static partial class Prefabs
     public static GameObject ClassroomDownloadItem()
     {
         var item = Template<ProfileProgressItem>("DownloadItem");
-        var line = (GameObject)typeof(ProfileProgressItem).GetField("_refTextTemplate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(item);
+        var line = Scenes.Get<GameObject>(item, "_refTextTemplate");
         line.AddComponent<Text>();
         return item.gameObject;
     }

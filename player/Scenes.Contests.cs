@@ -91,7 +91,7 @@ public static partial class Scenes
         var canvas = Canvas().transform;
         var header = Header(canvas);
         var bar = Add<ProgressBarManager>("ProgressBar", canvas, p =>
-            ((RectTransform)typeof(ProgressBarManager).GetField("_refForegroundTransform", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(p)).gameObject.AddComponent<Image>());
+            Get<RectTransform>(p, "_refForegroundTransform").gameObject.AddComponent<Image>());
         var timer = ContestTimer(canvas);
         var answers = Prefabs.ContestAnswers();
         var ui = Add<ContestExerciseUI>("ContestExerciseUI", canvas, u =>

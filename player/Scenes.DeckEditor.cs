@@ -17,7 +17,7 @@ public static partial class Scenes
     /// <summary>The button of a component's _btnComponent field, named after it and calling handler.</summary>
     static Button DeckEditorButton(Component owner, string name, UnityAction handler, bool interactable = true)
     {
-        var button = (Button)owner.GetType().GetField("_btnComponent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+        var button = Get<Button>(owner, "_btnComponent");
         button.gameObject.name = name;
         button.interactable = interactable;
         button.onClick.AddListener(handler);

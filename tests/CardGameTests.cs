@@ -295,7 +295,7 @@ public class CardGameTests
 
     static string FindText(Component panel, string field)
     {
-        var text = (Text)panel.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
+        var text = Scenes.Get<Text>(panel, field);
         return text.gameObject.activeSelf ? text.text : null;
     }
 

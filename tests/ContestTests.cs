@@ -108,9 +108,7 @@ public class ContestTests : IDisposable
 
     static string Text(Component owner, string field)
     {
-        var type = owner.GetType();
-        while (type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) == null) type = type.BaseType;
-        return ((Text)type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner)).text;
+        return Scenes.Get<Text>(owner, field).text;
     }
 
     [Fact]

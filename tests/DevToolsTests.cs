@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -103,15 +102,13 @@ public class DevToolsTests
         using var install = new Install();
         BootToProfiles(install);
         var preload = Scenes.Add<Preload>("Preload", Scenes.Canvas().transform);
-        var text = (UnityEngine.UI.Text)typeof(Preload).GetField("_textComponent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(preload);
-
-        var async = typeof(Preload).GetField("_async", BindingFlags.Instance | BindingFlags.NonPublic);
+        var text = Scenes.Get<UnityEngine.UI.Text>(preload, "_textComponent");
 
         preload.OnClick();
         GamePlayer.RunUntil(() => false, 10);
-        var load = (AsyncOperation)async.GetValue(preload);
+        var load = Scenes.Get<AsyncOperation>(preload, "_async");
         preload.OnClick();   // a second click starts no second load
-        Assert.Same(load, async.GetValue(preload));
+        Assert.Same(load, Scenes.Get<AsyncOperation>(preload, "_async"));
         Assert.Equal(0.9f, load.progress);
         Assert.False(load.isDone);
         Assert.Equal("Progress: 0", text.text);
@@ -132,7 +129,7 @@ public class DevToolsTests
         var ws = Scenes.Add<WSTest>("WSTest");
         GamePlayer.RunUntil(() => false, 60);
         Assert.True(ws != null && ws.isActiveAndEnabled);
-        Assert.Equal("MAT5A", typeof(WSTest).GetField("ClassroomCode", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ws));
+        Assert.Equal("MAT5A", Scenes.Get<string>(ws, "ClassroomCode"));
         Assert.Equal("M_03a_ProfilePlaystore", SceneManager.GetActiveScene().name);
     }
 }

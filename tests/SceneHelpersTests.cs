@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using DRAVIVIA;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -51,7 +50,7 @@ public class SceneHelpersTests
 
     static AudioSource Music()
     {
-        return (AudioSource)typeof(BackgroundMusic).GetField("_audioComponent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(BackgroundMusic.StaticInstance);
+        return Scenes.Get<AudioSource>(BackgroundMusic.StaticInstance, "_audioComponent");
     }
 
     [Fact]
@@ -73,7 +72,7 @@ public class SceneHelpersTests
             toggle.GetComponent<Button>().onClick.Invoke();
             Assert.False(Music().isPlaying);
             Assert.False(toggle.ToggleMusic);
-            var sfx = (AudioSource)typeof(PersistentSFX).GetField("_refAudioSource", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PersistentSFX.StaticInstance);
+            var sfx = Scenes.Get<AudioSource>(PersistentSFX.StaticInstance, "_refAudioSource");
             Assert.Equal("INT 02", sfx.clip.name);
             Assert.True(sfx.isPlaying);
 

@@ -54,11 +54,6 @@ public class TrainingTests : IDisposable
         return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy).ToArray();
     }
 
-    static T Field<T>(object target, string field)
-    {
-        return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
-    }
-
     static void Click(Component c)
     {
         c.GetComponent<Button>().onClick.Invoke();
@@ -67,7 +62,7 @@ public class TrainingTests : IDisposable
     /// <summary>The assignment list's items in the order shown, the ones the search leaves visible.</summary>
     static AssignmentItem[] Listed()
     {
-        var list = Field<GameObject>(UnityEngine.Object.FindObjectOfType<AssignmentMenuManager>(), "_refAsignmentList");
+        var list = Scenes.Get<GameObject>(UnityEngine.Object.FindObjectOfType<AssignmentMenuManager>(), "_refAsignmentList");
         return list.GetComponentsInChildren<AssignmentItem>().Where(i => i.gameObject.activeSelf).ToArray();
     }
 
@@ -93,7 +88,7 @@ public class TrainingTests : IDisposable
 
         var menus = All<SubjectMenu>();
         Assert.Equal(new[] { "5-6", "1-2" }, menus.Select(m => m.GradeKey));
-        Assert.Equal("1ro - 2do de Secundaria", Field<Text>(menus[1], "_refTitle").text);
+        Assert.Equal("1ro - 2do de Secundaria", Scenes.Get<Text>(menus[1], "_refTitle").text);
         foreach (var menu in menus)
             Assert.Equal(new[] { 7, 8, 9, 10 }, menu.GetComponentsInChildren<SubjectItem>().Select(i => (int)i.Subject));
 
@@ -120,14 +115,14 @@ public class TrainingTests : IDisposable
         var item = ui.GetComponentsInChildren<AnswerItem>().First(i => i.IsCorrect == right);
         Click(item);
         Assert.Equal(AnswerItem.ItemState.Selected, item.State);
-        Assert.True(Field<GameObject>(ui, "_refBtnCheck").GetComponent<Button>().interactable);
-        Field<GameObject>(ui, "_refBtnCheck").GetComponent<Button>().onClick.Invoke();
+        Assert.True(Scenes.Get<GameObject>(ui, "_refBtnCheck").GetComponent<Button>().interactable);
+        Scenes.Get<GameObject>(ui, "_refBtnCheck").GetComponent<Button>().onClick.Invoke();
         return item;
     }
 
     static void Continue(ExerciseUI ui, bool right)
     {
-        Field<GameObject>(ui, right ? "_refBtnCntGreen" : "_refBtnCntRed").GetComponent<Button>().onClick.Invoke();
+        Scenes.Get<GameObject>(ui, right ? "_refBtnCntGreen" : "_refBtnCntRed").GetComponent<Button>().onClick.Invoke();
     }
 
     static void Return()
@@ -145,8 +140,8 @@ public class TrainingTests : IDisposable
 
         var items = Listed();
         Assert.Equal(new[] { "Sumas (5-6)", "Restas (5-6)", "Multiplicaciones (5-6)" }, items.Select(i => i.Assignment.name));
-        Assert.Equal(new[] { false, true, false }, items.Select(i => Field<Image>(i, "_refBadge").gameObject.activeSelf));
-        Assert.All(items, i => Assert.False(Field<GameObject>(i, "_refLock").activeSelf));
+        Assert.Equal(new[] { false, true, false }, items.Select(i => Scenes.Get<Image>(i, "_refBadge").gameObject.activeSelf));
+        Assert.All(items, i => Assert.False(Scenes.Get<GameObject>(i, "_refLock").activeSelf));
 
         var search = UnityEngine.Object.FindObjectOfType<InputValidation>();
         var manager = UnityEngine.Object.FindObjectOfType<AssignmentMenuManager>();
@@ -176,21 +171,21 @@ public class TrainingTests : IDisposable
 
         var ui = ExerciseOnScreen(0);
         var question = ui.GetComponentInChildren<QuestionContent>();
-        Assert.Equal("¿Cuánto es 9 + 17?", Field<Text>(question, "_qstText").text);
-        Assert.False(Field<Image>(question, "_qstImage").enabled);
-        Assert.Equal(new[] { "25", "26", "27", "28" }, ui.GetComponentsInChildren<AnswerItem>().Select(i => Field<Text>(i, "_refText").text).OrderBy(t => t));
-        Assert.False(Field<GameObject>(ui, "_refBtnCheck").GetComponent<Button>().interactable);
+        Assert.Equal("¿Cuánto es 9 + 17?", Scenes.Get<Text>(question, "_qstText").text);
+        Assert.False(Scenes.Get<Image>(question, "_qstImage").enabled);
+        Assert.Equal(new[] { "25", "26", "27", "28" }, ui.GetComponentsInChildren<AnswerItem>().Select(i => Scenes.Get<Text>(i, "_refText").text).OrderBy(t => t));
+        Assert.False(Scenes.Get<GameObject>(ui, "_refBtnCheck").GetComponent<Button>().interactable);
         var chosen = Answer(ui, true);
         Assert.Equal(AnswerItem.ItemState.Correct, chosen.State);
-        Assert.True(Field<GameObject>(ui, "_refBtnCntGreen").activeSelf && Field<GameObject>(ui, "_refCheckMessages_Correct").activeSelf);
-        Assert.False(Field<GameObject>(ui, "_refBtnCntRed").activeSelf);
+        Assert.True(Scenes.Get<GameObject>(ui, "_refBtnCntGreen").activeSelf && Scenes.Get<GameObject>(ui, "_refCheckMessages_Correct").activeSelf);
+        Assert.False(Scenes.Get<GameObject>(ui, "_refBtnCntRed").activeSelf);
         Continue(ui, true);
 
         ui = ExerciseOnScreen(1);
         Assert.Equal(1f / 3, UnityEngine.Object.FindObjectOfType<ProgressBarManager>().ProgressValue, 3);
         chosen = Answer(ui, false);
         Assert.Equal(AnswerItem.ItemState.Incorrect, chosen.State);
-        Assert.True(Field<GameObject>(ui, "_refBtnCntRed").activeSelf && Field<GameObject>(ui, "_refCheckMessages_Incorrect").activeSelf);
+        Assert.True(Scenes.Get<GameObject>(ui, "_refBtnCntRed").activeSelf && Scenes.Get<GameObject>(ui, "_refCheckMessages_Incorrect").activeSelf);
         Continue(ui, false);
 
         ExerciseOnScreen(2);
@@ -233,13 +228,13 @@ public class TrainingTests : IDisposable
         GamePlayer.RunUntil(() => false, 10);
 
         var reward = UnityEngine.Object.FindObjectOfType<RewardManager>();
-        Assert.Equal("120", Field<Text>(reward, "_refGold").text);
-        Assert.Equal("ImgCoinIcon_MED", Field<Image>(reward, "_refIcon").sprite.name);
-        Assert.True(Field<GameObject>(reward, "_refScreenSomePoints").activeSelf);
+        Assert.Equal("120", Scenes.Get<Text>(reward, "_refGold").text);
+        Assert.Equal("ImgCoinIcon_MED", Scenes.Get<Image>(reward, "_refIcon").sprite.name);
+        Assert.True(Scenes.Get<GameObject>(reward, "_refScreenSomePoints").activeSelf);
         Assert.Equal(120, new DaoProfile().dbo_Select(profile.id).gold);
         Assert.Equal(66, new DaoAssignment_x_profile().dbo_Select_ByProfileId(profile.id).Single().completed);
 
-        Click(Field<GameObject>(reward, "_refBtnAdvice").transform);
+        Click(Scenes.Get<GameObject>(reward, "_refBtnAdvice").transform);
         Open("M_11_Advice");
         Assert.Equal("Sumas", TrainingValues.Advice.title);
         Assert.Empty(Errors);
@@ -260,7 +255,7 @@ public class TrainingTests : IDisposable
         Open("M_11_Advice", 20);
         GamePlayer.RunUntil(() => false, 10);
         var advice = UnityEngine.Object.FindObjectOfType<AdviceManagerScene>();
-        Assert.Equal("Restas", Field<Text>(advice, "_refAdviceTitle").text);
+        Assert.Equal("Restas", Scenes.Get<Text>(advice, "_refAdviceTitle").text);
         var web = UnityEngine.Object.FindObjectOfType<UniWebView>();
         Assert.True(web.Shown);
         Assert.Equal("file://" + StreamAssets.PATH_TEMP + "Advice0005.html", web.LoadedUrl);
@@ -293,12 +288,12 @@ public class TrainingTests : IDisposable
             GamePlayer.RunUntil(() => false, 5);
 
             var reward = UnityEngine.Object.FindObjectOfType<RewardManager>();
-            Assert.Equal(gold != null, Field<GameObject>(reward, "_refScreenSomePoints").activeSelf);
-            Assert.Equal(gold == null, Field<GameObject>(reward, "_refScreenNoPoints").activeSelf);
-            Assert.Equal(wrong > 0, Field<GameObject>(reward, "_refBtnAdvice").activeSelf);
+            Assert.Equal(gold != null, Scenes.Get<GameObject>(reward, "_refScreenSomePoints").activeSelf);
+            Assert.Equal(gold == null, Scenes.Get<GameObject>(reward, "_refScreenNoPoints").activeSelf);
+            Assert.Equal(wrong > 0, Scenes.Get<GameObject>(reward, "_refBtnAdvice").activeSelf);
             if (gold == null) continue;
-            Assert.Equal(gold, Field<Text>(reward, "_refGold").text);
-            Assert.Equal("ImgCoinIcon_" + chest, Field<Image>(reward, "_refIcon").sprite.name);
+            Assert.Equal(gold, Scenes.Get<Text>(reward, "_refGold").text);
+            Assert.Equal("ImgCoinIcon_" + chest, Scenes.Get<Image>(reward, "_refIcon").sprite.name);
         }
         Assert.Equal(180 + 120 + 60 + 60, new DaoProfile().dbo_Select(profile.id).gold);
         Assert.Equal(new[] { 100, 66, 50, 0, 66 }, new DaoAssignment_x_profile().dbo_Select_ByProfileId(profile.id).Where(a => a.exercise_state != null).Select(a => a.completed));
