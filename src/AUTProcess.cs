@@ -87,7 +87,7 @@ public class AUTProcess
         this.IsRunning = true;
         // Counts non-null active tests, including ones that already hold a result and will be
         // skipped as not runnable.
-        OnAUTStart(testGroups.Sum(testGroup => testGroup.V2.Count(aut => aut != null && aut.Active))); //Indica que ha iniciado y cuántos test se están evaluando.
+        OnAUTStart(testGroups.Sum(testGroup => testGroup == null ? 0 : testGroup.V2.Count(aut => aut != null && aut.Active))); //Indica que ha iniciado y cuántos test se están evaluando.
         bool stopRun = false;
         foreach (Tuple<Type, AUTest[]> testgroup in testGroups)
         {
