@@ -71,7 +71,10 @@ public class AdviceManagerScene : MonoBehaviour {
     {
         _advice = TrainingValues.Advice;
         // The file is started in Awake so image copying already runs when Start waits for it.
-        StartCreateAdviceFile();
+        if (_advice != null)
+        {
+            StartCreateAdviceFile();
+        }
         AwakePlugin();
     }
 
