@@ -157,7 +157,7 @@ public sealed class AppMenuManager : MonoBehaviour
     public void GoToContest()
     {
         PersistentSFX.PlayStandardButtonSfx();
-        ComSceneSwitch.GoProfilePlaystore();
+        ComSceneSwitch.GoContestScene();
     }
 
     private IEnumerator CheckCurrentClasaroomState()
