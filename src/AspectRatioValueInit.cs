@@ -90,9 +90,11 @@ public class AspectRatioValueInit : MonoBehaviour
 			return;
 		}
 
-		// No ratio is set when nothing matches, despite the message.
+		// Fall back to 16:9 when nothing matches.
 		if (ProjectValues.AllowDebugging)
 			Debug.Log("***NO SE DETECTO EL ASPECT RATIO!.... Defauting to 16:9");
+
+		ComProjectValues.SetAspectRatio(EnumAspectRatios._16_9, gameObject);
 	}
 
 	public bool CompatibleWith_16_9()

@@ -153,9 +153,9 @@ public class SceneHelpersTests
             Assert.True(square == null);
             Assert.Equal(new Vector2(1920, 1080), panel.GetComponent<RectTransform>().sizeDelta);
 
-            // Listed sizes, ranges, 5:4 and 3:2 played as 4:3, and a size nothing matches that keeps the ratio.
+            // Listed sizes, ranges, 5:4 and 3:2 played as 4:3, and a size nothing matches played as 16:9.
             foreach (var (w, h, ratio) in new[] { (1280, 800, EnumAspectRatios._16_10), (2048, 1536, EnumAspectRatios._4_3), (1024, 600, EnumAspectRatios._128_75),
-                (1280, 1024, EnumAspectRatios._4_3), (1600, 1000, EnumAspectRatios._16_10), (960, 640, EnumAspectRatios._4_3), (800, 480, EnumAspectRatios._5_3), (2400, 1080, EnumAspectRatios._5_3) })
+                (1280, 1024, EnumAspectRatios._4_3), (1600, 1000, EnumAspectRatios._16_10), (960, 640, EnumAspectRatios._4_3), (800, 480, EnumAspectRatios._5_3), (2400, 1080, EnumAspectRatios._16_9) })
             {
                 EngineHost.ScreenWidth = w;
                 EngineHost.ScreenHeight = h;
