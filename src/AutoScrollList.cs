@@ -172,13 +172,13 @@ public class AutoScrollList : MonoBehaviour
     public void OnValueChanged_ScrollRect()
 	{
         //Debo ocultar flechas?
-        if (_scrollStep >= 0)
+        if (_scrollStep > 0)
         {
             // Arrows hide within half a step of either end.
             _refScrollArrowLeft.SetActive(_refContentScroll.horizontalNormalizedPosition > _scrollStep / 2);
             _refScrollArrowRight.SetActive(_refContentScroll.horizontalNormalizedPosition < 1 - (_scrollStep / 2));
 
-            // A zero step divides by zero here and reports infinity or NaN.
+            // Only reached with a positive step, so the division stays finite.
             OnAutoValueChange(_refContentScroll.horizontalNormalizedPosition / _scrollStep);
         }
         else
