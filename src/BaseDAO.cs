@@ -399,7 +399,7 @@ public class BaseDAO<T> where T : new()
                         try
                         {
                             if (ProjectValues.AllowDebugging) Debug.Log(CN + "dbo_Update(): ...intentando actualizar elemento: " + item.ToString());
-                            error = dao.Connection.Update(item) == 0;
+                            error |= dao.Connection.Update(item) == 0;
                         }
                         catch (Exception e)
                         {
