@@ -129,6 +129,7 @@ public abstract class BasePopup : MonoBehaviour
         this.gameObject.SetActive(false);
         OnClosed(EventArgs.Empty);
         Closed = null;
+        Result = null;
     }
 
 }
