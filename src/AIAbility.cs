@@ -46,7 +46,6 @@ public class AIAbility
 	private List<PendingDamage> pendingCardDamage = new List<PendingDamage>();
 	private int pendingAvatarDamage;
 	private UI_Card avatarDamageCaster;
-	private int freezeTwoPicks;
 
 	public AIAbility(AISummon aiSummon)
 	{
@@ -60,7 +59,7 @@ public class AIAbility
 	/// 1. SPECIAL_SUMMON, when the hand holds a card: the card AISummon picks is summoned with
 	///    GameValues.SpecialSummonAIisActivated set, and nothing else is done in this call.
 	///    CardBtnListener clears the flag when the card lands and calls this again.
-	/// 2. Freezes: FREEZE_ONE_TARGET, FREEZE_ALL_NEARBY, TARGET_FREEZE_UP_TO_TWO (one per call).
+	/// 2. Freezes: FREEZE_ONE_TARGET, FREEZE_ALL_NEARBY, TARGET_FREEZE_UP_TO_TWO.
 	/// 3. Direct damage: DEAL_DAMAGE_ONE_TARGET, SPREAD_DAMAGE.
 	/// 4. The AI's own side: PUMP_WHEN_ALONE, BUFF_SELF, BUFF_ALL_ALLIES, INMUNITY, TRAMPLE,
 	///    FIRST_STRIKE, INMUNITY_TO_NEARBY_ALLIES, TARGET_INMUNITY_TO_ALLY, TARGET_ONETURN_BUFFALLY,
@@ -72,7 +71,6 @@ public class AIAbility
 		pendingCardDamage.Clear();
 		pendingAvatarDamage = 0;
 		avatarDamageCaster = null;
-		freezeTwoPicks = 0;
 		bool used = false;
 
 		// 1. Special summon
@@ -105,10 +103,7 @@ public class AIAbility
 					used |= freezeAllNearby(aiField[i], ability, playerField);
 					break;
 				case GameConstants.EnumAbilities.TARGET_FREEZE_UP_TO_TWO:
-					if (freezeTwoPicks == 0)
-					{
-						used |= freezeUpToTwo(aiField[i], ability, playerField);
-					}
+					used |= freezeUpToTwo(aiField[i], ability, playerField);
 					break;
 			}
 		}
@@ -181,11 +176,10 @@ public class AIAbility
 
 		showPendingDamage();
 
-		// Every ActivateAbility and every avatar show changes the count of picks. It is left at the
-		// picks of TARGET_FREEZE_UP_TO_TWO, which that card's CardAbility.Update waits for to end its
-		// targeting, or at zero, which AvatarTargetableDisplayAndDamage.ApplyDirectDamage needs to
-		// move the AI on to combat.
-		GameValues.CurrentTargetsSelected = freezeTwoPicks;
+		// Every ActivateAbility and every avatar show changes the count of picks. It is left at
+		// zero, which AvatarTargetableDisplayAndDamage.ApplyDirectDamage needs to move the AI on to
+		// combat.
+		GameValues.CurrentTargetsSelected = 0;
 	}
 
 	/// <summary>
@@ -316,10 +310,6 @@ public class AIAbility
 		{
 			freeze(second);
 		}
-
-		// With two or more player cards Update ends only at two picks, even if the second card
-		// was frozen already.
-		freezeTwoPicks = BoardCardPositionLibrary.StaticInstance.NCardsInField(EnumTurns.Player) >= 2 ? 2 : 1;
 		return true;
 	}
 

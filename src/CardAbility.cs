@@ -725,9 +725,14 @@ public class CardAbility : MonoBehaviour {
 			setTargetableEnemyField();
 			break;
 		case GameConstants.EnumAbilities.TARGET_FREEZE_UP_TO_TWO:
-			// Unlike FREEZE_ONE_TARGET, this case has no AI early return, so it always highlights
+			// Like FREEZE_ONE_TARGET, the AI owner returns early; otherwise this highlights
 			// the opponent field and waits for picks.
 			this._abilityState=AbilityState.Used;
+
+			if(_refCardInfo.Owner==EnumTurns.AI)
+			{
+				return;
+			}
 			waitingforTargets=true;
 			GameValues.CurrentTargetingType=EnumTargetingType.FreezeTwoCard;
 			GameValues.TargetsTotalAmount=2;
