@@ -187,9 +187,12 @@ public class CardBtnListener : MonoBehaviour
 				}
 				break;
 
-			// Unlike the player branch there is no HasBeenDraw or owner check, so any deck card
-			// clicked in this state draws for the AI.
+			// Unlike the player branch there is no HasBeenDraw check; only the AI's deck cards
+			// draw for the AI in this state.
 			case EnumGameState.DrawCardAI:
+
+				if( cardInfo.Owner == EnumTurns.Player )
+					return;
 			
 				if( GameValues.TotalCardsDrawInCurrentTurn > 0 )
 					return;
@@ -533,6 +536,11 @@ public class CardBtnListener : MonoBehaviour
 		
 		Callback callback = new Callback("movementToHandFinished", this.gameObject);
 		int newPosition = startRepositionPositionAI();
+		if( newPosition >= 5 )
+		{
+			movementToHandFinished();
+			return;
+		}
 		
 		cardMovement.StartMovement (BoardCardPositionLibrary.StaticInstance.aHandAIPositions[newPosition].position, callback);
 		
@@ -589,6 +597,11 @@ public class CardBtnListener : MonoBehaviour
 		
 		Callback callback = new Callback("movementToHandFinished", this.gameObject);
 		int newPosition = startRepositionPositionPlayer();
+		if( newPosition >= 5 )
+		{
+			movementToHandFinished();
+			return;
+		}
 		Debug.Log("********* newPosition " + newPosition);
 		Callback callbackRotation = new Callback("DisplayInfo", GetComponent<UI_Card>().gameObject);
 		cardMovement.StartMovement (BoardCardPositionLibrary.StaticInstance.aHandPlayerPositions[newPosition].position , callback);
@@ -633,7 +646,7 @@ public class CardBtnListener : MonoBehaviour
 
 	/// <summary>
 	/// The board state advances only when the count of finished hand moves equals the number drawn
-	/// this turn; the draw counter is then reset, but cardsMovementFinish on this object is not.
+	/// this turn; the draw counter and cardsMovementFinish on this object are then reset.
 	/// </summary>
 	private void movementToHandFinished()
 	{
@@ -659,6 +672,7 @@ public class CardBtnListener : MonoBehaviour
 			}
 
 			GameValues.TotalCardsDrawInCurrentTurn = 0;
+			cardsMovementFinish = 0;
 		}
 	}
 }

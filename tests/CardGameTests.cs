@@ -273,6 +273,10 @@ public class CardGameTests
         Assert.Equal(Info.Location.Field, cards[5].CardLocation);
         Assert.Equal(Info.Location.Hand, cards[4].CardLocation);
         Assert.Equal(EnumGameState.SummonPlayer, State);
+        // A tap on the player's deck during the enemy's draw gives the enemy none of the player's cards.
+        CommandBoardStateSwitch.GoStateDrawCardAI();
+        Tap(cards[3]);
+        Assert.Equal(Info.Location.Deck, cards[3].CardLocation);
     }
 
     [Fact]
