@@ -68,6 +68,12 @@ public class ChannelingLabelFill : MonoBehaviour
 
             CommandInitGameValues.SetCanalizationExercises(lstExerc, gameObject); //set gameValues.LCanalizationExercises
 
+            if (TotalQuestions == 0)
+            {
+                ComSceneSwitch.GoBoardGameScene(gameObject);
+                return;
+            }
+
             // Images are queued here in Awake so that Start and each following question can wait
             // on them before showing anything.
             ImageImporter.AddAllImagesToImportQueue(lstExerc);
