@@ -45,6 +45,7 @@ public class ClassroomSync : WebSyncHandler {
 				result = dataAsgmntsId.ToList().ConvertAll (x => (AssignmentInfo)x);
 			} catch {
 				if(ProjectValues.AllowDebugging) Debug.LogWarning (CN +"Error al convertir JSONNode a List<AssignmentInfo>");
+				LastProcessError = EnumErrorTypes.ERROR_WS_INVALID_JSON_RESPONSE;
 			}
 		}
 		if(ProjectValues.AllowDebugging) Debug.Log(CN + (IsLastProcessOK && result!=null? ("...se obtubieron " + result.Count + " elementos."): "...error, no se obtubieron elementos."));
