@@ -20,8 +20,8 @@ public class CombosFunctions{
         for (int i = 0; i < aCombo.Length; i++) //COMBINACIONES
         {
 
-            // Counts matches across all ids of the combo, so a duplicate card in hand counts
-            // twice; e.g. two copies of card 11 satisfy combo {11, 12}.
+            // Counts each id of the combo at most once, so a duplicate card in hand does not
+            // count twice; e.g. two copies of card 11 do not satisfy combo {11, 12}.
             contCards = 0;
             for (int j = 0; j < aCombo[i].aCardIds.Length; j++) //CARTAS DE LA COMBINACIÓN
             {
@@ -53,6 +53,11 @@ public class CombosFunctions{
                             aCurrentCombos.Add(aCombo[i]);
                         }
 
+                    }
+
+                    if (HandPCCards[k].CardInfo.ID == aCombo[i].aCardIds[j])
+                    {
+                        break;
                     }
                 }
             }
