@@ -37,7 +37,7 @@ public class ContestEditDeck_UI_Collections : MonoBehaviour {
 
 		//El jugador evita re-animar colecciones anteriores
 		//Se remueven los candados que ya estaban desbloqueados en cuanto todo carga con la base de datos
-		for(int i = 0; i < SessionValues.ContestValues.CurrentContestInfo.LastCollectionUnlocked; ++i){
+		for(int i = 0; i <= SessionValues.ContestValues.CurrentContestInfo.LastCollectionUnlocked; ++i){
 			if(_refCollectionLocks[i] != null){
 				_refCollectionLocks[i].SetActive(false);
 			}
