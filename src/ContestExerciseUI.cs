@@ -43,8 +43,8 @@ public class ContestExerciseUI : MonoBehaviour
 	bool _onClickEventsAdded = false;
 
 	/// <summary>
-	/// Set once in Start, so timeSpent covers everything since this component started, not since
-	/// the last Reload.
+	/// Set in Start and again on each Reload, so timeSpent covers the time since the current
+	/// exercise was loaded.
 	/// </summary>
 	DateTime startedTime;
 	private void Start()
@@ -110,18 +110,21 @@ public class ContestExerciseUI : MonoBehaviour
 			_onClickEventsAdded = true;
 		}
         Result = AppConstants.EnumExerciseStatus.Incomplete;
+        startedTime = SessionTracker.StaticInstance.SyncPlusAppTimeWithTicks;
 		// Stays disabled until ItemClicked fires from the new answer view.
 		_refBtnCheck.GetComponent<Button>().interactable = false;
 		_refBtnCheck.SetActive(true);
 
 		// Mezclar alternativas
 		System.Random rnd = new System.Random();
-		// The comparer returns only -1 or 0 at random and is inconsistent, so the order is
-		// shuffled in place on the shared alternatives list.
-		Exercise.alternatives.Sort(delegate(DRAVIVIA.Alternative_BE a, DRAVIVIA.Alternative_BE b)
-		                                {
-			return rnd.Next(-1, 1);
-		});
+		// The order is shuffled in place on the shared alternatives list.
+		for (int i = Exercise.alternatives.Count - 1; i > 0; i--)
+		{
+			int j = rnd.Next(i + 1);
+			DRAVIVIA.Alternative_BE tmp = Exercise.alternatives[i];
+			Exercise.alternatives[i] = Exercise.alternatives[j];
+			Exercise.alternatives[j] = tmp;
+		}
 
 		// Cargamos la pregunta
 		LoadQuestionUI();
@@ -232,7 +235,7 @@ public class ContestExerciseUI : MonoBehaviour
 				? AnswerItem.ItemState.Correct
 				: AnswerItem.ItemState.Incorrect);
 			_refAnsContainer.GetComponentInChildren<AnswerContent>().SetAllItemsInteractable(false);
-			_refBtnCheck.SetActive(true);
+			_refBtnCheck.SetActive(false);
 
 			// Guardamos para el reporte el resultado
 			Result = refSelectedAnsItem.IsCorrect

@@ -259,7 +259,8 @@ public class ContestTests : IDisposable
             Assert.True(Run(() => (choice = All<AnswerItem>().FirstOrDefault(a => a.IsCorrect == answer)) != null, 60));
             Click(choice);
             Click("BtnCheck");
-            Run(() => SceneManager.GetActiveScene().name != "M_19_Contest_Exercise" || !Button("BtnCheck").interactable, 60);
+            Assert.Null(Button("BtnCheck"));        // an answered exercise is not checked twice
+            Run(() => SceneManager.GetActiveScene().name != "M_19_Contest_Exercise" || Button("BtnCheck")?.interactable == false, 60);
         }
         Assert.True(GamePlayer.RunUntilScene("M_20_Contest_Reward", 1200), string.Join("\n", GamePlayer.Shown));
         Run(() => false, 2);
