@@ -95,7 +95,7 @@ namespace DRAVIVIA
                     @")
 			                order by E.id desc
 		                )
-		                group by (case when difficulty < ? then id else id_assignment end)
+		                group by (case when difficulty < ? then 'e' || id else 'a' || id_assignment end)
 		                order by random() limit ?
 	                )
 	                order by difficulty
