@@ -353,12 +353,12 @@ namespace DRAVIVIA
                 while ((i + j < orig.Exercises.Count)
                     && (orig.Exercises[i + j].Id_assignment == asgmId)
                     && !registeredExer.Contains(orig.Exercises[i + j].Id_exercise)
-                    && j < exCountOnAsgm)
+                    && (exCountOnAsgm == 0 || j < exCountOnAsgm))
                 {
                     registeredExer.Add(orig.Exercises[i + j].Id_exercise);
                     j++;
                 }
-                // When exCountOnAsgm is zero, j stays 0 and this range is empty.
+                // When exCountOnAsgm is zero, the run is not limited by count, so j is at least 1.
                 List<ZALDARO.Exercise_x_profile_BE> exer = orig.Exercises.GetRange(i, j);
 
                 // Integer percentage of exercises with a correct answer. Example: 3 correct out of
