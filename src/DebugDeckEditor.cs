@@ -29,8 +29,8 @@ public class DebugDeckEditor : DebugProfile
 		UnityEngine.Debug.LogError ("DANGER! - Debug en EditDeck se quedó activado.");
 		//Seteo de válores para iniciar la escena.
 
+		List<Cards_unblocked_x_profile_BE> cards = new List<Cards_unblocked_x_profile_BE>();
 		for (int ui = 0; ui < CounterUnblocks.UnsafeLength(); ui++) {
-			List<Cards_unblocked_x_profile_BE> cards = new List<Cards_unblocked_x_profile_BE>();
 			// Cards with zero unlocks are skipped.
 			if (CounterUnblocks [ui] == 0) {
 				continue;
@@ -42,7 +42,10 @@ public class DebugDeckEditor : DebugProfile
 
 			cards.Add (card);
 
-			// The setter is called once for every card, each time with a list of one card.
+		}
+
+		// The setter is called once, with the list of all unlocked cards.
+		if (cards.Count > 0) {
 			ComSessionValues.SetCardsUnblockedForProfile (cards, gameObject);
 		}
 	}
