@@ -89,7 +89,9 @@ public class DeviceData {
         string imei = string.Empty;
 
         // The IMEI is discarded (empty string) unless it passes ValidateIMEI below.
-        var telManager = new UnityEngine.AndroidJavaObject ( "android.telephony.TelephonyManager" );
+        UnityEngine.AndroidJavaObject telManager;
+        using (UnityEngine.AndroidJavaObject unityActivity = new UnityEngine.AndroidJavaClass ( "com.unity3d.player.UnityPlayer" ).GetStatic<UnityEngine.AndroidJavaObject> ( "currentActivity" ))
+            telManager = unityActivity.Call<UnityEngine.AndroidJavaObject> ( "getSystemService", "phone" );
         imei = telManager.Call<string> ( "getDeviceId" );
         if (ProjectValues.AllowDebugging) { UnityEngine.Debug.Log ( "DeviceData: Validating IMEI..." ); }
         if (!ValidateIMEI ( imei )) { imei = string.Empty; }
