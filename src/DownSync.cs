@@ -570,6 +570,9 @@ public class DownSync : WebSyncHandler
 			}
 			else
 			{
+				if (IsLastProcessOK)
+					LastProcessError = EnumErrorTypes.ERROR_WS_RESPONSE_FORMAT;
+
 				if (ProjectValues.AllowDebugging)
 					Debug.Log(CN + "...descargas siguientes canceladas.");
 
