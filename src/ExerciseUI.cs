@@ -120,9 +120,14 @@ public class ExerciseUI : MonoBehaviour
 
         //Correr y desordenar las respuestas
         System.Random rnd = new System.Random();
-        // This comparer returns only -1 or 0 and changes from call to call, so the order of the
-        // alternatives comes from List.Sort's internals.
-        Exercise.alternatives.Sort((a, b) => rnd.Next(-1, 1)); //Ordenar aleatoriamente la lista de respuestas (alternativas)
+        // The alternatives are shuffled in place by swapping each one with a random earlier or same position.
+        for (int i = Exercise.alternatives.Count - 1; i > 0; i--) //Ordenar aleatoriamente la lista de respuestas (alternativas)
+        {
+            int j = rnd.Next(i + 1);
+            var tmp = Exercise.alternatives[i];
+            Exercise.alternatives[i] = Exercise.alternatives[j];
+            Exercise.alternatives[j] = tmp;
+        }
 
         LoadQuestionUI();
         LoadAnswerUI();
@@ -310,6 +315,8 @@ public class ExerciseUI : MonoBehaviour
             Debug.Log(( "ContinueButton: Click" ));
         PersistentSFX.PlayButtonSfx( PersistentSFX.SFX.INT_01 );
 
+        _refBtnCntRed.SetActive( false );
+        _refBtnCntGreen.SetActive( false );
         ContinueNext();
     }
 }

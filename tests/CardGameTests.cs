@@ -79,6 +79,7 @@ public class CardGameTests
             Tap(item);
             Tap("BtnCheck");
             Tap(q < rightAnswers ? "BtnContinueGreen" : "BtnContinueRed");
+            Assert.Null(FindButton("BtnContinueGreen") ?? FindButton("BtnContinueRed"));   // no second tap counts the answer again
         }
     }
 
