@@ -105,9 +105,12 @@ public class ImageImporter : MonoBehaviour {
                 hasFirstQuestionLoaded = true;
             }
 
-            // The null entry marks the image as Downloading for CheckImageState. Dictionary.Add
-            // throws if the name is already present, so queueing the same name twice before it is
-            // pulled stops this coroutine and leaves _isWorking true.
+            // The null entry marks the image as Downloading for CheckImageState. A name that is
+            // already present was loaded (or failed) earlier and has not been pulled, so it is skipped.
+            if (_importedImages.ContainsKey(imgName))
+            {
+                continue;
+            }
             _importedImages.Add(imgName, null);
 
             // On failure the entry stays null and the name goes into _importedErrors, which
