@@ -70,6 +70,13 @@ public class ProfileProgressItem : MonoBehaviour
             _refThemeBackground.sprite = SpriteLib.Training.GetThemeHeader(_subject);
             _refThemeIcon.sprite = SpriteLib.Training.GetThemeIconAlt(_subject);
 
+            // Lines cloned by an earlier refresh are removed; the template itself is kept.
+            foreach (Transform child in _refList)
+            {
+                if (child.gameObject != _refTextTemplate)
+                    Destroy(child.gameObject);
+            }
+
             if (_asgmNames.Count == 0
                 && (_secondaryAsgmNames == null || _secondaryAsgmNames.Count == 0))
             {
@@ -81,6 +88,8 @@ public class ProfileProgressItem : MonoBehaviour
             {
                 // The template's color is changed before it is cloned, so every clone inherits the
                 // color that applied when it was created.
+                _refTextTemplate.SetActive(true);
+
                 if (_setColor)
                 {
                     _refTextTemplate.GetComponent<Text>().color = _color;
