@@ -80,6 +80,7 @@ public class ProgressBarManager : MonoBehaviour
         // redraw happens.
         if (gameObject.activeInHierarchy)
         {
+            StopAllCoroutines();
             IsAnimating = true;
             StartCoroutine(AsyncChangeProgress(progress));
         }
