@@ -62,13 +62,20 @@ public class Toroid<T> where T : class {
     {
         get
         {
-            // Flat index is the product i * j.
-            return ToroidList[i * j];
+            // Flat index is row-major, with both coordinates wrapped to the grid size.
+            return ToroidList[Index(i, j)];
         }
         set
         {
-            ToroidList[i * j] = value;
+            ToroidList[Index(i, j)] = value;
         }
+    }
+
+    private int Index(int i, int j)
+    {
+        int row = ((i % _maxLength) + _maxLength) % _maxLength;
+        int col = ((j % _maxWidth) + _maxWidth) % _maxWidth;
+        return row * _maxWidth + col;
     }
 
     #region Auxiliary Members
