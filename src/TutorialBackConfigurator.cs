@@ -629,7 +629,7 @@ public partial class TutorialBackConfigurator : MonoBehaviour
             }
             else if (!rects.Exists(other =>
             {
-                return rect.offsetMax.x < other.offsetMin.x && other.offsetMax.x < rect.offsetMin.x &&  //is between new rect horizontally
+                return current.offsetMax.x < other.offsetMin.x && other.offsetMax.x < rect.offsetMin.x &&  //is between new rect horizontally
                         other.offsetMin.y < current.offsetMin.y && current.offsetMax.y < other.offsetMax.y;    //is between current rect vertically
             }))
                 leftSideRects.Add(current);
@@ -713,7 +713,7 @@ public partial class TutorialBackConfigurator : MonoBehaviour
             if (isRightSide)
                 RoundNone(new Vector2(rect.offsetMax.x, maxVal), new Vector2(current.offsetMin.x, current.offsetMax.y));
             else
-                RoundNone(new Vector2(current.offsetMax.x, maxVal), new Vector2(current.offsetMin.x, current.offsetMax.y));
+                RoundNone(new Vector2(current.offsetMax.x, maxVal), new Vector2(rect.offsetMin.x, current.offsetMax.y));
         }
 
         // Fills empty vertical space between consecutive side rects, out to the edge of the
