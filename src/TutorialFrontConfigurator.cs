@@ -173,6 +173,7 @@ public class TutorialFrontConfigurator : MonoBehaviour {
 
         // a partir de aqui, la 'instancia' es ocupada
         // para mostrar el tutorial solicitado
+        Instance.gameObject.SetActive(true);
         Instance.SetTutorialMsg(screenId);
         // Both halves receive the same id so the message and the background always match.
         Instance.BackConfigurator.SetTutorialId(screenId);
