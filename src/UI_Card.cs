@@ -296,12 +296,16 @@ public class UI_Card : MonoBehaviour
         else
         {
             // Resistance drops one point at a time, checking the graveyard each step; with damage
-            // 3 and resistance 1 the card dies on the first step and takes two more points.
+            // 3 and resistance 1 the card dies on the first step and the rest is not applied.
             for (int i = 0; i < _directDamagePointsToCard; i++)
             {
                 _cardLogic.Resistance--;
                 UpdateInfo();
                 CheckIfCardGoToGraveyard();
+                if (_cardLogic.Resistance <= 0)
+                {
+                    break;
+                }
             }
 
             if (GameValues.CurrentTargetsSelected == 0)

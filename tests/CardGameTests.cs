@@ -447,6 +447,11 @@ public class CardGameTests
         Assert.True(Run(() => player[1].CardLocation == Info.Location.Graveyard, 60));
         Assert.Equal(Info.Location.Field, player[0].CardLocation);
         Assert.Equal(20, GameValues.CurrentPlayerLifePoints);
+        // Three points against one point of resistance send the card to the graveyard once.
+        int dead = BoardGameObjects.StaticInstance.PlayerCardsInGraveyard;
+        Place(player[2], 2, 1, 1).GetComponent<UI_Card>().DirectDamageStateShow(3);
+        Assert.True(Run(() => player[2].CardLocation == Info.Location.Graveyard, 60));
+        Assert.Equal(dead + 1, BoardGameObjects.StaticInstance.PlayerCardsInGraveyard);
 
         // Fernando plays his strongest combo in hand (11, 12 and 13: "Combo Supremo" with allies); others judge the lane.
         var hand = new List<Info> { ai[5], ai[6], ai[7], ai[8] };
