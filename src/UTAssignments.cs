@@ -147,7 +147,12 @@ public class UTAssignments
         System.Random rnd = new System.Random();
         // Se iterará las actividades hasta que se encuentre una con un consejo.
         AssignmentItem asg;
-        // If no item has an advice this loop never ends, and an empty array makes indexing throw.
+        if (!Array.Exists(asgArray, a => a.Assignment.id_advice != 0))
+        {
+            onReturn(AUTResult.Incorrect);
+            yield break;
+        }
+        // At least one item has an advice at this point, so this loop ends.
         do
         {
             int asmg = rnd.Next(0, asgArray.Length);
