@@ -24,9 +24,9 @@ public class UTClassroom
 		// A short pause lets the scene settle before its name and TrainingValues.Mode are read.
 		yield return new UnityEngine.WaitForSeconds(0.5f);
 		AUTResult result = AUTResult.None;
-		if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "M_09_Exercise")
+		if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "M_08_Assignment")
 		{
-			// Reaching the exercise scene alone is not enough; the training mode must also be
+			// Reaching the assignment scene alone is not enough; the training mode must also be
 			// Classroom.
 			if (TrainingValues.Mode == TrainingValues.AssignmentMenuMode.Classroom)
 			{
@@ -81,9 +81,9 @@ public class UTClassroom
 		// The progress popup is created at runtime, hence the "(Clone)" name; btnAgree is looked
 		// up only after it appears.
 		yield return new UnityEngine.WaitUntil(() => UnityEngine.GameObject.Find("PopupProgress(Clone)") != null);
-		// Find only returns active objects, so a btnAgree that does not exist yet makes this
-		// condition throw rather than return false.
-		yield return new UnityEngine.WaitUntil(() => UnityEngine.GameObject.Find("btnAgree").activeInHierarchy == true);
+		// Find only returns active objects, so this condition stays false until btnAgree exists
+		// and is active.
+		yield return new UnityEngine.WaitUntil(() => UnityEngine.GameObject.Find("btnAgree") != null);
 		yield return new UnityEngine.WaitForSeconds(0.5f);
 		UnityEngine.GameObject.Find("btnAgree").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		yield return new UnityEngine.WaitForSeconds(0.5f);
