@@ -227,19 +227,18 @@ public class UTMenuSelector
         returnedList = x_profile_db.dbo_Select_All_Completed();
 
         //matches with the completed assignment
+        bool found = false;
         foreach (Assignment_x_profile_BE pfs in returnedList)
         {
             // AssignmentID comes from UTTraining, so that value must be set before this test runs.
             if (pfs.id_assignment == UTTraining.AssignmentID)
             {
-                onReturn.Invoke(AUTResult.Correct);
+                found = true;
                 break;
             }
-            else
-            {
-                onReturn.Invoke(AUTResult.Incorrect);
-            }
         }
+
+        onReturn.Invoke(found ? AUTResult.Correct : AUTResult.Incorrect);
     }
 
     /// <summary>
@@ -296,6 +295,7 @@ public class UTMenuSelector
                         if (profileprogresspopup.GetComponentInChildren<Text>().text != assignmentsComParar)
                         {
                             onReturn.Invoke(AUTResult.Error);
+                            yield break;
                         }
                     }
 
