@@ -170,6 +170,11 @@ public class UTTraining {
         // null when every one is completed.
         DRAVIVIA.Assignment_BE AsgmPick = asmgToShow.Find(x => !asgmA.Exists(y => y.id_assignment == x.id));
 
+        if (AsgmPick == null) {
+            onReturn(AUTResult.Error);
+            yield break;
+        }
+
         AssignmentID = AsgmPick.id;
 
         Debug.Log("Id: " + AssignmentID);
@@ -264,6 +269,7 @@ public class UTTraining {
     /// <param name="onReturn">Delegado que recibe el resultado de la prueba.</param>
     /// <returns>Enumerador IEnumerator con la corrutina de la prueba.</returns>
     public static IEnumerator CorouTest_SelectEmptySubject(System.Action<AUTResult> onReturn) {
+        HashSet<string> triedDraws = new HashSet<string>();
         yield return new WaitUntil(() => {
             return SceneManager.GetActiveScene().name == "M_07_Training";
         });
@@ -293,10 +299,15 @@ public class UTTraining {
 
             }
 
-            // This loop ends only once a draw yields no assignments, so the chosen grade and
-            // subject are an empty combination.
+            // This loop ends once a draw yields no assignments, so the chosen grade and subject
+            // are an empty combination; it reports an error once every combination has been drawn.
             if (asmgToShow.Count == 0) {
                 DoLoop = true;
+            }
+            triedDraws.Add(grade + "|" + (int)subject);
+            if (!DoLoop && triedDraws.Count == 2 * 4) {
+                onReturn(AUTResult.Error);
+                yield break;
             }
         } while (!DoLoop);
 
