@@ -187,12 +187,15 @@ public class WST
             }
             catch (Exception e)
             {
-                // On failure LastPetition keeps the previous request or stays null, and the wait
-                // loop below then reads that object.
+                // On failure LastPetition is cleared and the attempt ends without waiting.
                 if (ProjectValues.AllowDebugging)
                 {
                     Debug.LogWarning(CN + "Ha ocurrido un error al ejecutar la petición: " + e.Message);
                 }
+                this.LastPetition = null;
+                this.LastProcessError = EnumErrorTypes.ERROR_UNHANDLED;
+                this.TryProcessCount++;
+                yield break;
             }
             //espera la respuesta
             while (!(cancel != null && cancel.Value) && !this.LastPetition.isDone && Time.realtimeSinceStartup - startTime < this.ProcessTimeOut)
@@ -362,9 +365,9 @@ public class WST
 
         private static bool IsReadingAnImage(WWW petition)
         {
-            // Throws if the response has no CONTENT-TYPE header; callers in the 422 path catch
-            // nothing around this call.
-            return petition.responseHeaders["CONTENT-TYPE"].Contains("image");
+            // A response with no CONTENT-TYPE header is not treated as an image.
+            string contentType;
+            return petition.responseHeaders.TryGetValue("CONTENT-TYPE", out contentType) && contentType != null && contentType.Contains("image");
         }
 
         private static bool IsInvalidTokenMessage(string message)
