@@ -134,11 +134,11 @@ public class XobjVisor : MonoBehaviour {
 
     string GetXobjText(XmlNode xobjData)
     {
-        // Markup tags renamed for Unity rich text; "strong" becomes underline "u" and "em" becomes
+        // Markup tags renamed for Unity rich text; "strong" becomes bold "b" and "em" becomes
         // italic "i".
         Dictionary<string, string> htmltags = new Dictionary<string, string>()
         {
-            {"strong","u"},
+            {"strong","b"},
             {"em","i"}
         };
         
