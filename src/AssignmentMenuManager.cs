@@ -488,7 +488,7 @@ public class AssignmentMenuManager : MonoBehaviour
             newAssigItem.ItemClicked += OnAssignmentItemClick;
 
             // Aplicar marca para indicar que viene de marketplace (si es que aplica)
-            newAssigItem.IsFromMarket = asig.IsAllowedForAll;
+            newAssigItem.IsFromMarket = asig.IsFromMarket;
 
             // Verificar si el tomo/consejo esta completado y actualizar los indicadores visuales
             newAssigItem.IsCompleted = SessionValues.CurrentUserInfo.CompletedIds.Contains(asig.id);

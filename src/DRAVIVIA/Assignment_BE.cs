@@ -32,7 +32,7 @@ namespace DRAVIVIA
 		}
 
 		[Ignore]
-		public bool IsAllowedForAll
+		public bool IsFromMarket
 		{
 			get
 			{
