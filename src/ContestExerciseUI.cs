@@ -116,15 +116,8 @@ public class ContestExerciseUI : MonoBehaviour
 		_refBtnCheck.SetActive(true);
 
 		// Mezclar alternativas
-		System.Random rnd = new System.Random();
 		// The order is shuffled in place on the shared alternatives list.
-		for (int i = Exercise.alternatives.Count - 1; i > 0; i--)
-		{
-			int j = rnd.Next(i + 1);
-			DRAVIVIA.Alternative_BE tmp = Exercise.alternatives[i];
-			Exercise.alternatives[i] = Exercise.alternatives[j];
-			Exercise.alternatives[j] = tmp;
-		}
+		OMUtilities.ShuffleList(Exercise.alternatives);
 
 		// Cargamos la pregunta
 		LoadQuestionUI();

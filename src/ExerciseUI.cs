@@ -119,15 +119,7 @@ public class ExerciseUI : MonoBehaviour
         _refCheckMessages_Incorrect.SetActive( false );
 
         //Correr y desordenar las respuestas
-        System.Random rnd = new System.Random();
-        // The alternatives are shuffled in place by swapping each one with a random earlier or same position.
-        for (int i = Exercise.alternatives.Count - 1; i > 0; i--) //Ordenar aleatoriamente la lista de respuestas (alternativas)
-        {
-            int j = rnd.Next(i + 1);
-            var tmp = Exercise.alternatives[i];
-            Exercise.alternatives[i] = Exercise.alternatives[j];
-            Exercise.alternatives[j] = tmp;
-        }
+        OMUtilities.ShuffleList(Exercise.alternatives); //Ordenar aleatoriamente la lista de respuestas (alternativas)
 
         LoadQuestionUI();
         LoadAnswerUI();

@@ -367,7 +367,7 @@ public class WST
         {
             // A response with no CONTENT-TYPE header is not treated as an image.
             string contentType;
-            return petition.responseHeaders.TryGetValue("CONTENT-TYPE", out contentType) && contentType != null && contentType.Contains("image");
+            return petition.responseHeaders.TryGetValue("CONTENT-TYPE", out contentType) && contentType.Contains("image");
         }
 
         private static bool IsInvalidTokenMessage(string message)
