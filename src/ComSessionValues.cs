@@ -895,10 +895,9 @@ public sealed class ComSessionValues : SessionValues
 			// failure.
 			if (!error.IsOk ()) {
 				EnumContestStatus status = EnumContestStatus.NOT_STARTED;
-				// This status call is not awaited, so status only changes if the callback runs
-				// before the check below. Otherwise the status stays NOT_STARTED and the error is
+				// If the status request fails, the status stays NOT_STARTED and the error is
 				// returned unchanged.
-				new ContestSync ().GetContestStatus (CurrentContestInfo.ContestProfile.id_contest, c => status = (EnumContestStatus)c);
+				yield return new ContestSync ().GetContestStatus (CurrentContestInfo.ContestProfile.id_contest, c => status = (EnumContestStatus)c);
 				if ((status == EnumContestStatus.ENDED) || (status == EnumContestStatus.PROCESSING)) {
 					error = EnumErrorTypes.PROCESS_CANCELED;
 					PopupProgress.StaticInstance.Close ();

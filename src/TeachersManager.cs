@@ -140,8 +140,7 @@ public class TeachersManager : MonoBehaviour
                 var sync = new ProfileSync();
                 bool result = false;
                 // The association request runs before the local insert, so a profile the server
-                // refuses to bind is never stored. If this step fails or is cancelled, no message
-                // is shown.
+                // refuses to bind is never stored. If this step is cancelled, no message is shown.
                 yield return sync.AsociateProfileToDevice(profileC.Profile.id, x => result = x, cancel);
 
                 if (sync.IsLastProcessOK && result)
@@ -237,6 +236,12 @@ public class TeachersManager : MonoBehaviour
 
                         PopupMessage.ShowMessage("¡Oh, no! ¡No se pudo guardar los datos!", BasePopup.DialogResult.Agree);
                     }
+                }
+                else if (sync.LastProcessError != EnumErrorTypes.PROCESS_CANCELED)
+                {
+                    PopupMessage.ShowDefaultErrorMessage(
+                        sync.LastProcessError,
+                        gameObject);
                 }
             }
         }

@@ -708,7 +708,7 @@ public partial class TutorialBackConfigurator : MonoBehaviour
         for (int i = 1; i < sideRects.Count; i++)
         {
             current = sideRects[i];
-            next = i + 1 >= sideRects.Count - 1 ? null : sideRects[i + 1];
+            next = i + 1 >= sideRects.Count ? null : sideRects[i + 1];
             maxVal = Mathf.Max(rect.offsetMin.y, current.offsetMin.y, next != null ? next.offsetMax.y : float.MinValue);
             if (isRightSide)
                 RoundNone(new Vector2(rect.offsetMax.x, maxVal), new Vector2(current.offsetMin.x, current.offsetMax.y));

@@ -201,6 +201,15 @@ public class ContestTests : IDisposable
         Assert.NotNull(Button("BtnStartContest"));
         Assert.Null(Object.FindObjectOfType<ContestResults_UI>());
         lock (server.Data.Sync) Assert.Contains("GET app/contest/12", server.Data.RequestLog);
+
+        // Ended meanwhile, a package no longer served: the start fails, and says the time is up.
+        lock (server.Data.Sync)
+        {
+            server.Data.FindContest(Running).Status = ContestStatus.ENDED;
+            server.Data.Assignments.Remove(server.Data.FindContest(Running).PackageIds[0]);
+        }
+        Go("BtnStartContest", "M_15_Contest");
+        Assert.Contains("popup ¡Se acabó el tiempo!", GamePlayer.Shown);
     }
 
     [Fact]

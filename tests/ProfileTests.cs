@@ -225,7 +225,17 @@ public class ProfileTests : IDisposable
         }
         Assert.Empty(new DaoProfile().dbo_Select_All());
 
+        // The server refuses to bind the profile, gone between the download and the binding: the error shows.
+        ProfileRecord ana;
+        lock (server.Data.Sync) ana = server.Data.FindProfile(40123456);
+        server.Log = line => { if (line.Contains("ixmelio/profile/download")) lock (server.Data.Sync) server.Data.Profiles.Remove(ana); };
         Type("imgInputUserCode", "40123456");
+        Click("ButtonGoldRectangle");
+        Answer(AppConstants.GetDefaultErrorMessage(EnumErrorTypes.ERROR_WS_PROFILE_NOTFOUND));
+        Assert.Empty(new DaoProfile().dbo_Select_All());
+        server.Log = null;
+        lock (server.Data.Sync) server.Data.Profiles.Add(ana);
+
         Click("ButtonGoldRectangle");
         Answer("¡Tus datos fueron cargados correctamente!");
         Assert.True(GamePlayer.RunUntilScene(LIST, 10));
@@ -295,10 +305,15 @@ public class ProfileTests : IDisposable
             GamePlayer.RunUntil(() => false, 2);
         }
 
+        // Rows of another classroom, and of Ana's while another profile here is in it, outlast her logout.
+        new DaoProfile().dbo_Insert(new Profile_BE { id = 40987654, id_classroom = 501 });
+        new DaoAssignment_x_classroom().dbo_SafeInsert(501, 1);
+        new DaoAssignment_x_classroom().dbo_SafeInsert(502, 1);
         Click("BtnLogout");
         Assert.True(GamePlayer.RunUntilScene(LOGIN, 300));
         Assert.Null(SessionValues.CurrentUserInfo);
         Assert.True(GamePlayer.RunUntil(() => !new DaoProfile().dbo_Exist(40123456), 300));
+        Assert.True(new DaoAssignment_x_classroom().dbo_Exist(501, 1) && new DaoAssignment_x_classroom().dbo_Exist(502, 1));
         lock (server.Data.Sync) Assert.Equal(6, server.Data.FindProfile(40123456).ContSessions);
     }
 

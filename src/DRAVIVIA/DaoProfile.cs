@@ -73,15 +73,19 @@ namespace DRAVIVIA
                     // Only enemy and assignment progress for this profile is removed.
                     // Cards_unblocked_x_profile_BE and Exercise_x_profile_BE rows are left in
                     // place.
+                    Profile_BE profile = dao.Connection.Find<Profile_BE>(id_profile);
                     dao.Connection.Table<Enemies_defeated_BE>().Delete(x => x.id_profile == id_profile);
                     dao.Connection.Table<Assignment_x_profile_BE>().Delete(x => x.id_profile == id_profile);
                     dao.Connection.Table<Profile_BE>().Delete(x => x.id == id_profile);
 
-                    // These two deletes are not filtered by id_profile. Every classroom assignment
-                    // with deleted 0 and every classroom with grade 0 is removed, whichever
-                    // profile it relates to.
-                    dao.Connection.Table<Assignment_x_classroom_BE>().Delete(x => x.deleted == 0);
-                    dao.Connection.Table<Classroom_BE>().Delete(x => x.grade == 0);
+                    // The profile's own classroom rows go with it, unless another profile on the
+                    // device is still in that classroom.
+                    int id_classroom = profile == null ? 0 : profile.id_classroom;
+                    if (profile != null && dao.Connection.Table<Profile_BE>().Count(x => x.id_classroom == id_classroom) == 0)
+                    {
+                        dao.Connection.Table<Assignment_x_classroom_BE>().Delete(x => x.deleted == 0 && x.id_classroom == id_classroom);
+                        dao.Connection.Table<Classroom_BE>().Delete(x => x.grade == 0 && x.id == id_classroom);
+                    }
                 }
                 catch (Exception e)
                 {
