@@ -80,11 +80,10 @@ namespace DRAVIVIA
 
                     // The profile's own classroom rows go with it, unless another profile on the
                     // device is still in that classroom.
-                    int id_classroom = profile == null ? 0 : profile.id_classroom;
-                    if (profile != null && dao.Connection.Table<Profile_BE>().Count(x => x.id_classroom == id_classroom) == 0)
+                    if (profile != null && dao.Connection.Table<Profile_BE>().Count(x => x.id_classroom == profile.id_classroom) == 0)
                     {
-                        dao.Connection.Table<Assignment_x_classroom_BE>().Delete(x => x.deleted == 0 && x.id_classroom == id_classroom);
-                        dao.Connection.Table<Classroom_BE>().Delete(x => x.grade == 0 && x.id == id_classroom);
+                        dao.Connection.Table<Assignment_x_classroom_BE>().Delete(x => x.deleted == 0 && x.id_classroom == profile.id_classroom);
+                        dao.Connection.Table<Classroom_BE>().Delete(x => x.grade == 0 && x.id == profile.id_classroom);
                     }
                 }
                 catch (Exception e)
